@@ -1,0 +1,44 @@
+namespace solitaire.games
+{
+    /// <summary>
+    /// Empty game entry. Drawing, animation, alert and main procs do nothing.
+    /// </summary>
+    class cribbage
+    {
+        public cribbage(solitaire.engine.appStrings strings, solitaire.engine.cards cardsEngine)
+        {
+        }
+
+        public void dispose()
+        {
+        }
+
+        public void unload()
+        {
+        }
+
+        public void cribbage2DDraw(tools.common.render renderEngine, int top, int left, int bottom, int right, bool inSplash)
+        {
+        }
+
+        /// <summary>
+        /// The inline tag names the result exitApp. This entry always returns false.
+        /// </summary>
+        public bool cribbage2DClick(int x, int y, int action)
+        {
+            return false; //exitApp
+        }
+
+        public void cribbageAnimEndProc(byte[] cardArray)
+        {
+        }
+
+        public void cribbageAlertProc(bool resultIsYes)
+        {
+        }
+
+        public void cribbageMain(gameProc command, int theTime)
+        {
+        }
+    }
+}
