@@ -1,12 +1,4 @@
 using tools.common;
-using tools.geom;
-using tools.android;
-using tools.ios;
-using tools.logic;
-using tools.metro;
-using tools.mac;
-using tools.ubuntu;
-using tools.win;
 using tools.platform;
 
 namespace solitaire.engine

@@ -1,6 +1,5 @@
 using System;
 
-using solitaire.app;
 
 using tools.common;
 using tools.platform;
@@ -4647,7 +4646,7 @@ namespace solitaire.engine
 
 			arrow.texDecal = false;
 			arrow.multiColors = false;
-			arrow.drawFlags = tools.common.vector.VECTOR_RENDER_COLOR;
+			arrow.drawFlags = tools.common.polyDef.POLY_DRAW_FILL;
 
 			arrow.ptColor[0][0] = cardsTableColors[0][0];
 			arrow.ptColor[0][1] = cardsTableColors[0][1];
@@ -4849,7 +4848,7 @@ namespace solitaire.engine
 
 			cardsPoly.texDecal = false;
 			cardsPoly.multiColors = false;
-			cardsPoly.drawFlags = tools.common.vector.VECTOR_RENDER_COLOR;
+			cardsPoly.drawFlags = tools.common.polyDef.POLY_DRAW_FILL;
 
 			cardsPoly.ptColor[0][0] = (248 + 0/256.0F) / 256.0F;
 			cardsPoly.ptColor[0][1] = (256 + 0/256.0F) / 256.0F;
@@ -5070,8 +5069,8 @@ namespace solitaire.engine
 
 			cardsPoly.texDecal = false;
 			cardsPoly.multiColors = true;
-			cardsPoly.drawFlags = tools.common.vector.VECTOR_RENDER_COLOR |
-				tools.common.vector.VECTOR_RENDER_TEXTURE;
+			cardsPoly.drawFlags = tools.common.polyDef.POLY_DRAW_FILL |
+				tools.common.polyDef.POLY_DRAW_FILL;
 
 			if (cardsPoly.multiColors)
 			{
@@ -5171,7 +5170,7 @@ namespace solitaire.engine
 			cardsPoly.ptColor[0][1] = (240 + 0/256.0F) / 256.0F;
 			cardsPoly.ptColor[0][2] = (256 + 0/256.0F) / 256.0F;
 			cardsPoly.ptColor[0][3] = 1;
-			cardsPoly.drawFlags = tools.common.vector.VECTOR_RENDER_TEXTURE;
+			cardsPoly.drawFlags = tools.common.polyDef.POLY_DRAW_FILL;
 
 			offsetX		= (200000 + sizeX);
 			offsetY		= (200000 + sizeY);
@@ -5497,7 +5496,7 @@ namespace solitaire.engine
 
 			cardsPoly.texDecal = false;
 			cardsPoly.multiColors = false;
-			cardsPoly.drawFlags = tools.common.vector.VECTOR_RENDER_COLOR;
+			cardsPoly.drawFlags = tools.common.polyDef.POLY_DRAW_FILL;
 
 			cardsPoly.ptColor[0][0] =
 				cardsPoly.ptColor[0][1] =
@@ -6339,7 +6338,7 @@ namespace solitaire.engine
 
 			cardsPoly.texDecal = false;
 			cardsPoly.multiColors = false;
-			cardsPoly.drawFlags = tools.common.vector.VECTOR_RENDER_COLOR;
+			cardsPoly.drawFlags = tools.common.polyDef.POLY_DRAW_FILL;
 
 			if (cardsDrawingShadows)
 			{

@@ -2,7 +2,6 @@ using tools;
 using tools.common;
 using tools.platform;
 
-using gameEngine;
 
 using OpenTK.Graphics.OpenGL;
 

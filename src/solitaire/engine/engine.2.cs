@@ -7,9 +7,6 @@ namespace solitaire.engine
 	using System.Threading;
 	using Microsoft.Win32;
 	
-	using xml = tools.common.xml;
-	using language = tools.common.Language;
-	using game = solitaire.game;
 
 	internal partial class engine
 	{
@@ -570,7 +567,7 @@ namespace solitaire.engine
 			if (mainApp.touchUI == true ||
 				mainSetupSmall == true ||
 					mainGameInstance.gameGetPreference(
-						preference.touchUI) == true)
+						gameEngine.GAME_PREF_TOUCH_UI) == true)
 				mainSetupTouchUI = true;
 			else
 				mainSetupTouchUI = false;

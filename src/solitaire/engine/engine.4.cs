@@ -1,4 +1,3 @@
-using solitaire.game;
 using tools.common;
 using tools.platform;
 

@@ -1,7 +1,6 @@
 using tools;
 using tools.common;
 using tools.platform;
-using solitaire.wrapper;
 
 namespace solitaire.engine
 {
@@ -196,7 +195,7 @@ namespace solitaire.engine
 
 			// This flag is re-read every tick. It takes effect in the cursor choice on the next
 			// tick, since that choice is made above.
-			if ((buttons & gameEngine.GMN_YES_2DCURSOR) != 0)
+			if ((buttons & gameEngine.GAME_FLAG_2D_CURSOR) != 0)
 			{
 				mainUse2DCursor = true;
 			}
@@ -205,13 +204,13 @@ namespace solitaire.engine
 				mainUse2DCursor = false;
 			}
 
-			if ((buttons & gameEngine.GMN_YES_REFRESH) != 0)
+			if ((buttons & gameEngine.GAME_FLAG_REFRESH) != 0)
 			{
 				mainRefreshNeeded = true;
 			}
-			if ((buttons & (gameEngine.GMN_YES_ABORT | gameEngine.GMN_YES_ABORT_TIPGIVEN)) != 0)
+			if ((buttons & (gameEngine.GAME_FLAG_GAME_LOST | gameEngine.GAME_FLAG_GAME_WON)) != 0)
 			{
-				mainAbortGame((buttons & gameEngine.GMN_YES_ABORT_TIPGIVEN) != 0);
+				mainAbortGame((buttons & gameEngine.GAME_FLAG_GAME_WON) != 0);
 			}
 
 			/* tweak */
@@ -914,7 +913,7 @@ namespace solitaire.engine
 			{
 				mainAbortGame(false);
 			}
-			mainGameInstance.gameSetGame(null, -99, gameDef.GMST_BAD);
+			mainGameInstance.gameSetGame(null, -99, solitaire.games.gameDef.GMST_BAD);
 			mainDrawSplash(3);
 			// Putting the hide time one tick in the past lets the menu hide at once.
 			mainMenuHideTime = mainCurTick - 1;

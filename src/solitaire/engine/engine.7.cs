@@ -1,8 +1,5 @@
-using tools.vector;
 using tools.common;
 using tools.platform;
-using solitaire.card;
-using solitaire.game;
 
 namespace solitaire.engine
 {

@@ -44,7 +44,7 @@ namespace solitaire.engine
 				//firing the current plugged ad
 				//android uses mainMenuTrackIndex=0/0
 				if (mainPlugIsOn && !mainPlugShowLogos && mainMenuTrackIndex == mainPlugStart[0]
-				    && !mainMouseDragged && mainApp.platform != appDef.pfAndroid)
+				    && !mainMouseDragged && mainApp.platform != appDef.PLAT_DROID)
 				{
 					// Both logo flip timers start together. This fires only on a non-dragged
 					// release, never on Android.
@@ -144,200 +144,200 @@ namespace solitaire.engine
 			switch (command)
 			{
 			
-				case commandDef.commKitOver:
+				case appDef.CMD_FILE_ABORT:
 
 					//abort never on for title
 					if (mainInSplash)
-						retVal |= commandDef.flagDisabled;
+						retVal |= appDef.STATE_DISABLED;
 
 					break;
 
-				case commandDef.commKitUndo:
-				case commandDef.commKitUndoX:
+				case appDef.CMD_EDIT_UNDO:
+				case appDef.CMD_EDIT_UNDO_ALL:
 					// Undo and undo-all share one rule: disabled on the title screen or with
 					// nothing to undo. Redo follows the same pattern.
 					if (!mainInSplash && mainGameInstance.gameCanUndo())
 						break;
 					
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commKitRedo:
-				case commandDef.commKitRedoX:
+				case appDef.CMD_EDIT_REDO:
+				case appDef.CMD_EDIT_REDO_ALL:
 					if (!mainInSplash && mainGameInstance.gameCanRedo())
 						break;
 
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commTrackAndrTouch:
+				case appDef.CMD_OPT_TOUCH_UI:
 					//stored in both places, but platform can always override
 					if (mainSetupTouchUI)
-						retVal |= commandDef.flagChecked;
-					else if (mainGameInstance.gameGetPreference(gameEngine.gePrefTouch))
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
+					else if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_TOUCH_UI))
+						retVal |= appDef.STATE_ACTIVE;
 
 					//always on for small, never on for large
 					if (mainSetupSmall || mainApp.touchUI)
 					{
-						retVal |= commandDef.flagDisabled;
+						retVal |= appDef.STATE_DISABLED;
 						break;
 					}
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefTouch))
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_TOUCH_UI))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 
 					break;
 
-				case commandDef.commPrefCards:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefCards))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefCards))
+				case appDef.CMD_OPT_RELAX_RULES:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_EASY))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_EASY))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefBacks:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefCardBacks))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefCardBacks))
+				case appDef.CMD_OPT_AUTO_PLAY:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_AUTO_PLAY))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_AUTO_PLAY))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefJack:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefJMarkers))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefJMarkers))
+				case appDef.CMD_OPT_PLAY_FROM_FOUN:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_PLAY_FROM_FOUN))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_PLAY_FROM_FOUN))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefDeal:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefDeal))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefDeal))
+				case appDef.CMD_OPT_FLIP_ANIMATION:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_FLIP_ANIMATION))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_FLIP_ANIMATION))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefFaster:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefFaster))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefFaster))
+				case appDef.CMD_OPT_TWO_STEP:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_TWO_STEP))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_TWO_STEP))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefDraw3:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefDraw3))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefDraw3))
+				case appDef.CMD_OPT_AUTO_FLIP:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_AUTO_FLIP))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_AUTO_FLIP))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefChange3:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefChange3))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefChange3))
+				case appDef.CMD_OPT_SHOW_ALL_MOVES:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_SHOW_MOVES))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_SHOW_MOVES))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefChange4:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefChange4))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefChange4))
+				case appDef.CMD_OPT_FRAME_CARDS:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_FRAME_CARDS))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_FRAME_CARDS))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commPrefChange7:
-					if (mainGameInstance.gameGetPreference(gameEngine.gePrefChange7))
-						retVal |= commandDef.flagChecked;
-					if (mainGameInstance.gameCanDoPreference(gameEngine.gePrefChange7))
+				case appDef.CMD_OPT_MUTE_AUDIO:
+					if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_MUTE_ON))
+						retVal |= appDef.STATE_ACTIVE;
+					if (mainGameInstance.gameCanDoPreference(gameEngine.GAME_PREF_MUTE_ON))
 						break;
-					retVal |= commandDef.flagDisabled;
+					retVal |= appDef.STATE_DISABLED;
 					break;
 
-				case commandDef.commGameAward:
-					if (mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeSounds))
-						retVal |= commandDef.flagChecked;
+				case appDef.CMD_OPT_ANIMATE_BACKGROUND:
+					if (mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND))
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commGameConfetti:
-					if (mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeConfetti))
-						retVal |= commandDef.flagChecked;
+				case appDef.CMD_OPT_ANIMATE_CARD_BACK:
+					if (mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_CARD_BACK))
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commGameExplosions:
-					if (mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeExplosions))
-						retVal |= commandDef.flagChecked;
+				case appDef.CMD_OPT_ANIMATE_FOUNDATION:
+					if (mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commGameStarfield:
-					if (mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeStarfield))
-						retVal |= commandDef.flagChecked;
+				case appDef.CMD_OPT_ANIMATE_FIRE_FLIES:
+					if (mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_FIRE_FLIES))
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commPrefFullScreen:
+				case appDef.CMD_VIEW_FULL_SCREEN_MODE:
 
 					//checked when already in full screen mode, but always allowed
 					if (mainSystemProcs.procFullScreen(0))
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commMenuMain:
+				case appDef.CMD_VIEW_CHOOSE_GAME:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_CHOOSE)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commMenuBacks:
+				case appDef.CMD_VIEW_CARD_BACK:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_CARD_BACKS)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commMenuPrefs:
+				case appDef.CMD_VIEW_OPTIONS:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_PREFS)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commMenuStats:
+				case appDef.CMD_VIEW_FULL_SCREEN:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_MONITOR)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commHelpMain:
+				case appDef.CMD_VIEW_HELP:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_HELP)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commHelpRule:
+				case appDef.CMD_VIEW_HELP_TEXT:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_HELP && mainMenuHelpTopic == MAIN_MENU_HELP_TEXT)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commHelpScreen:
+				case appDef.CMD_VIEW_HELP_VIEW:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_HELP && mainMenuHelpTopic == MAIN_MENU_HELP_VIEW)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commHelpKey:
+				case appDef.CMD_VIEW_HELP_INFO:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_HELP && mainMenuHelpTopic == MAIN_MENU_HELP_KEYS)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
-				case commandDef.commMenuKey:
+				case appDef.CMD_VIEW_REGISTER:
 					if (mainMenuOpen && mainMenuSelection == MAIN_MENU_KEY)
-						retVal |= commandDef.flagChecked;
+						retVal |= appDef.STATE_ACTIVE;
 					break;
 
 			}
 
 			//see if this one matches the current game, only for main menu
-			if (command >= commandDef.commKitMain0 && mainGameInstance.gameGetGameIndex() == command - commandDef.commKitMain0)
-				retVal |= commandDef.flagChecked;
+			if (command >= appDef.CMD_GAMES_LIST && mainGameInstance.gameGetGameIndex() == command - appDef.CMD_GAMES_LIST)
+				retVal |= appDef.STATE_ACTIVE;
 
 			//back to platform
 			return retVal;
@@ -356,16 +356,16 @@ namespace solitaire.engine
 			switch (command)
 			{
 				//licensing
-				case commandDef.commHelpPro:
+				case appDef.CMD_SYS_LICENSE_GOOD:
 					// Persists the current time as the licence start that commHelpFree measures
 					// from. The in-memory field is then zeroed, so only the stored value matters.
 					mainLicensed = true;
-					mainLicenseTime = mainSystemProcs.procGetValue(valueDef.valCurrentTime);
+					mainLicenseTime = mainSystemProcs.procGetValue(VALUE_DATE);
 					mainPrefs.writeInt32(mainStrPrefLicenseTime, mainLicenseTime);
 					mainLicenseTime = 0;
 					break;
 
-				case commandDef.commHelpFree:
+				case appDef.CMD_SYS_LICENSE_BAD:
 					{
 						mainLicensed = false;
 						// With no stored start time readInt32 returns -1, so the break below
@@ -377,7 +377,7 @@ namespace solitaire.engine
 							break;
 
 						//see if we want to exit
-						mainLicenseTime = mainSystemProcs.procGetValue(valueDef.valCurrentTime) - mainLicenseTime;
+						mainLicenseTime = mainSystemProcs.procGetValue(VALUE_DATE) - mainLicenseTime;
 
 						//ignore times that are earlier than now
 						//also, somewhat interactive
@@ -389,7 +389,7 @@ namespace solitaire.engine
 						break;
 					}
 
-				case commandDef.commHelpAbout:
+				case appDef.CMD_FILE_ABOUT:
 
 					//processing for action of normal menu
 					if (mainAboutIsOn)
@@ -404,19 +404,19 @@ namespace solitaire.engine
 					}
 					break;
 
-				case commandDef.commKitNew:
+				case appDef.CMD_FILE_NEW:
 					mainStartGame(-1);
 					break;
 
-				case commandDef.commKitOver:
+				case appDef.CMD_FILE_ABORT:
 					mainAbortGame(false);;
 					break;
 
-				case commandDef.commKitUndo:
+				case appDef.CMD_EDIT_UNDO:
 					mainGameInstance.gameDoUndo();
 					break;
 
-				case commandDef.commKitUndoX:
+				case appDef.CMD_EDIT_UNDO_ALL:
 					// Loops until the game reports no more undo, so gameDoUndo must eventually
 					// make gameCanUndo false. The redo-all loop below depends on gameDoRedo the
 					// same way.
@@ -424,122 +424,122 @@ namespace solitaire.engine
 						mainGameInstance.gameDoUndo();
 					break;
 
-				case commandDef.commKitRedo:
+				case appDef.CMD_EDIT_REDO:
 					mainGameInstance.gameDoRedo();
 					break;
 
-				case commandDef.commKitRedoX:
+				case appDef.CMD_EDIT_REDO_ALL:
 					while (mainGameInstance.gameCanRedo())
 						mainGameInstance.gameDoRedo();
 					break;
 
-				case commandDef.commKitReset:
+				case appDef.CMD_EDIT_CLEAR:
 					mainGameInstance.gameClearStats(-1, true);
 					break;
 
-				case commandDef.commMenuKey:
+				case appDef.CMD_VIEW_REGISTER:
 					newMenuSelection = MAIN_MENU_KEY;
 					break;
 				
-				case commandDef.commTrackAndrTouch:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefTouch, !mainGameInstance.gameGetPreference(gameEngine.gePrefTouch));
+				case appDef.CMD_OPT_TOUCH_UI:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_TOUCH_UI, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_TOUCH_UI));
 					//recalc everything right away, don't wait for a new move
 					mainSetScreenBounds(0, 0, 0, 0, false);
 					break;
 
-				case commandDef.commPrefCards:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefCards, !mainGameInstance.gameGetPreference(gameEngine.gePrefCards));
+				case appDef.CMD_OPT_RELAX_RULES:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_EASY, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_EASY));
 					break;
 
-				case commandDef.commPrefBacks:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefCardBacks, !mainGameInstance.gameGetPreference(gameEngine.gePrefCardBacks));
+				case appDef.CMD_OPT_AUTO_PLAY:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_AUTO_PLAY, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_AUTO_PLAY));
 					break;
 
-				case commandDef.commPrefJack:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefJMarkers, !mainGameInstance.gameGetPreference(gameEngine.gePrefJMarkers));
+				case appDef.CMD_OPT_PLAY_FROM_FOUN:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_PLAY_FROM_FOUN, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_PLAY_FROM_FOUN));
 					break;
 
-				case commandDef.commPrefDeal:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefDeal, !mainGameInstance.gameGetPreference(gameEngine.gePrefDeal));
+				case appDef.CMD_OPT_FLIP_ANIMATION:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_FLIP_ANIMATION, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_FLIP_ANIMATION));
 					break;
 
-				case commandDef.commPrefFaster:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefFaster, !mainGameInstance.gameGetPreference(gameEngine.gePrefFaster));
+				case appDef.CMD_OPT_TWO_STEP:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_TWO_STEP, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_TWO_STEP));
 					break;
 
-				case commandDef.commPrefDraw3:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefDraw3, !mainGameInstance.gameGetPreference(gameEngine.gePrefDraw3));
+				case appDef.CMD_OPT_AUTO_FLIP:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_AUTO_FLIP, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_AUTO_FLIP));
 					break;
 
-				case commandDef.commPrefChange3:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefChange3, !mainGameInstance.gameGetPreference(gameEngine.gePrefChange3));
+				case appDef.CMD_OPT_SHOW_ALL_MOVES:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_SHOW_MOVES, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_SHOW_MOVES));
 					break;
 
-				case commandDef.commPrefChange4:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefChange4, !mainGameInstance.gameGetPreference(gameEngine.gePrefChange4));
+				case appDef.CMD_OPT_FRAME_CARDS:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_FRAME_CARDS, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_FRAME_CARDS));
 					break;
 
-				case commandDef.commPrefChange7:
-					mainGameInstance.gameSetPreference(gameEngine.gePrefChange7, !mainGameInstance.gameGetPreference(gameEngine.gePrefChange7));
+				case appDef.CMD_OPT_MUTE_AUDIO:
+					mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_MUTE_ON, !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_MUTE_ON));
 					break;
 
-				case commandDef.commGameAward:
-					mainGameInstance.gameSetAnimationOn(gameAnimCore.animVictTypeSounds, 
-						!mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeSounds));
+				case appDef.CMD_OPT_ANIMATE_BACKGROUND:
+					mainGameInstance.gameSetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND, 
+						!mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND));
 					break;
 
-				case commandDef.commGameConfetti:
-					mainGameInstance.gameSetAnimationOn(gameAnimCore.animVictTypeConfetti, 
-					    !mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeConfetti));
+				case appDef.CMD_OPT_ANIMATE_CARD_BACK:
+					mainGameInstance.gameSetAnimationOn(gameEngine.GAME_ANIM_CARD_BACK, 
+					    !mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_CARD_BACK));
 					break;
 
-				case commandDef.commGameExplosions:
-					mainGameInstance.gameSetAnimationOn(gameAnimCore.animVictTypeExplosions, 
-						!mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeExplosions));
+				case appDef.CMD_OPT_ANIMATE_FOUNDATION:
+					mainGameInstance.gameSetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION, 
+						!mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION));
 					break;
 
-				case commandDef.commGameStarfield:
-					mainGameInstance.gameSetAnimationOn(gameAnimCore.animVictTypeStarfield, 
-						!mainGameInstance.gameGetAnimationOn(gameAnimCore.animVictTypeStarfield));
+				case appDef.CMD_OPT_ANIMATE_FIRE_FLIES:
+					mainGameInstance.gameSetAnimationOn(gameEngine.GAME_ANIM_FIRE_FLIES, 
+						!mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_FIRE_FLIES));
 					break;
 
-				case commandDef.commPrefFullScreen:
+				case appDef.CMD_VIEW_FULL_SCREEN_MODE:
 
 					//toggle full screen
 					mainSystemProcs.procFullScreen(3);
 					break;
 
-				case commandDef.commMenuMain:
+				case appDef.CMD_VIEW_CHOOSE_GAME:
 					newMenuSelection = MAIN_MENU_CHOOSE;
 					break;
 
-				case commandDef.commMenuBacks:
+				case appDef.CMD_VIEW_CARD_BACK:
 					newMenuSelection = MAIN_MENU_CARD_BACKS;
 					break;
 
-				case commandDef.commMenuPrefs:
+				case appDef.CMD_VIEW_OPTIONS:
 					newMenuSelection = MAIN_MENU_PREFS;
 					break;
 
-				case commandDef.commMenuStats:
+				case appDef.CMD_VIEW_FULL_SCREEN:
 					newMenuSelection = MAIN_MENU_MONITOR;
 					break;
 
-				case commandDef.commHelpMain:
+				case appDef.CMD_VIEW_HELP:
 					newMenuSelection = MAIN_MENU_HELP;
 					break;
 
-				case commandDef.commHelpRule:
+				case appDef.CMD_VIEW_HELP_TEXT:
 					newMenuSelection = MAIN_MENU_HELP;
 					newHelpTopic = MAIN_MENU_HELP_TEXT;
 					break;
 
-				case commandDef.commHelpScreen:
+				case appDef.CMD_VIEW_HELP_VIEW:
 					newMenuSelection = MAIN_MENU_HELP;
 					newHelpTopic = MAIN_MENU_HELP_VIEW;
 					break;
 
-				case commandDef.commHelpKey:
+				case appDef.CMD_VIEW_HELP_INFO:
 					newMenuSelection = MAIN_MENU_HELP;
 					newHelpTopic = MAIN_MENU_HELP_KEYS;
 					break;
@@ -547,8 +547,8 @@ namespace solitaire.engine
 			}
 
 			//process for new game at end because of the menu hiding stuff
-			if (command >= commandDef.commKitMain0)
-				mainStartGame(command - commandDef.commKitMain0);
+			if (command >= appDef.CMD_GAMES_LIST)
+				mainStartGame(command - appDef.CMD_GAMES_LIST);
 
 			//do we want to toggle this one?
 			if (newMenuSelection >= 0)
@@ -572,7 +572,7 @@ namespace solitaire.engine
 
 					//get back to the game for next animation
 					if (!mainInSplash)
-						mainGameInstance.gameSetCamera(gameCamData.cameraTypeLife);
+						mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
 				}
 				else
 				{
@@ -585,7 +585,7 @@ namespace solitaire.engine
 					if (mainMenuSelection == MAIN_MENU_CHOOSE)
 					{
 						//line up to current game
-						if (mainApp.app == appDef.appClassic)
+						if (mainApp.app == appDef.APP_SOLITAIRE_FOREVER)
 						{
 							// Only the classic app lines the chooser up with the current game.
 							// listGetName must return a non-empty name, because its first letter
@@ -607,7 +607,7 @@ namespace solitaire.engine
 
 					//only want to go to menu cam if a game is in progress
 					if (!mainInSplash)
-						mainGameInstance.gameSetCamera(gameCamData.cameraTypeMenu);
+						mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
 				}
 			}
 		}

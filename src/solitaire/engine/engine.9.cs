@@ -3,14 +3,11 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms.VisualStyles;
 
-using O_touchable = solitaire.engine.touchable;
 using O_thread = System.Windows.Forms.Timer;
 using O_sound_play = System.Media.SoundPlayer;
 using O_stopwatch = System.Diagnostics.Stopwatch;
 using O_random = System.Random;
 using O_color = System.Drawing.Color;
-using O_scene = solitaire.engine.scene;
-using O_graphics = solitaire.engine.graphics;
 
 
 namespace solitaire.engine

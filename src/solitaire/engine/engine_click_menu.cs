@@ -1,8 +1,6 @@
 using System;
 using tools;
 using solitaire;
-using opentkUiButtons;
-using opentkUiButtonSet;
 using OpenTK.Input;
 
 namespace solitaire.engine {
@@ -39,37 +37,37 @@ namespace solitaire.engine {
         // The app index picks the row and the platform index the column of mainStrUrls. Apps not
         // listed use 3 and platforms not listed use 1. This item is tested with the unscaled mouse
         // point, before any anchor is set.
-        if (mainApp.app == solitaire.app.EUCHRE) {
+        if (mainApp.app == appDef.APP_EUCHRE_FOREVER) {
           app = 0;
         }
-        else if (mainApp.app == solitaire.app.CRIBBAGE) {
+        else if (mainApp.app == appDef.APP_CRIBBAGE_FOREVER) {
           app = 1;
         }
-        else if (mainApp.app == solitaire.app.HEARTS) {
+        else if (mainApp.app == appDef.APP_PUZZLES_FOREVER) {
           app = 2;
         }
-        else if (mainApp.app == solitaire.app.SOLITAIRE) {
+        else if (mainApp.app == appDef.APP_KLONDIKE_FOREVER) {
           app = 3;
         }
-        else if (mainApp.app == solitaire.app.CHARTER) {
+        else if (mainApp.app == appDef.APP_SOLITAIRE_FOREVER) {
           app = 4;
         }
         else {
           app = 3;
         }
-        if (mainApp.platform == solitaire.platform.IOS || mainApp.platform == solitaire.platform.IOS_HD) {
+        if (mainApp.platform == appDef.PLAT_IOS || mainApp.platform == appDef.PLAT_IOS) {
           platform = 0;
         }
-        else if (mainApp.platform == solitaire.platform.MAC_OS) {
+        else if (mainApp.platform == appDef.PLAT_MAS) {
           platform = 1;
         }
-        else if (mainApp.platform == solitaire.platform.WIN_OS) {
+        else if (mainApp.platform == appDef.PLAT_WIN) {
           platform = 2;
         }
-        else if (mainApp.platform == solitaire.platform.ANDROID) {
+        else if (mainApp.platform == appDef.PLAT_DROID) {
           platform = 3;
         }
-        else if (mainApp.platform == solitaire.platform.CHROME_OS || mainApp.platform == solitaire.platform.LINUX) {
+        else if (mainApp.platform == appDef.PLAT_UNIX || mainApp.platform == appDef.PLAT_UBUNTU) {
           platform = 4;
         }
         else {
@@ -293,7 +291,7 @@ namespace solitaire.engine {
           }
           // Euchre puts the game list back at the current game, with the letter filter set to that
           // game's first letter.
-          if (mainApp.app == solitaire.app.EUCHRE) {
+          if (mainApp.app == appDef.APP_EUCHRE_FOREVER) {
             mainMenuGameCur = mainGameInstance.gameGetGameIndex();
             mainMenuGameName = mainGames.listGetName(mainMenuGameCur,true,false);
             mainMenuGameLetters[0] = mainMenuGameName[0];
@@ -324,7 +322,7 @@ namespace solitaire.engine {
       mainAnchorX = (mainSetupRect.right + mainSetupRect.left) / 2;
       mouseX = MENU_UNSCALE_X(rawX);
 
-      if (mainApp.app == solitaire.app.SOLITAIRE && mainMenuSelection == MAIN_MENU_CHOOSE) {
+      if (mainApp.app == appDef.APP_KLONDIKE_FOREVER && mainMenuSelection == MAIN_MENU_CHOOSE) {
         // The three Solitaire rule groups have 3, 5 and 2 options, each a run of rects starting at
         // TURN_1, REDEAL_0 and BUILD_ALT. A -1 argument leaves that rule as it is.
         for (cw = 0;cw < 3;cw++) {
@@ -362,11 +360,11 @@ namespace solitaire.engine {
       }
 
       // The choose menu has no clickable items here for Charter or Cribbage.
-      if (mainApp.app == solitaire.app.CHARTER && mainMenuSelection == MAIN_MENU_CHOOSE) {
+      if (mainApp.app == appDef.APP_SOLITAIRE_FOREVER && mainMenuSelection == MAIN_MENU_CHOOSE) {
         return false;
       }
 
-      if (mainApp.app == solitaire.app.CRIBBAGE && mainMenuSelection == MAIN_MENU_CHOOSE) {
+      if (mainApp.app == appDef.APP_CRIBBAGE_FOREVER && mainMenuSelection == MAIN_MENU_CHOOSE) {
         return false;
       }
 
@@ -499,7 +497,7 @@ namespace solitaire.engine {
         }
         if (mouseX >= mainMenuRects[MAIN_MENU_GAME_STATS].left && mouseX < mainMenuRects[MAIN_MENU_GAME_STATS].right && mouseY >= mainMenuRects[MAIN_MENU_GAME_STATS].top && mouseY < mainMenuRects[MAIN_MENU_GAME_STATS].bottom) {
           // Euchre clears the stats of the game shown in the list; other apps pass -1.
-          if (mainApp.app == solitaire.app.EUCHRE) {
+          if (mainApp.app == appDef.APP_EUCHRE_FOREVER) {
             mainGameInstance.gameClearStats(mainMenuGameCur,true);
           }
           else {
@@ -734,7 +732,7 @@ namespace solitaire.engine {
             mouseX = MENU_UNSCALE_X(rawX);
           }
         }
-        else if (mainApp.app != solitaire.app.CRIBBAGE && mainApp.app != solitaire.app.CHARTER) {
+        else if (mainApp.app != appDef.APP_CRIBBAGE_FOREVER && mainApp.app != appDef.APP_SOLITAIRE_FOREVER) {
           // On setups narrower than 384, the view button is anchored at the right.
           if (mainSetupRect.width() < 384) {
             mainAnchorX = mainSetupRect.right;
@@ -762,7 +760,7 @@ namespace solitaire.engine {
       if (!mainSetupOmitRegister && mainMenuSelection == MAIN_MENU_KEY && mouseX >= mainMenuRects[MAIN_MENU_TEXT_BUTTON].left && mouseX < mainMenuRects[MAIN_MENU_TEXT_BUTTON].right && mouseY >= mainMenuRects[MAIN_MENU_TEXT_BUTTON].top && mouseY < mainMenuRects[MAIN_MENU_TEXT_BUTTON].bottom) {
         // Euchre sold through the Mac game store opens mainUrlMGS. Every other case opens
         // mainUrlKagi.
-        if (mainMacGameStore && mainApp.app == solitaire.app.EUCHRE) {
+        if (mainMacGameStore && mainApp.app == appDef.APP_EUCHRE_FOREVER) {
           mainSystemProcs.procLaunchURL(mainUrlMGS);
         }
         else {

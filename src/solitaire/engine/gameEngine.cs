@@ -51,6 +51,12 @@ namespace solitaire.engine {
 		public const int		GAME_FLAG_GAME_LOST								= 0x4;
 		public const int		GAME_FLAG_2D_CURSOR								= 0x8;
 
+		/// <summary>
+		/// gameSetCamera actions: the live camera, and the animating one of menus and splash.
+		/// </summary>
+		public const int		GMEYE_LIVE										= 1;
+		public const int		GMEYE_ANIMATE									= 2;
+
 		public const byte		GAME_ANIM_BACKGROUND							= 0;
 		public const byte		GAME_ANIM_CARD_BACK								= 1;
 		public const byte		GAME_ANIM_FOUNDATION							= 2;
@@ -281,13 +287,13 @@ namespace solitaire.engine {
 			gameGames = theGames;
 			gameRules = theRules;
 
-			if (gameApp.platform == appDef.PLATFORM_ANDROID) {
+			if (gameApp.platform == appDef.PLAT_DROID) {
 				gameSaveWaitTime = 18 * 5;
 			}
-			else if (gameApp.platform == appDef.PLATFORM_IPHONE) {
+			else if (gameApp.platform == appDef.PLAT_IOS) {
 				gameSaveWaitTime = 18 * 5;
 			}
-			else if (gameApp.platform == appDef.PLATFORM_WINDOWS) {
+			else if (gameApp.platform == appDef.PLAT_WIN) {
 				gameSaveWaitTime = 20 * 6;
 			}
 			else {
@@ -315,9 +321,9 @@ namespace solitaire.engine {
 					i++) {
 				// Fireflies default off on Android, Windows and iPhone.
 				if (i == GAME_ANIM_FIRE_FLIES &&
-						(gameApp.platform == appDef.PLATFORM_ANDROID ||
-						gameApp.platform == appDef.PLATFORM_WINDOWS ||
-						gameApp.platform == appDef.PLATFORM_IPHONE)) {
+						(gameApp.platform == appDef.PLAT_DROID ||
+						gameApp.platform == appDef.PLAT_WIN ||
+						gameApp.platform == appDef.PLAT_IOS)) {
 					gameAnimationOn[i] = false;
 				}
 				else {
@@ -351,13 +357,13 @@ namespace solitaire.engine {
 			gameLeapfrog = new leapfrog(theStrings, gameCards);
 			gameTripeaks = new tripeaks(theStrings, gameCards);
 
-			if (gameApp.app == appDef.APP_SOLITAIRE) {
+			if (gameApp.app == appDef.APP_SOLITAIRE_FOREVER) {
 				gameSetGameCore(gameCardsProcs.procGetPrefs().newReadString(gameStrPrefGame, gameDefaultGameName));
 			}
-			else if (gameApp.app == appDef.APP_EUCHRE) {
+			else if (gameApp.app == appDef.APP_EUCHRE_FOREVER) {
 				gameSetGameCore(gameStrEuchre);
 			}
-			else if (gameApp.app == appDef.APP_CRIBBAGE) {
+			else if (gameApp.app == appDef.APP_CRIBBAGE_FOREVER) {
 				gameSetGameCore(gameStrCribbage);
 			}
 			else {
@@ -365,7 +371,7 @@ namespace solitaire.engine {
 			}
 
 			// set game rules if not default - only once on app startup
-			if (gameApp.app == appDef.APP_WHATEVER) {
+			if (gameApp.app == appDef.APP_KLONDIKE_FOREVER) {
 				// Unset keys read as -1, the same "unchanged" marker gameSetKlondikeRules passes.
 				int				wasteNum = gameCardsProcs.procGetPrefs().readInt32(gameStrPrefKlondike[0], -1);
 				int				numDeals = gameCardsProcs.procGetPrefs().readInt32(gameStrPrefKlondike[1], -1);
@@ -620,15 +626,15 @@ namespace solitaire.engine {
 				index = 0;
 				notNewUser = true;
 
-				if (gameApp.app == appDef.APP_SOLITAIRE) {
+				if (gameApp.app == appDef.APP_SOLITAIRE_FOREVER) {
 					wasName = gameCardsProcs.procGetPrefs().newReadString(gameStrPrefGame, gameDefaultGameName);
 
 					fileName = wasName;
 				}
-				else if (gameApp.app == appDef.APP_EUCHRE) {
+				else if (gameApp.app == appDef.APP_EUCHRE_FOREVER) {
 					fileName = gameStrEuchre;
 				}
-				else if (gameApp.app == appDef.APP_CRIBBAGE) {
+				else if (gameApp.app == appDef.APP_CRIBBAGE_FOREVER) {
 					fileName = gameStrCribbage;
 				}
 				else {
@@ -673,20 +679,20 @@ namespace solitaire.engine {
 
 			// define rules
 			procData = new gameProc();
-			procData.action = gameProc.PROC_INIT_VARIATION;
+			procData.action = gameProc.ACTION_INIT_GAME;
 			i = gameGetGameEngine(gameGameIndex);
 			// Montana, open Decade and Fifteens v2 share an engine object with another id, so
 			// variation 1 is how the shared engine tells them apart.
 			if (gameGameIndex >= 0 &&
-					i == gameList.ENGINE_MONTANA) {
+					i == gameList.MAIN_ENGINE_MONTANA_GAPS) {
 				procData.variation = 1;
 			}
 			else if (gameGameIndex >= 0 &&
-					i == gameList.ENGINE_DECADE_V2) {
+					i == gameList.MAIN_ENGINE_DECADE_OPEN) {
 				procData.variation = 1;
 			}
 			else if (gameGameIndex >= 0 &&
-					i == gameList.ENGINE_FIFTEENS_V2) {
+					i == gameList.MAIN_ENGINE_FIFTEENS_V2) {
 				procData.variation = 1;
 			}
 			else {
@@ -698,8 +704,8 @@ namespace solitaire.engine {
 			procData.usesAutoPlay = true;
 			procData.canEditGame = false;
 			procData.usesPlayFromFoun = true;
-			if (gameApp.app == appDef.APP_CRIBBAGE ||
-					gameApp.app == appDef.APP_EUCHRE) {
+			if (gameApp.app == appDef.APP_CRIBBAGE_FOREVER ||
+					gameApp.app == appDef.APP_EUCHRE_FOREVER) {
 				// Unregistered Cribbage and Euchre are forced to variation 1, whatever the engine
 				// id chose.
 				if (gameCardsProcs.procGetValue(REQUEST_REGISTERED) == 0) {
@@ -716,7 +722,7 @@ namespace solitaire.engine {
 
 			// Stored preferences are pushed after init, so the variant's own defaults never
 			// override them.
-			procData.action = gameProc.PROC_SET_PREFS;
+			procData.action = gameProc.ACTION_PREFS;
 			procData.easy = gamePrefs[GAME_PREF_EASY];
 			procData.autoPlay = gamePrefs[GAME_PREF_AUTO_PLAY];
 			procData.playFromFoun = gamePrefs[GAME_PREF_PLAY_FROM_FOUN];
@@ -731,8 +737,8 @@ namespace solitaire.engine {
 
 			gameGameHasBegun = false;
 
-			if (gameApp.app == appDef.APP_CRIBBAGE ||
-					gameApp.app == appDef.APP_EUCHRE) {
+			if (gameApp.app == appDef.APP_CRIBBAGE_FOREVER ||
+					gameApp.app == appDef.APP_EUCHRE_FOREVER) {
 				if (!gameDoingLoad &&
 						!notNewUser &&
 						gameCardsProcs.procGetValue(REQUEST_REGISTERED) == 0) {
@@ -794,8 +800,8 @@ namespace solitaire.engine {
 				gameCardsProcs.procGetPrefs().writeInt32(gameGameName + gameStrPrefStatNum, gameGamesPlayed);
 				gameCardsProcs.procGetPrefs().writeInt32(gameGameName + gameStrPrefStatWon, gameGamesWon);
 				gameCardsProcs.procGetPrefs().writeInt32(gameGameName + gameStrPrefStatTotal, gameTotalScore);
-				if (gameEngine == gameList.ENGINE_CRIBBAGE ||
-						gameEngine == gameList.ENGINE_EUCHRE) {
+				if (gameEngine == gameList.MAIN_ENGINE_CRIBBAGE ||
+						gameEngine == gameList.MAIN_ENGINE_EUCHRE) {
 					gameCardsProcs.procGetPrefs().writeInt32(gameGameName + gameStrPrefStatOpp, gameTotalOppScore);
 				}
 			}
@@ -828,10 +834,10 @@ namespace solitaire.engine {
 			char							chr_0 = '\0';
 			char							chr_1 = '\0';
 
-			if (gameApp.app == appDef.APP_WHATEVER) {
+			if (gameApp.app == appDef.APP_KLONDIKE_FOREVER) {
 				return true;
 			}
-			if (gameApp.app != appDef.APP_SOLITAIRE) {
+			if (gameApp.app != appDef.APP_SOLITAIRE_FOREVER) {
 				return false;
 			}
 			if (gameGameName == null) {
@@ -881,7 +887,7 @@ namespace solitaire.engine {
 			int								result;
 
 			result = gameCommandDataIO(
-						gameProc.DATA_CARD_SUIT,
+						gameProc.DATA_IO_BUILD_DIR,
 						gameProc.DATA_CARD_SUIT_BUILD_DIRECTION,
 						cardIndex,
 						false);
@@ -954,43 +960,43 @@ namespace solitaire.engine {
 
 			engine = gameGetGameEngine(gameIndex);
 			switch (engine) {
-			case gameList.ENGINE_SOLITAIRE:
+			case gameList.MAIN_ENGINE_GENERIC:
 				gameRules = this.gameRules.newRulesForGameDef(gameGames.listGetGameData(gameIndex), null);
 				break;
-			case gameList.ENGINE_CRIBBAGE:
+			case gameList.MAIN_ENGINE_CRIBBAGE:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesCribbage);
 				break;
-			case gameList.ENGINE_DECADE:
+			case gameList.MAIN_ENGINE_DECADE:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesDecade);
 				break;
-			case gameList.ENGINE_EUCHRE:
+			case gameList.MAIN_ENGINE_EUCHRE:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesEuchre);
 				break;
-			case gameList.ENGINE_FIFTEENS_V1:
+			case gameList.MAIN_ENGINE_FIFTEENS:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesFifteens);
 				break;
-			case gameList.ENGINE_FIFTEENS_V2:
+			case gameList.MAIN_ENGINE_FIFTEENS_V2:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesFifteensV2);
 				break;
-			case gameList.ENGINE_MONTANA:
+			case gameList.MAIN_ENGINE_MONTANA_GAPS:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesGaps);
 				break;
-			case gameList.ENGINE_LEAPFROG:
+			case gameList.MAIN_ENGINE_LEAPFROG:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesLeapfrog);
 				break;
-			case gameList.ENGINE_GLEJAN:
+			case gameList.MAIN_ENGINE_MONTANA:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesMontana);
 				break;
-			case gameList.ENGINE_MONTE_CARLO:
+			case gameList.MAIN_ENGINE_MONTE:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesMonteCarlo);
 				break;
-			case gameList.ENGINE_DECADE_V2:
+			case gameList.MAIN_ENGINE_DECADE_OPEN:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesOpenDecade);
 				break;
-			case gameList.ENGINE_PYRAMID:
+			case gameList.MAIN_ENGINE_PYRAMID:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesPyramid);
 				break;
-			case gameList.ENGINE_TRIPEAKS:
+			case gameList.MAIN_ENGINE_TRIPEAKS:
 				gameRules = gameCardsProcs.newTextFromFile(gameStrRulesTripeaks);
 				break;
 			default:
@@ -1046,7 +1052,7 @@ namespace solitaire.engine {
 			gameAKAPrevIndex = gameIndex;
 
 			procData = new gameProc();
-			procData.action = gameProc.PROC_GET_ALIAS;
+			procData.action = gameProc.ACTION_GET_AKA_NAMES;
 			procData.text = null;
 			procData.variation = 0;
 			gameExecuteCommand(procData, gameIndex);
@@ -1090,8 +1096,8 @@ namespace solitaire.engine {
 
 			gameEngine = gameGetGameEngine(gameGameIndex);
 			bool ok;
-			if (gameApp.app == appDef.APP_CRIBBAGE ||
-					gameApp.app == appDef.APP_EUCHRE) {
+			if (gameApp.app == appDef.APP_CRIBBAGE_FOREVER ||
+					gameApp.app == appDef.APP_EUCHRE_FOREVER) {
 				ok = true;
 			}
 			else {
@@ -1113,8 +1119,8 @@ namespace solitaire.engine {
 				string					gameName;
 
 				procData = new gameProc();
-				procData.action = gameProc.PROC_DATA_IO;
-				procData.whatData = gameProc.DATA_GAME_MAX_SCORE;
+				procData.action = gameProc.ACTION_DATA_IO;
+				procData.whatData = gameProc.DATA_IO_MAX_SCORE;
 				procData.whatValue = 0;
 				procData.userData = 0;
 				gameExecuteCommand(procData, gameIndex);
@@ -1126,8 +1132,8 @@ namespace solitaire.engine {
 				totGames = gameCardsProcs.procGetPrefs().readInt32(gameName + gameStrPrefStatNum, 0);
 				winCount = gameCardsProcs.procGetPrefs().readInt32(gameName + gameStrPrefStatWon, 0);
 				totScore = gameCardsProcs.procGetPrefs().readInt32(gameName + gameStrPrefStatTotal, 0);
-				if (gameEngine == gameList.ENGINE_CRIBBAGE ||
-						gameEngine == gameList.ENGINE_EUCHRE) {
+				if (gameEngine == gameList.MAIN_ENGINE_CRIBBAGE ||
+						gameEngine == gameList.MAIN_ENGINE_EUCHRE) {
 					totOppScore = gameCardsProcs.procGetPrefs().readInt32(gameName + gameStrPrefStatOpp, 0);
 				}
 				else {
@@ -1337,8 +1343,8 @@ namespace solitaire.engine {
 			gameCardsProcs.procGetPrefs().deletePref(gameName + gameStrPrefStatWon, false);
 			gameCardsProcs.procGetPrefs().deletePref(gameName + gameStrPrefStatTotal, false);
 			gameEngine = gameGetGameEngine(gameIndex);
-			if (gameEngine == gameList.ENGINE_CRIBBAGE ||
-					gameEngine == gameList.ENGINE_EUCHRE) {
+			if (gameEngine == gameList.MAIN_ENGINE_CRIBBAGE ||
+					gameEngine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameCardsProcs.procGetPrefs().deletePref(gameName + gameStrPrefStatOpp, false);
 			}
 
@@ -1371,17 +1377,17 @@ namespace solitaire.engine {
 			}
 
 			engine = gameGetGameEngine(gameIndex);
-			if (procData.action == gameProc.PROC_GET_ALIAS) {
+			if (procData.action == gameProc.ACTION_GET_AKA_NAMES) {
 				// For alias requests the variation is forced here from the engine id, overriding
 				// whatever the caller set. The engine ids sharing an engine object are told apart
 				// by variation 1.
-				if (engine == gameList.ENGINE_MONTANA) {
+				if (engine == gameList.MAIN_ENGINE_MONTANA_GAPS) {
 					procData.variation = 1;
 				}
-				else if (engine == gameList.ENGINE_DECADE_V2) {
+				else if (engine == gameList.MAIN_ENGINE_DECADE_OPEN) {
 					procData.variation = 1;
 				}
-				else if (engine == gameList.ENGINE_FIFTEENS_V2) {
+				else if (engine == gameList.MAIN_ENGINE_FIFTEENS_V2) {
 					procData.variation = 1;
 				}
 				else {
@@ -1389,68 +1395,68 @@ namespace solitaire.engine {
 				}
 			}
 			theGame = gameGames.listGetGameData(gameIndex);
-			if (engine == gameList.ENGINE_SOLITAIRE) {
+			if (engine == gameList.MAIN_ENGINE_GENERIC) {
 				gameGeneric.genericMain(
 					theGame,
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_CRIBBAGE) {
+			else if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				gameCribbage.cribbageMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_EUCHRE) {
+			else if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameEuchre.euchreMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_PYRAMID) {
+			else if (engine == gameList.MAIN_ENGINE_PYRAMID) {
 				gamePyramid.pyramidMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_GLEJAN) {
+			else if (engine == gameList.MAIN_ENGINE_MONTANA) {
 				gameMontana.montanaMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_MONTANA) {
+			else if (engine == gameList.MAIN_ENGINE_MONTANA_GAPS) {
 				gameMontana.montanaMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_DECADE_V2) {
+			else if (engine == gameList.MAIN_ENGINE_DECADE_OPEN) {
 				gameDecade.decadeMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_DECADE) {
+			else if (engine == gameList.MAIN_ENGINE_DECADE) {
 				gameDecade.decadeMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_FIFTEENS_V1) {
+			else if (engine == gameList.MAIN_ENGINE_FIFTEENS) {
 				gameFifteens.fifteensMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_FIFTEENS_V2) {
+			else if (engine == gameList.MAIN_ENGINE_FIFTEENS_V2) {
 				gameFifteens.fifteensMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_MONTE_CARLO) {
+			else if (engine == gameList.MAIN_ENGINE_MONTE) {
 				gameMonte.monteMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_LEAPFROG) {
+			else if (engine == gameList.MAIN_ENGINE_LEAPFROG) {
 				gameLeapfrog.leapfrogMain(
 					procData,
 					gameCurTick);
 			}
-			else if (engine == gameList.ENGINE_TRIPEAKS) {
+			else if (engine == gameList.MAIN_ENGINE_TRIPEAKS) {
 				gameTripeaks.tripeaksMain(
 					procData,
 					gameCurTick);
@@ -1463,7 +1469,7 @@ namespace solitaire.engine {
 			}
 
 			// extract current game from alias list if alias requested
-			if (procData.action != gameProc.PROC_GET_ALIAS) {
+			if (procData.action != gameProc.ACTION_GET_AKA_NAMES) {
 				return;
 			}
 			// Only games with an owner in gameList get their alias text rewritten. Others keep the
@@ -1550,21 +1556,21 @@ namespace solitaire.engine {
 			int								engine;
 			
 			engine = gameGetGameEngine(gameGameIndex);
-			if (engine == gameList.ENGINE_CRIBBAGE) {
+			if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				gameCribbage.cribbage2DDraw(gameRender, gamePlayBounds.top, gamePlayBounds.left, gamePlayBounds.bottom, gamePlayBounds.right, inSplash);
 				return;
 			}
-			else if (engine == gameList.ENGINE_EUCHRE) {
+			else if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameEuchre.euchre2DDraw(gameRender, gamePlayBounds.top, gamePlayBounds.left, gamePlayBounds.bottom, gamePlayBounds.right, inSplash);
 				return;
 			}
-			else if (engine == gameList.ENGINE_DECADE ||
-					engine == gameList.ENGINE_DECADE_V2) {
+			else if (engine == gameList.MAIN_ENGINE_DECADE ||
+					engine == gameList.MAIN_ENGINE_DECADE_OPEN) {
 				gameDecade.decade2DDraw(gameRender, gamePlayBounds.top, gamePlayBounds.left, gamePlayBounds.bottom, gamePlayBounds.right, inSplash);
 				return;
 			}
-			else if (engine == gameList.ENGINE_FIFTEENS_V1 ||
-					engine == gameList.ENGINE_FIFTEENS_V2) {
+			else if (engine == gameList.MAIN_ENGINE_FIFTEENS ||
+					engine == gameList.MAIN_ENGINE_FIFTEENS_V2) {
 				gameFifteens.fifteens2DDraw(gameRender, gamePlayBounds.top, gamePlayBounds.left, gamePlayBounds.bottom, gamePlayBounds.right, inSplash);
 				return;
 			}
@@ -1640,10 +1646,10 @@ namespace solitaire.engine {
 
 			flags = 0;
 			engine = gameGetGameEngine(gameGameIndex);
-			if (engine == gameList.ENGINE_EUCHRE) {
+			if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 				toggled = gameEuchre.euchre2DClick(gameClick2DX, gameClick2DY, euchre.EUCHRE_2D_CLICK_IDLING);
 			}
-			else if (engine == gameList.ENGINE_CRIBBAGE) {
+			else if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				toggled = gameCribbage.cribbage2DClick(gameClick2DX, gameClick2DY, cribbage.CRIBBAGE_2D_CLICK_IDLING);
 			}
 			else {
@@ -1654,7 +1660,7 @@ namespace solitaire.engine {
 			}
 
 			procData = new gameProc();
-			procData.action = gameProc.PROC_IDLE;
+			procData.action = gameProc.ACTION_IDLE;
 
 			procData.curScore = 0;
 			procData.maxScore = 0;
@@ -1695,8 +1701,8 @@ namespace solitaire.engine {
 				}
 			}
 
-			if (engine == gameList.ENGINE_EUCHRE ||
-					engine == gameList.ENGINE_CRIBBAGE) {
+			if (engine == gameList.MAIN_ENGINE_EUCHRE ||
+					engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				// For Euchre and Cribbage, PROC_IDLE returns the opponent score in mouseX.
 				gameCurOppScore = procData.mouseX;
 			}
@@ -1776,10 +1782,10 @@ namespace solitaire.engine {
 			if (numClicks == 98 || numClicks == 99) {
 				if (numClicks == 99) {
 					engine = gameGetGameEngine(gameGameIndex);
-					if (engine == gameList.ENGINE_PYRAMID ||
-							engine == gameList.ENGINE_MONTANA ||
-							engine == gameList.ENGINE_GLEJAN ||
-							engine == gameList.ENGINE_TRIPEAKS) {
+					if (engine == gameList.MAIN_ENGINE_PYRAMID ||
+							engine == gameList.MAIN_ENGINE_MONTANA_GAPS ||
+							engine == gameList.MAIN_ENGINE_MONTANA ||
+							engine == gameList.MAIN_ENGINE_TRIPEAKS) {
 						numClicks = 100;
 					}
 				}
@@ -1831,12 +1837,12 @@ namespace solitaire.engine {
 			// no further.
 			if (!rightClick) {
 				engine = gameGetGameEngine(gameGameIndex);
-				if (engine == gameList.ENGINE_EUCHRE) {
+				if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 					if (gameEuchre.euchre2DClick(gameClick2DX, gameClick2DY, euchre.EUCHRE_2D_CLICK_DOWN)) {
 						return;
 					}
 				}
-				else if (engine == gameList.ENGINE_CRIBBAGE) {
+				else if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 					if (gameCribbage.cribbage2DClick(gameClick2DX, gameClick2DY, cribbage.CRIBBAGE_2D_CLICK_DOWN)) {
 						return;
 					}
@@ -1853,7 +1859,7 @@ namespace solitaire.engine {
 						rightClick,
 						modifier) && !rightClick) {
 				procData = new gameProc();
-				procData.action = gameProc.PROC_2D_MOUSE;
+				procData.action = gameProc.ACTION_CLICK;
 				procData.x = gameClick3DX;
 				procData.y = gameClick3DY;
 				if (modifier) {
@@ -1896,12 +1902,12 @@ namespace solitaire.engine {
 
 			if (!rightClick) {
 				engine = gameGetGameEngine(gameGameIndex);
-				if (engine == gameList.ENGINE_EUCHRE) {
+				if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 					if (gameEuchre.euchre2DClick(gameClick2DX, gameClick2DY, euchre.EUCHRE_2D_CLICK_UP)) {
 						return;
 					}
 				}
-				else if (engine == gameList.ENGINE_CRIBBAGE) {
+				else if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 					if (gameCribbage.cribbage2DClick(gameClick2DX, gameClick2DY, cribbage.CRIBBAGE_2D_CLICK_UP)) {
 						return;
 					}
@@ -1940,7 +1946,7 @@ namespace solitaire.engine {
 			// Right clicks reach only the cards layer, never the variant.
 			if (!rightClick) {
 				procData = new gameProc();
-				procData.action = gameProc.PROC_2D_MOUSE;
+				procData.action = gameProc.ACTION_CLICK;
 				procData.x = gameClick3DX;
 				procData.y = gameClick3DY;
 				procData.modifier = 0;
@@ -2094,7 +2100,7 @@ namespace solitaire.engine {
 					}
 
 					procData = new gameProc();
-					procData.action = gameProc.PROC_STATE_SAVE;
+					procData.action = gameProc.ACTION_SAVE;
 					procData.prefs = prefs;
 					gameExecuteCommand(procData, -1);
 
@@ -2179,7 +2185,7 @@ namespace solitaire.engine {
 			}
 
 			procData = new gameProc();
-			procData.action = gameProc.PROC_STATE_LOAD;
+			procData.action = gameProc.ACTION_LOAD;
 			procData.prefs = prefs;
 			gameExecuteCommand(procData, -1);
 
@@ -2232,7 +2238,7 @@ namespace solitaire.engine {
 
 			procData = new gameProc();
 
-			procData.action = gameProc.PROC_UNDO_REDO;
+			procData.action = gameProc.ACTION_UNDO_REDO;
 			procData.userData1 = value1;
 			procData.userData2 = value2;
 			procData.trueUndoElseRedo = true;
@@ -2260,7 +2266,7 @@ namespace solitaire.engine {
 
 			procData = new gameProc();
 
-			procData.action = gameProc.PROC_UNDO_REDO;
+			procData.action = gameProc.ACTION_UNDO_REDO;
 			procData.userData1 = value1;
 			procData.userData2 = value2;
 			procData.trueUndoElseRedo = false;
@@ -2291,7 +2297,7 @@ namespace solitaire.engine {
 			gameProc						procData;
 
 			procData = new gameProc();
-			procData.action = gameProc.PROC_DATA_IO;
+			procData.action = gameProc.ACTION_DATA_IO;
 			procData.whatData = whatData;
 			procData.whatValue = whatValue;
 			procData.userData = userData;
@@ -2317,7 +2323,7 @@ namespace solitaire.engine {
 				noDrop[0] = false;
 			}
 
-			procData.action = gameProc.PROC_CARD_MOVE;
+			procData.action = gameProc.ACTION_CAN_CARD_MOVE;
 			procData.cardIndex = cardIndex;
 			procData.cardArray = cardArray;
 			procData.noDrop = noDrop;
@@ -2340,7 +2346,7 @@ namespace solitaire.engine {
 
 			procData = new gameProc();
 
-			procData.action = gameProc.PROC_LEGALIZE;
+			procData.action = gameProc.ACTION_LEGALIZE_MOVE;
 			procData.cardArray = cardArray;
 			procData.moveXY = moveXY;
 			procData.count = count;
@@ -2362,7 +2368,7 @@ namespace solitaire.engine {
 
 			procData = new gameProc();
 
-			procData.action = gameProc.PROC_ANIM_IDLE;
+			procData.action = gameProc.ACTION_ANIME_IDLE;
 			procData.cardArray = cardArray;
 			procData.xy = offsetXY;
 			procData.result = false;
@@ -2379,7 +2385,7 @@ namespace solitaire.engine {
 
 			procData = new gameProc();
 
-			procData.action = gameProc.PROC_2D_MOUSE;
+			procData.action = gameProc.ACTION_CLICK;
 			// -9999 marks this call apart from a real click and from the -8888 used by
 			// gameDoAutoMove.
 			procData.x = -9999;
@@ -2444,7 +2450,7 @@ namespace solitaire.engine {
 			gameCardsProcs.procGetPrefs().writeBoolean(gameStrPrefOpts[what], gamePrefs[what]);
 			if (changed) {
 				procData = new gameProc();
-				procData.action = gameProc.PROC_SET_PREFS;
+				procData.action = gameProc.ACTION_PREFS;
 				procData.easy = gamePrefs[GAME_PREF_EASY];
 				procData.autoPlay = gamePrefs[GAME_PREF_AUTO_PLAY];
 				procData.playFromFoun = gamePrefs[GAME_PREF_PLAY_FROM_FOUN];
@@ -2486,46 +2492,46 @@ namespace solitaire.engine {
 			}
 
 			engine = gameGetGameEngine(gameGameIndex);
-			if (engine == gameList.ENGINE_SOLITAIRE) {
+			if (engine == gameList.MAIN_ENGINE_GENERIC) {
 				gameGeneric.genericAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_CRIBBAGE) {
+			if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				gameCribbage.cribbageAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_EUCHRE) {
+			if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameEuchre.euchreAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_PYRAMID) {
+			if (engine == gameList.MAIN_ENGINE_PYRAMID) {
 				gamePyramid.pyramidAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_GLEJAN ||
-					engine == gameList.ENGINE_MONTANA) {
+			if (engine == gameList.MAIN_ENGINE_MONTANA ||
+					engine == gameList.MAIN_ENGINE_MONTANA_GAPS) {
 				gameMontana.montanaAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_DECADE ||
-					engine == gameList.ENGINE_DECADE_V2) {
+			if (engine == gameList.MAIN_ENGINE_DECADE ||
+					engine == gameList.MAIN_ENGINE_DECADE_OPEN) {
 				gameDecade.decadeAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_FIFTEENS_V1 ||
-					engine == gameList.ENGINE_FIFTEENS_V2) {
+			if (engine == gameList.MAIN_ENGINE_FIFTEENS ||
+					engine == gameList.MAIN_ENGINE_FIFTEENS_V2) {
 				gameFifteens.fifteensAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_MONTE_CARLO) {
+			if (engine == gameList.MAIN_ENGINE_MONTE) {
 				gameMonte.monteAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_LEAPFROG) {
+			if (engine == gameList.MAIN_ENGINE_LEAPFROG) {
 				gameLeapfrog.leapfrogAlertProc(resultIsYes);
 				return;
 			}
-			if (engine == gameList.ENGINE_TRIPEAKS) {
+			if (engine == gameList.MAIN_ENGINE_TRIPEAKS) {
 				gameTripeaks.tripeaksAlertProc(resultIsYes);
 				return;
 			}
@@ -2536,46 +2542,46 @@ namespace solitaire.engine {
 			int								engine;
 
 			engine = gameGetGameEngine(gameGameIndex);
-			if (engine == gameList.ENGINE_SOLITAIRE) {
+			if (engine == gameList.MAIN_ENGINE_GENERIC) {
 				gameGeneric.genericAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_CRIBBAGE) {
+			if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				gameCribbage.cribbageAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_EUCHRE) {
+			if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameEuchre.euchreAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_PYRAMID) {
+			if (engine == gameList.MAIN_ENGINE_PYRAMID) {
 				gamePyramid.pyramidAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_GLEJAN ||
-					engine == gameList.ENGINE_MONTANA) {
+			if (engine == gameList.MAIN_ENGINE_MONTANA ||
+					engine == gameList.MAIN_ENGINE_MONTANA_GAPS) {
 				gameMontana.montanaAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_DECADE ||
-					engine == gameList.ENGINE_DECADE_V2) {
+			if (engine == gameList.MAIN_ENGINE_DECADE ||
+					engine == gameList.MAIN_ENGINE_DECADE_OPEN) {
 				gameDecade.decadeAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_FIFTEENS_V1 ||
-					engine == gameList.ENGINE_FIFTEENS_V2) {
+			if (engine == gameList.MAIN_ENGINE_FIFTEENS ||
+					engine == gameList.MAIN_ENGINE_FIFTEENS_V2) {
 				gameFifteens.fifteensAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_MONTE_CARLO) {
+			if (engine == gameList.MAIN_ENGINE_MONTE) {
 				gameMonte.monteAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_LEAPFROG) {
+			if (engine == gameList.MAIN_ENGINE_LEAPFROG) {
 				gameLeapfrog.leapfrogAnimEndProc(cardArray);
 				return;
 			}
-			if (engine == gameList.ENGINE_TRIPEAKS) {
+			if (engine == gameList.MAIN_ENGINE_TRIPEAKS) {
 				gameTripeaks.tripeaksAnimEndProc(cardArray);
 				return;
 			}
@@ -3083,19 +3089,19 @@ namespace solitaire.engine {
 			if (gameGameName == null) {
 				gameCameraCornerSize = 0;
 			}
-			else if (engine == gameList.ENGINE_CRIBBAGE) {
+			else if (engine == gameList.MAIN_ENGINE_CRIBBAGE) {
 				gameCameraCornerSize = 0;
 			}
-			else if (engine == gameList.ENGINE_EUCHRE) {
+			else if (engine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameCameraCornerSize = 0;
 			}
-			else if (engine == gameList.ENGINE_PYRAMID) {
+			else if (engine == gameList.MAIN_ENGINE_PYRAMID) {
 				gameCameraCornerSize = 20;
 			}
-			else if (engine == gameList.ENGINE_MONTANA || engine == gameList.ENGINE_GLEJAN) {
+			else if (engine == gameList.MAIN_ENGINE_MONTANA_GAPS || engine == gameList.MAIN_ENGINE_MONTANA) {
 				gameCameraCornerSize = 10;
 			}
-			else if (engine == gameList.ENGINE_TRIPEAKS) {
+			else if (engine == gameList.MAIN_ENGINE_TRIPEAKS) {
 				gameCameraCornerSize = 0;
 			}
 			else if (count == 6 &&
@@ -3162,7 +3168,7 @@ namespace solitaire.engine {
 			if (fileName == null) {
 				if (gameGameName != null) {
 					procData = new gameProc();
-					procData.action = gameProc.PROC_EXIT_VARIATION;
+					procData.action = gameProc.ACTION_EXIT;
 					gameExecuteCommand(procData, -1);
 					procData = null;
 				}
@@ -3199,7 +3205,7 @@ namespace solitaire.engine {
 				gameGameName = gameUndefinedGameName;
 			}
 
-			if (gameApp.app == appDef.APP_SOLITAIRE) {
+			if (gameApp.app == appDef.APP_SOLITAIRE_FOREVER) {
 				gameCardsProcs.procGetPrefs().writeString(gameStrPrefGame, gameGameName);
 			}
 
@@ -3214,8 +3220,8 @@ namespace solitaire.engine {
 			gameGamesPlayed = gameCardsProcs.procGetPrefs().readInt32(gameGameName + gameStrPrefStatNum, 0);
 			gameGamesWon = gameCardsProcs.procGetPrefs().readInt32(gameGameName + gameStrPrefStatWon, 0);
 			gameTotalScore = gameCardsProcs.procGetPrefs().readInt32(gameGameName + gameStrPrefStatTotal, 0);
-			if (engine == gameList.ENGINE_CRIBBAGE ||
-					engine == gameList.ENGINE_EUCHRE) {
+			if (engine == gameList.MAIN_ENGINE_CRIBBAGE ||
+					engine == gameList.MAIN_ENGINE_EUCHRE) {
 				gameTotalOppScore = gameCardsProcs.procGetPrefs().readInt32(gameGameName + gameStrPrefStatOpp, 0);
 			}
 		}
@@ -3312,7 +3318,7 @@ namespace solitaire.engine {
 			gameProc						procData;
 
 			procData = new gameProc();
-			procData.action = gameProc.PROC_2D_MOUSE;
+			procData.action = gameProc.ACTION_CLICK;
 			procData.x = -8888;
 			procData.y = -8888;
 			procData.modifier = 0;

@@ -5,6 +5,10 @@ namespace solitaire.games
     /// </summary>
     class cribbage
     {
+        public const int CRIBBAGE_2D_CLICK_IDLING = 0;
+        public const int CRIBBAGE_2D_CLICK_DOWN = 1;
+        public const int CRIBBAGE_2D_CLICK_UP = 2;
+
         public cribbage(solitaire.engine.appStrings strings, solitaire.engine.cards cardsEngine)
         {
         }

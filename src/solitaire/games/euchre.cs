@@ -17,6 +17,10 @@ namespace solitaire.games
     {
         #region Constants
         // Standard constants.
+        // Actions of euchre2DClick: movement, press and release.
+        public const int EUCHRE_2D_CLICK_IDLING = 0;
+        public const int EUCHRE_2D_CLICK_DOWN = 1;
+        public const int EUCHRE_2D_CLICK_UP = 2;
         private const int EUCHRE_SCORE_HEIGHT = 25;
         /// <summary>
         /// Layout is in board pixels on a 456 by 350 board. The player's row is at y 225 and the

@@ -5,6 +5,9 @@ namespace solitaire.games {
 	/// </summary>
 	class gameDef {
 
+		// A random seed that is no seed: gameSetGame asks the host for a new one.
+		public const int GMST_BAD = -1;
+
 		//Used with card addition sequence fields
 		public const int NO_DIR = 0;
 		/// <summary>

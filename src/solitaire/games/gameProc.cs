@@ -33,6 +33,11 @@ namespace solitaire.games
         public const int DATA_IO_BUILD_DIR = 1;
         public const int DATA_IO_MAX_SCORE = 2;
         public const int DATA_IO_NUM = 3;
+        /// <summary>
+        /// whatValue asked of DATA_IO_BUILD_DIR, and the bit of the answer that says the build runs downward.
+        /// </summary>
+        public const int DATA_CARD_SUIT_BUILD_DIRECTION = 0;
+        public const int DATA_BUILD_DIRECTION_INVERTED = 1;
         public int action;
         /// <summary>
         /// Stored as a byte, so only 0 to 255 fit.

@@ -1,4 +1,3 @@
-using tools.geom;
 
 
 namespace tools.common
@@ -21,6 +20,8 @@ namespace tools.common
 		public const int POLY_DRAW_FILL     =0x0002;
 		public const int POLY_DRAW_FRAME    =0x0004;
 		public const int POLY_DRAW_NO_BLEND =0x0080;
+		//
+		public const int NUM_POINTS_TRIANGLE =3;
 
 		public int[]   ptX;
 		public int[]   ptY;

@@ -174,10 +174,10 @@ namespace tools.common
             renderPoly.numPoints = 4;
             renderPoly.texDecal = false;
             renderPoly.multiColors = false;
-            renderPoly.drawFlags = polyDef.DRAWFLAG_2D | polyDef.DRAWFLAG_FILLED;
+            renderPoly.drawFlags = polyDef.POLY_DRAW_2D | polyDef.POLY_DRAW_FILL;
             if (noMask)
             {
-                renderPoly.drawFlags |= polyDef.DRAWFLAG_NO_MASK;
+                renderPoly.drawFlags |= polyDef.POLY_DRAW_NO_BLEND;
             }
 
             if (colorRGBA != null)
@@ -384,20 +384,20 @@ namespace tools.common
 
             if (this.renderPolys3D)
             {
-                renderGL.glVertexPointer(3, All.Float, 0, this.renderArrayVertex, this.vertexCount);
+                renderGL.glVertexPointer(3, myGL.GL_FLOAT, 0, this.renderArrayVertex, this.vertexCount);
             }
             else
             {
-                renderGL.glVertexPointer(2, All.Float, 0, this.renderArrayVertex, this.vertexCount);
+                renderGL.glVertexPointer(2, myGL.GL_FLOAT, 0, this.renderArrayVertex, this.vertexCount);
             }
 
             // Our colors MUST exist. MIGHT be gray 50% if not set.
-            renderGL.glColorPointer(4, All.Float, 0, this.renderArrayColor, this.colorCount);
+            renderGL.glColorPointer(4, myGL.GL_FLOAT, 0, this.renderArrayColor, this.colorCount);
 
             // Our texture coords ONLY exist if we provided a texture.
             if (theTex != null)
             {
-                renderGL.glTexCoordPointer(2, All.Float, 0, this.renderArrayTexCoord, this.texCoordCount);
+                renderGL.glTexCoordPointer(2, myGL.GL_FLOAT, 0, this.renderArrayTexCoord, this.texCoordCount);
             }
 
             // Enable the client states for data existing.
@@ -410,11 +410,11 @@ namespace tools.common
 
             if (isIndexed)
             {
-                renderGL.glDrawElements(All.LineLoop, this.indiceCount, All.UnsignedShort, this.renderArrayIndice);
+                renderGL.glDrawElements(myGL.GL_LINE_LOOP, this.indiceCount, myGL.GL_UNSIGNED_SHORT, this.renderArrayIndice);
             }
             else
             {
-                renderGL.glDrawElements(All.Triangles, this.indiceCount, All.UnsignedShort, this.renderArrayIndice);
+                renderGL.glDrawElements(myGL.GL_TRIANGLES, this.indiceCount, myGL.GL_UNSIGNED_SHORT, this.renderArrayIndice);
             }
 
             // Disable the client states again.
@@ -452,8 +452,8 @@ namespace tools.common
             }
 
             bool cwFlip = false;
-            if (poly.numPoints > 2 && (poly.drawFlags & polyDef.DRAWFLAG_WIRE) != 0 &&
-                    (poly.drawFlags & polyDef.DRAWFLAG_FILLED) == 0)
+            if (poly.numPoints > 2 && (poly.drawFlags & polyDef.POLY_DRAW_FRAME) != 0 &&
+                    (poly.drawFlags & polyDef.POLY_DRAW_FILL) == 0)
             {
                 cwFlip = true;
             }
@@ -463,8 +463,8 @@ namespace tools.common
             // the end, so the caller's poly is unchanged on return.
             if (cwFlip)
             {
-                poly.drawFlags |= polyDef.DRAWFLAG_FILLED;
-                poly.drawFlags &= ~polyDef.DRAWFLAG_WIRE;
+                poly.drawFlags |= polyDef.POLY_DRAW_FILL;
+                poly.drawFlags &= ~polyDef.POLY_DRAW_FRAME;
             }
 
             // 2-D and alpha-blend draws require us to smash the Z-buffer, making
@@ -472,7 +472,7 @@ namespace tools.common
             bool zedFlatten = false;
             // NO_MASK never counts as translucent, even with alpha below 1, so it gets neither the
             // depth-mask change nor the forced blending below.
-            if ((poly.drawFlags & polyDef.DRAWFLAG_NO_MASK) != 0)
+            if ((poly.drawFlags & polyDef.POLY_DRAW_NO_BLEND) != 0)
             {
                 zedFlatten = false;
             }
@@ -547,7 +547,7 @@ namespace tools.common
             if (theTex != null)
             {
                 GL.Enable(EnableCap.Texture2D);
-                if ((poly.drawFlags & polyDef.DRAWFLAG_NO_MASK) == 0)
+                if ((poly.drawFlags & polyDef.POLY_DRAW_NO_BLEND) == 0)
                 {
                     GL.Enable(EnableCap.Blend);
                 }
@@ -613,7 +613,7 @@ namespace tools.common
                 }
             }
 
-            if (!this.RENDER_NO_Z_BUFFER && (poly.drawFlags & polyDef.DRAWFLAG_2D) == 0)
+            if (!this.RENDER_NO_Z_BUFFER && (poly.drawFlags & polyDef.POLY_DRAW_2D) == 0)
             {
                 GL.Enable(EnableCap.DepthTest);
             }
@@ -624,7 +624,7 @@ namespace tools.common
             for (int ip = 0; ip < poly.numPoints; ip++)
             {
                 // xy or xyz according to per-poly flag
-                if ((poly.drawFlags & polyDef.DRAWFLAG_2D) != 0)
+                if ((poly.drawFlags & polyDef.POLY_DRAW_2D) != 0)
                 {
                     this.renderSingleVertex[ixV++] = poly.ptX[ip];
                     this.renderSingleVertex[ixV++] = poly.ptY[ip];
@@ -652,19 +652,19 @@ namespace tools.common
 
             if (poly.multiColors)
             {
-                renderGL.glColorPointer(4, All.Float, 0, this.renderSingleColor, ixC);
+                renderGL.glColorPointer(4, myGL.GL_FLOAT, 0, this.renderSingleColor, ixC);
             }
             if (theTex != null)
             {
-                renderGL.glTexCoordPointer(2, All.Float, 0, this.renderSingleTexCoord, ixT);
+                renderGL.glTexCoordPointer(2, myGL.GL_FLOAT, 0, this.renderSingleTexCoord, ixT);
             }
-            if ((poly.drawFlags & polyDef.DRAWFLAG_2D) != 0)
+            if ((poly.drawFlags & polyDef.POLY_DRAW_2D) != 0)
             {
-                renderGL.glVertexPointer(2, All.Float, 0, this.renderSingleVertex, ixV);
+                renderGL.glVertexPointer(2, myGL.GL_FLOAT, 0, this.renderSingleVertex, ixV);
             }
             else
             {
-                renderGL.glVertexPointer(3, All.Float, 0, this.renderSingleVertex, ixV);
+                renderGL.glVertexPointer(3, myGL.GL_FLOAT, 0, this.renderSingleVertex, ixV);
             }
 
             // Set up indices for all points. Point numbers are multiplied
@@ -685,7 +685,7 @@ namespace tools.common
                 this.renderSingleIndice[3] = 3;
             }
 
-            if ((poly.drawFlags & polyDef.DRAWFLAG_FILLED) != 0 || theTex != null)
+            if ((poly.drawFlags & polyDef.POLY_DRAW_FILL) != 0 || theTex != null)
             {
                 // Filled requires default or texture-blended color
                 // Textured requires white or texture-blended color or this truncates the red/green/blue bits
@@ -707,20 +707,20 @@ namespace tools.common
                 {
                     if (!cwFlip)
                     {
-                        renderGL.glDrawElements(All.TriangleStrip, poly.numPoints, All.UnsignedShort, this.renderSingleIndice);
+                        renderGL.glDrawElements(myGL.GL_TRIANGLE_STRIP, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                     }
                     else
                     {
-                        renderGL.glDrawElements(All.LineLoop, poly.numPoints, All.UnsignedShort, this.renderSingleIndice);
+                        renderGL.glDrawElements(myGL.GL_LINE_LOOP, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                     }
                 }
                 else if (poly.numPoints == 3)
                 {
-                    renderGL.glDrawElements(All.Triangles, poly.numPoints, All.UnsignedShort, this.renderSingleIndice);
+                    renderGL.glDrawElements(myGL.GL_TRIANGLES, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                 }
                 else if (poly.numPoints == 2)
                 {
-                    renderGL.glDrawElements(All.Lines, poly.numPoints, All.UnsignedShort, this.renderSingleIndice);
+                    renderGL.glDrawElements(myGL.GL_LINES, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                 }
 
                 GL.DisableClientState(ArrayCap.VertexArray);
@@ -754,11 +754,11 @@ namespace tools.common
 
             // if user wants black outline on FILLED polys for clarity, draw a
             // single-colored line loop with the same indices as the polygon itself
-            if ((poly.drawFlags & polyDef.DRAWFLAG_WIRE) != 0)
+            if ((poly.drawFlags & polyDef.POLY_DRAW_FRAME) != 0)
             {
                 // Filled polys get an opaque black outline; otherwise the line keeps the color set
                 // above.
-                if ((poly.drawFlags & polyDef.DRAWFLAG_FILLED) != 0)
+                if ((poly.drawFlags & polyDef.POLY_DRAW_FILL) != 0)
                 {
                     GL.Color4(0.0f, 0.0f, 0.0f, 1.0f);
                 }
@@ -769,14 +769,14 @@ namespace tools.common
                 this.renderSingleIndice[3] = 3;
 
                 GL.EnableClientState(ArrayCap.VertexArray);
-                renderGL.glDrawElements(All.LineLoop, poly.numPoints, All.UnsignedShort, this.renderSingleIndice);
+                renderGL.glDrawElements(myGL.GL_LINE_LOOP, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                 GL.DisableClientState(ArrayCap.VertexArray);
             }
 
             if (cwFlip)
             {
-                poly.drawFlags |= polyDef.DRAWFLAG_WIRE;
-                poly.drawFlags &= (~polyDef.DRAWFLAG_FILLED);
+                poly.drawFlags |= polyDef.POLY_DRAW_FRAME;
+                poly.drawFlags &= (~polyDef.POLY_DRAW_FILL);
             }
 
             if (zedFlatten)
@@ -789,7 +789,7 @@ namespace tools.common
                 }
             }
 
-            if (!this.RENDER_NO_Z_BUFFER && (poly.drawFlags & polyDef.DRAWFLAG_2D) == 0)
+            if (!this.RENDER_NO_Z_BUFFER && (poly.drawFlags & polyDef.POLY_DRAW_2D) == 0)
             {
                 GL.Disable(EnableCap.DepthTest);
             }
@@ -850,13 +850,13 @@ namespace tools.common
             this.renderSingleVertex[ix++] = x2;
             this.renderSingleVertex[ix++] = y2;
 
-            renderGL.glVertexPointer(2, All.Float, 0, this.renderSingleVertex, ix);
+            renderGL.glVertexPointer(2, myGL.GL_FLOAT, 0, this.renderSingleVertex, ix);
 
             this.renderSingleIndice[0] = 0;
             this.renderSingleIndice[1] = 1;
 
             GL.EnableClientState(ArrayCap.VertexArray);
-            renderGL.glDrawElements(All.Lines, 2, All.UnsignedShort, this.renderSingleIndice);
+            renderGL.glDrawElements(myGL.GL_LINES, 2, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
             GL.DisableClientState(ArrayCap.VertexArray);
 
             if (colorRGBA != null && colorRGBA[3] != 1.0f)
@@ -894,7 +894,7 @@ namespace tools.common
             }
             else
             {
-                renderPoly.drawFlags = polyDef.DRAWFLAG_2D | polyDef.DRAWFLAG_FILLED;
+                renderPoly.drawFlags = polyDef.POLY_DRAW_2D | polyDef.POLY_DRAW_FILL;
             }
 
             if (colorRGBA != null)
@@ -974,9 +974,9 @@ namespace tools.common
         /// <summary>
         /// Sized for the largest poly in 3-D; only the first four indices are ever written.
         /// </summary>
-        private float[] renderSingleVertex = new float[polyDef.MAX_NUM_POINTS * 3];
-        private float[] renderSingleTexCoord = new float[polyDef.MAX_NUM_POINTS * 2];
-        private float[] renderSingleColor = new float[polyDef.MAX_NUM_POINTS * 4];
+        private float[] renderSingleVertex = new float[polyDef.POLY_MAX_PTS * 3];
+        private float[] renderSingleTexCoord = new float[polyDef.POLY_MAX_PTS * 2];
+        private float[] renderSingleColor = new float[polyDef.POLY_MAX_PTS * 4];
 
         /// <summary>
         /// Zero until the first renderSetUp, so single draws load no textures before then.

@@ -3,11 +3,11 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 using OpenTK.Graphics.OpenGL;
+using Boolean = System.Boolean;
 
 
 namespace tools.platform
 {
-  using tools.graphics;
 
 
   class myString
