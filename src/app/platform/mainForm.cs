@@ -206,7 +206,6 @@ namespace app.platform
                 mainMenuItem("&Abort Game", appDef.CMD_FILE_ABORT),
                 new ToolStripSeparator(),
                 mainMenuItem("&Choose Game", appDef.CMD_VIEW_CHOOSE_GAME),
-                mainMenuItem("&Statistics", appDef.CMD_VIEW_FULL_SCREEN),
                 mainMenuItem("C&lear Statistics", appDef.CMD_EDIT_CLEAR));
             mainGamesMenu = mainMenu("G&ames");
             mainMenu("&Edit",
@@ -215,7 +214,7 @@ namespace app.platform
                 mainMenuItem("&Redo", appDef.CMD_EDIT_REDO),
                 mainMenuItem("Redo A&ll", appDef.CMD_EDIT_REDO_ALL));
             mainMenu("&Options",
-                mainMenuItem("&Options...", appDef.CMD_VIEW_OPTIONS),
+                mainMenuItem("&Options and Statistics...", appDef.CMD_VIEW_OPTIONS),
                 mainMenuItem("Card &Backs...", appDef.CMD_VIEW_CARD_BACK),
                 new ToolStripSeparator(),
                 mainMenuItem("Relaxed Rules", appDef.CMD_OPT_RELAX_RULES),
@@ -234,7 +233,8 @@ namespace app.platform
                 mainMenuItem("Animate Foundation", appDef.CMD_OPT_ANIMATE_FOUNDATION),
                 mainMenuItem("Animate Fireflies", appDef.CMD_OPT_ANIMATE_FIRE_FLIES));
             mainMenu("&View",
-                mainMenuItem("&Full Screen", appDef.CMD_VIEW_FULL_SCREEN_MODE));
+                mainMenuItem("&Full Screen", appDef.CMD_VIEW_FULL_SCREEN_MODE),
+                mainMenuItem("&Screen...", appDef.CMD_VIEW_FULL_SCREEN));
             mainMenu("&Help",
                 mainMenuItem("&Help", appDef.CMD_VIEW_HELP),
                 mainMenuItem("&Rules", appDef.CMD_VIEW_HELP_TEXT),
