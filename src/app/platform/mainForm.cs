@@ -171,7 +171,11 @@ namespace app.platform
         {
             ToolStripMenuItem item = new ToolStripMenuItem(text);
             item.Tag = command;
-            item.Click += (sender, e) => mainEngine?.mainCommandProcess(command);
+            item.Click += (sender, e) =>
+            {
+                mainGLControl.Focus();
+                mainEngine?.mainCommandProcess(command);
+            };
             return item;
         }
 
@@ -201,21 +205,21 @@ namespace app.platform
 
         private void mainBuildMenus()
         {
-            mainMenu("&Game",
-                mainMenuItem("&New Game", appDef.CMD_FILE_NEW),
-                mainMenuItem("&Abort Game", appDef.CMD_FILE_ABORT),
+            mainMenu("Game",
+                mainMenuItem("New Game", appDef.CMD_FILE_NEW),
+                mainMenuItem("Abort Game", appDef.CMD_FILE_ABORT),
                 new ToolStripSeparator(),
-                mainMenuItem("&Choose Game", appDef.CMD_VIEW_CHOOSE_GAME),
-                mainMenuItem("C&lear Statistics", appDef.CMD_EDIT_CLEAR));
-            mainGamesMenu = mainMenu("G&ames");
-            mainMenu("&Edit",
-                mainMenuItem("&Undo", appDef.CMD_EDIT_UNDO),
-                mainMenuItem("Undo &All", appDef.CMD_EDIT_UNDO_ALL),
-                mainMenuItem("&Redo", appDef.CMD_EDIT_REDO),
-                mainMenuItem("Redo A&ll", appDef.CMD_EDIT_REDO_ALL));
-            mainMenu("&Options",
-                mainMenuItem("&Options and Statistics...", appDef.CMD_VIEW_OPTIONS),
-                mainMenuItem("Card &Backs...", appDef.CMD_VIEW_CARD_BACK),
+                mainMenuItem("Choose Game", appDef.CMD_VIEW_CHOOSE_GAME),
+                mainMenuItem("Clear Statistics", appDef.CMD_EDIT_CLEAR));
+            mainGamesMenu = mainMenu("Games");
+            mainMenu("Edit",
+                mainMenuItem("Undo", appDef.CMD_EDIT_UNDO),
+                mainMenuItem("Undo All", appDef.CMD_EDIT_UNDO_ALL),
+                mainMenuItem("Redo", appDef.CMD_EDIT_REDO),
+                mainMenuItem("Redo All", appDef.CMD_EDIT_REDO_ALL));
+            mainMenu("Options",
+                mainMenuItem("Options and Statistics...", appDef.CMD_VIEW_OPTIONS),
+                mainMenuItem("Card Backs...", appDef.CMD_VIEW_CARD_BACK),
                 new ToolStripSeparator(),
                 mainMenuItem("Relaxed Rules", appDef.CMD_OPT_RELAX_RULES),
                 mainMenuItem("Play From Foundation", appDef.CMD_OPT_PLAY_FROM_FOUN),
@@ -232,17 +236,17 @@ namespace app.platform
                 mainMenuItem("Animate Card Back", appDef.CMD_OPT_ANIMATE_CARD_BACK),
                 mainMenuItem("Animate Foundation", appDef.CMD_OPT_ANIMATE_FOUNDATION),
                 mainMenuItem("Animate Fireflies", appDef.CMD_OPT_ANIMATE_FIRE_FLIES));
-            mainMenu("&View",
-                mainMenuItem("&Full Screen", appDef.CMD_VIEW_FULL_SCREEN_MODE),
-                mainMenuItem("&Screen...", appDef.CMD_VIEW_FULL_SCREEN));
-            mainMenu("&Help",
-                mainMenuItem("&Help", appDef.CMD_VIEW_HELP),
-                mainMenuItem("&Rules", appDef.CMD_VIEW_HELP_TEXT),
-                mainMenuItem("&Screen", appDef.CMD_VIEW_HELP_VIEW),
-                mainMenuItem("&Keys", appDef.CMD_VIEW_HELP_INFO),
+            mainMenu("View",
+                mainMenuItem("Full Screen", appDef.CMD_VIEW_FULL_SCREEN_MODE),
+                mainMenuItem("Screen...", appDef.CMD_VIEW_FULL_SCREEN));
+            mainMenu("Help",
+                mainMenuItem("Help", appDef.CMD_VIEW_HELP),
+                mainMenuItem("Rules", appDef.CMD_VIEW_HELP_TEXT),
+                mainMenuItem("Screen", appDef.CMD_VIEW_HELP_VIEW),
+                mainMenuItem("Keys", appDef.CMD_VIEW_HELP_INFO),
                 new ToolStripSeparator(),
-                mainMenuItem("R&egister...", appDef.CMD_VIEW_REGISTER),
-                mainMenuItem("&About", appDef.CMD_FILE_ABOUT));
+                mainMenuItem("Register...", appDef.CMD_VIEW_REGISTER),
+                mainMenuItem("About", appDef.CMD_FILE_ABOUT));
         }
 
         //************************************************
