@@ -30,7 +30,7 @@ namespace app.platform
         private bool mainMouseEntered;
         private bool mainCursorVisible = true;
         private bool mainFullScreen;
-        private FormWindowState mainWindowedState;
+        private Rectangle mainWindowedBounds;
         private ToolStripMenuItem mainGamesMenu;
 
         public mainForm()
@@ -316,15 +316,15 @@ namespace app.platform
                 mainFullScreen = full;
                 if (full)
                 {
-                    mainWindowedState = WindowState;
+                    // the window goes borderless over the whole screen, where no window manager maximises it
+                    mainWindowedBounds = Bounds;
                     FormBorderStyle = FormBorderStyle.None;
-                    WindowState = FormWindowState.Normal;
-                    WindowState = FormWindowState.Maximized;
+                    Bounds = Screen.FromControl(this).Bounds;
                 }
                 else
                 {
                     FormBorderStyle = FormBorderStyle.Sizable;
-                    WindowState = mainWindowedState;
+                    Bounds = mainWindowedBounds;
                 }
             }
             return mainFullScreen;
