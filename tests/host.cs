@@ -17,10 +17,22 @@ namespace euchre.tests
 	{
 		static int clock = 6000;
 
+		static System.Collections.Concurrent.BlockingCollection<Action> uiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
+		static Thread ui;
+
+		/// <summary>Runs the body against a new window; all windows live on one STA thread.</summary>
 		public static void run(Action<mainForm> body, bool keepPrefs = false)
 		{
+			if (ui == null)
+			{
+				ui = new Thread(() => { foreach (Action work in uiWork.GetConsumingEnumerable()) work(); });
+				ui.IsBackground = true;
+				ui.SetApartmentState(ApartmentState.STA);
+				ui.Start();
+			}
 			Exception failure = null;
-			Thread ui = new Thread(() =>
+			ManualResetEventSlim done = new ManualResetEventSlim();
+			uiWork.Add(() =>
 			{
 				try
 				{
@@ -44,10 +56,9 @@ namespace euchre.tests
 				{
 					failure = e;
 				}
+				done.Set();
 			});
-			ui.SetApartmentState(ApartmentState.STA);
-			ui.Start();
-			ui.Join();
+			done.Wait();
 			if (failure != null)
 				throw new Exception("in the window: " + failure.Message, failure);
 		}

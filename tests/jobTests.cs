@@ -28,6 +28,13 @@ namespace euchre.tests
 			host.wait(form, 60);
 		}
 
+		/// <summary>Passes, the first move of a deal, and lets the opponent answer.</summary>
+		static void pass(mainForm form)
+		{
+			host.click(form, 400, 197);
+			host.wait(form, 60);
+		}
+
 		static bool canUndo(mainForm form)
 		{
 			return (form.mainEngine.mainCommandStatus(appDef.CMD_EDIT_UNDO) & appDef.STATE_DISABLED) == 0;
@@ -87,8 +94,7 @@ namespace euchre.tests
 			{
 				newGame(form);
 				// a game counts once a move is made
-				host.click(form, 400, 197);
-				host.wait(form, 60);
+				pass(form);
 				Assert.Equal(0, form.mainEngine.mainCommandStatus(appDef.CMD_FILE_ABORT) & appDef.STATE_DISABLED);
 				host.command(form, appDef.CMD_FILE_ABORT);
 				Assert.True(host.state<bool>(form, "mainInSplash"));
@@ -105,8 +111,7 @@ namespace euchre.tests
 				newGame(form);
 				Assert.False(canUndo(form));
 				byte asked = host.euchreState<byte>(form, "euchreCurPic");
-				host.click(form, 400, 197);
-				host.wait(form, 60);
+				pass(form);
 				Assert.True(canUndo(form));
 				host.command(form, appDef.CMD_EDIT_UNDO_ALL);
 				Assert.Equal(asked, host.euchreState<byte>(form, "euchreCurPic"));
@@ -201,8 +206,7 @@ namespace euchre.tests
 			host.run(form =>
 			{
 				newGame(form);
-				host.click(form, 400, 197);
-				host.wait(form, 60);
+				pass(form);
 				host.command(form, appDef.CMD_FILE_ABORT);
 				host.command(form, appDef.CMD_EDIT_CLEAR);
 				Assert.True(host.state<bool>(form, "mainAlertIsQuery"));
@@ -221,11 +225,15 @@ namespace euchre.tests
 		{
 			host.run(form =>
 			{
-				host.command(form, appDef.CMD_VIEW_FULL_SCREEN_MODE);
+				// no frame is drawn in between: under Mono a later window whose border changes
+				// loses its GLControl to the handle's re-creation
+				form.mainEngine.mainCommandProcess(appDef.CMD_VIEW_FULL_SCREEN_MODE);
 				Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
+				Assert.Equal(Screen.FromControl(form).Bounds, form.Bounds);
 				Assert.NotEqual(0, form.mainEngine.mainCommandStatus(appDef.CMD_VIEW_FULL_SCREEN_MODE) & appDef.STATE_ACTIVE);
-				host.command(form, appDef.CMD_VIEW_FULL_SCREEN_MODE);
+				form.mainEngine.mainCommandProcess(appDef.CMD_VIEW_FULL_SCREEN_MODE);
 				Assert.Equal(FormBorderStyle.Sizable, form.FormBorderStyle);
+				Assert.Equal(0, form.mainEngine.mainCommandStatus(appDef.CMD_VIEW_FULL_SCREEN_MODE) & appDef.STATE_ACTIVE);
 			});
 		}
 
@@ -277,8 +285,7 @@ namespace euchre.tests
 			host.run(form =>
 			{
 				newGame(form);
-				host.click(form, 400, 197);
-				host.wait(form, 60);
+				pass(form);
 				Assert.True(canUndo(form));
 				form.mainEngine.mainKeyDown(engine.SYSTEM_KEY_LEFT, '\0', false);
 				host.frames(form, 5);

@@ -318,13 +318,13 @@ namespace app.platform
                 {
                     // the window goes borderless over the whole screen, where no window manager maximises it
                     mainWindowedBounds = Bounds;
-                    FormBorderStyle = FormBorderStyle.None;
                     Bounds = Screen.FromControl(this).Bounds;
+                    FormBorderStyle = FormBorderStyle.None;
                 }
                 else
                 {
-                    FormBorderStyle = FormBorderStyle.Sizable;
                     Bounds = mainWindowedBounds;
+                    FormBorderStyle = FormBorderStyle.Sizable;
                 }
             }
             return mainFullScreen;
