@@ -46,6 +46,8 @@ namespace app.platform
             Controls.Add(mainMenuBar);
             MainMenuStrip = mainMenuBar;
             mainBuildMenus();
+            // below 480 the engine lays out for small screens, which have no register page
+            MinimumSize = SizeFromClientSize(new Size(480, 480 + mainMenuBar.PreferredSize.Height));
 
             mainGLControl.Load += (sender, e) => mainStart();
             mainGLControl.Resize += (sender, e) => mainSetBounds();
