@@ -2735,6 +2735,8 @@ namespace solitaire.engine
 					return false;
 				}
 			}
+			else
+				prefs.deletePref(cardsStrPrefUndo, true);
 			
 			return true;
 		}

@@ -228,6 +228,11 @@ namespace solitaire.engine
 
             // Convert the slider location to an implied number of undo/redo's.
             itemMove = ((numUndo + numRedo) * (itemMove - rangeStart) + screenWidth / 2) / screenWidth;
+            // A thumb dragged past either end of its track asks for no more steps than the history holds.
+            if (itemMove < 0)
+               itemMove = 0;
+            else if (itemMove > numUndo + numRedo)
+               itemMove = numUndo + numRedo;
             // Configure the game so that the number of steps matches the slider.
             if (itemMove != numUndo)
                if (itemMove < numUndo)

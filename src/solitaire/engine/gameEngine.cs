@@ -704,6 +704,7 @@ namespace solitaire.engine {
 			procData.usesAutoPlay = true;
 			procData.canEditGame = false;
 			procData.usesPlayFromFoun = true;
+			procData.usesAutoFlip = true;
 			if (gameApp.app == appDef.APP_CRIBBAGE_FOREVER ||
 					gameApp.app == appDef.APP_EUCHRE_FOREVER) {
 				// Unregistered Cribbage and Euchre are forced to variation 1, whatever the engine

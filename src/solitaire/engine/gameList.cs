@@ -260,7 +260,7 @@ namespace solitaire.engine
                 {
                     names = listAkaMontana;
                 }
-                else if (engine == MAIN_ENGINE_MONTANA && altCount == 1)
+                else if (engine == MAIN_ENGINE_MONTANA_GAPS)
                 {
                     names = listAkaGaps;
                 }
@@ -303,13 +303,12 @@ namespace solitaire.engine
                     if ((t2!=0) && (listNumGamesLong<LIST_MAX_GAMES))
                     {
                         t = new string(tempChars, 0, t2);
-                        // An alias exactly one character longer than the entry just before it, and
-                        // starting with that entry's title, takes over that entry's slot instead
-                        // of adding a new one. With "Spider" followed by the alias "Spiders", the
-                        // alias overwrites "Spider". If the overwritten entry is the game at i
-                        // itself, it ends up owning itself, and the rest of the class then treats
-                        // it as a game, not an alias.
-                        if ((t2 == listGameTitles[listNumGamesLong - 1].Length + 1)
+                        // An alias exactly one character longer than the alias just before it, and
+                        // starting with that alias's title, takes over that alias's slot instead
+                        // of adding a new one. With the aliases "Spider" and "Spiders", "Spiders"
+                        // overwrites "Spider". The game at i itself is never overwritten.
+                        if ((listNumGamesLong - 1 > i)
+                            && (t2 == listGameTitles[listNumGamesLong - 1].Length + 1)
                             && t.StartsWith(listGameTitles[listNumGamesLong - 1]))
                         {
                             listNumGamesLong--;
@@ -994,30 +993,37 @@ namespace solitaire.engine
                     else if (upd==0)
                     {
                         // Equal titles are told apart by appending the owner's title to whichever
-                        // of them is an alias, giving for example "Triangle (Pyramid)". The flag
-                        // tells listGetName that the suffix is already there.
+                        // of them is an alias not yet carrying it, giving for example "Triangle
+                        // (Pyramid)". The flag tells listGetName that the suffix is already there.
+                        flag = false;
                         upd = listGameOwner[k];
-                        if ((upd >= 0) && (upd != k))
+                        if ((upd >= 0) && (upd != k) && !listGameOwnerInTitle[k])
                         {
                             name = listGameTitles[k] + " (" + listGameTitles[upd] + ")";
                             listGameTitles[k] = name;
                             listGameOwnerInTitle[k] = true;
+                            flag = true;
                         }
                         upd = listGameOwner[j];
-                        if ((upd >= 0) && (upd != j))
+                        if ((upd >= 0) && (upd != j) && !listGameOwnerInTitle[j])
                         {
                             name = listGameTitles[j] + " (" + listGameTitles[upd] + ")";
                             listGameTitles[j] = name;
                             listGameOwnerInTitle[j] = true;
+                            flag = true;
                         }
 
                         // The renamed titles may now belong elsewhere in the order, so the scan
                         // steps back one place. j is set to k so the inner loop resumes at k + 1.
-                        if (k>0)
+                        // Titles that stay equal, such as two games of one name, keep their places.
+                        if (flag)
                         {
-                            k--;
+                            if (k>0)
+                            {
+                                k--;
+                            }
+                            j = k;
                         }
-                        j = k;
                     }
                 }
             }
@@ -1381,9 +1387,10 @@ namespace solitaire.engine
                 listScratchString = listGameTitles[gameIndex];
             }
 
-            // The cut length comes from the stored title, not from the scratch text. "Towers, The"
-            // has 11 characters, so "The " plus its first 6 gives "The Towers".
-            string result = "The " + listScratchString.Substring(0, listGameTitles[gameIndex].Length - 5);
+            // The ", The" is taken out at its place in the stored title, so an owner appended to
+            // the scratch text stays. "Towers, The" has 11 characters, so "The " plus its first 6
+            // gives "The Towers", and "Towers, The (Tower)" gives "The Towers (Tower)".
+            string result = "The " + listScratchString.Remove(listGameTitles[gameIndex].Length - 5, 5);
 
             listScratchString = result;
             return listScratchString;
