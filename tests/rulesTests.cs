@@ -55,30 +55,32 @@ namespace euchre.tests
 			return command.text;
 		}
 
-		static List<byte> unplayed(mainForm form)
+		static List<byte> unplayed(mainForm form, bool opponents = false)
 		{
 			List<byte> hand = new List<byte>();
 			for (int column = 0; column < 5; column++)
 			{
-				byte top = (byte)host.call(host.euchre(form), "euchreGetTopColumn", column);
+				byte top = (byte)host.call(host.euchre(form), opponents ? "euchreGetTopDealer" : "euchreGetTopColumn", column);
 				int[] xy = new int[3], home = new int[3];
 				if (top == noCard)
 					continue;
 				deck(form).cardsGetCardPosition(xy, top, 0);
-				host.call(host.euchre(form), "euchreGetColumnPos", column, home);
+				host.call(host.euchre(form), opponents ? "euchreGetDealerPos" : "euchreGetColumnPos", column, home);
 				if (xy[1] == home[1])
 					hand.Add(top);
 			}
 			return hand;
 		}
 
-		/// <summary>Plays on through the window until the test's wish comes true.</summary>
-		static void playUntil(mainForm form, System.Func<bool> wish)
+		/// <summary>Plays on through the window until the test's wish comes true, over some games.</summary>
+		static void playUntil(mainForm form, System.Func<bool> wish, int games = 1)
 		{
 			int[] cardX = { 83, 203, 323, 438, 558 };
 			host.command(form, appDef.CMD_FILE_NEW);
-			for (int round = 0; round < 400 && !wish(); round++)
+			for (int round = 0; round < 400 * games && !wish(); round++)
 			{
+				if (host.state<bool>(form, "mainInSplash"))
+					host.command(form, appDef.CMD_FILE_NEW);
 				if (host.state<string>(form, "mainAlertText") != null)
 					form.mainEngine.mainKeyDown(engine.SYSTEM_KEY_RETURN, '\0', false);
 				host.click(form, 400, 197);
@@ -112,6 +114,59 @@ namespace euchre.tests
 				Assert.Equal(noCard, host.euchreState<byte>(form, "euchrePlayerCard"));
 				Assert.Null(clickCard(form, following));
 				Assert.Equal(following, host.euchreState<byte>(form, "euchrePlayerCard"));
+			});
+		}
+
+		[Fact]
+		public void theOpponentAnswersALedTrumpWithOneThatBeatsIt()
+		{
+			host.run(form =>
+			{
+				System.Func<byte, byte, bool> beats = (a, b) => (int)host.call(host.euchre(form), "euchreCompareCards", a, b, false) == 1;
+				byte led = noCard;
+				playUntil(form, () =>
+				{
+					byte trump = host.euchreState<byte>(form, "euchreTrump");
+					if (trump == noCard || host.euchreState<byte>(form, "euchreCurPic") != 0 || !host.euchreState<bool>(form, "euchrePlayersTurn")
+						|| host.euchreState<byte>(form, "euchrePlayerCard") != noCard || host.euchreState<byte>(form, "euchreDealerCard") != noCard)
+						return false;
+					List<byte> answers = unplayed(form, true).Where(c => suitOf(form, c) == trump).ToList();
+					// a trump of the player's between two of the opponent's
+					List<byte> leads = unplayed(form).Where(c => suitOf(form, c) == trump && answers.Any(a => beats(c, a)) && answers.Any(a => beats(a, c))).ToList();
+					led = leads.Count > 0 ? leads[0] : noCard;
+					return led != noCard;
+				}, 10);
+				Assert.Null(clickCard(form, led));
+				for (int frame = 0; frame < 100 && host.euchreState<byte>(form, "euchreDealerCard") == noCard; frame++)
+					host.frames(form, 1);
+				Assert.True(beats(host.euchreState<byte>(form, "euchreDealerCard"), led));
+			});
+		}
+
+		[Fact]
+		public void automaticPlayCreditsTheSideThatCalled()
+		{
+			host.run(form =>
+			{
+				const byte pickUpOrPass = 1, orderedUp = 2;
+				bool pickedUp = false, wasOrderedUp = false;
+				for (int deal = 0; deal < 100 && !(pickedUp && wasOrderedUp); deal++)
+				{
+					host.command(form, appDef.CMD_FILE_NEW);
+					form.mainEngine.mainKeyDown(engine.SYSTEM_KEY_RETURN, '\0', false);
+					host.wait(form, 60);
+					byte asked = host.euchreState<byte>(form, "euchreCurPic");
+					if (asked != pickUpOrPass && asked != orderedUp)
+						continue;
+					// the step the splash's automatic play takes for the player, who deals here
+					host.call(host.euchre(form), "euchreDoAutoMove", host.state<int>(form, "mainCurTick") + 1000);
+					if (host.euchreState<byte>(form, "euchreCurPic") != 0)
+						continue;
+					Assert.Equal(asked == pickUpOrPass, host.euchreState<bool>(form, "euchrePlayerCalledTrump"));
+					pickedUp |= asked == pickUpOrPass;
+					wasOrderedUp |= asked == orderedUp;
+				}
+				Assert.True(pickedUp && wasOrderedUp);
 			});
 		}
 

@@ -1681,7 +1681,7 @@ namespace solitaire.games
                         foundBest = true;
                     }
                 }
-                else if (origRank != euchreTrump && tempSuit == euchreTrump && bestSuit != origSuit)
+                else if (origSuit != euchreTrump && tempSuit == euchreTrump && bestSuit != origSuit)
                 {
                     if (bestColumn < 0 || tempRank < bestRank)
                     {
@@ -1741,7 +1741,7 @@ namespace solitaire.games
             }
 
             // If we can't follow the suit that was played, mark dealer
-            // as being out.
+            // as being out (the player, whose voids are swapped in, during an automatic move).
             if (bestSuit != origSuit && bestBaseSuit != origSuit)
             {
                 euchreDealerNoSuits[origSuit] = true;
@@ -2286,16 +2286,16 @@ namespace solitaire.games
                 theCards.cardsSetCardPosition(0, theX, theY,
                     columnIndex, 2);
             }
-            // A voluntary pickup shows PIC_PICKED_UP and marks the opponent as caller; a forced
-            // one marks the player as caller.
+            // A voluntary pickup shows PIC_PICKED_UP and marks the dealer side as caller; a forced
+            // one marks the side that ordered it up. During an automatic move the player deals.
             if (forced == false)
             {
                 euchreDrawPicMessage(PIC_PICKED_UP);
-                euchrePlayerCalledTrump = false;
+                euchrePlayerCalledTrump = euchreDoingAutoMove;
             }
             else
             {
-                euchrePlayerCalledTrump = true;
+                euchrePlayerCalledTrump = !euchreDoingAutoMove;
             }
             euchreTrump = theCards.cardsIndexToSuit(stockCard);
             euchreDrawTrump(true);
@@ -2855,6 +2855,7 @@ namespace solitaire.games
             {
                 tempNoSuits[t] = euchrePlayerNoSuits[t];
                 euchrePlayerNoSuits[t] = euchreDealerNoSuits[t];
+                euchreDealerNoSuits[t] = tempNoSuits[t];
             }
             saveProc = new gameProc();
             saveProc.action = 4;
@@ -2869,6 +2870,8 @@ namespace solitaire.games
             euchreDoingAutoMove = false;
             for (t = 0; t < 4; t++)
             {
+                tempNoSuits[t] = euchreDealerNoSuits[t];
+                euchreDealerNoSuits[t] = euchrePlayerNoSuits[t];
                 euchrePlayerNoSuits[t] = tempNoSuits[t];
             }
         }
