@@ -459,8 +459,8 @@ namespace tools.common
             }
 
             // A wire-only poly goes through the filled path. FILLED lets it pass the draw gate
-            // below, and cwFlip then picks a line loop for four points. The flags are put back at
-            // the end, so the caller's poly is unchanged on return.
+            // below, and cwFlip then picks a line loop for three or four points. The flags are put
+            // back at the end, so the caller's poly is unchanged on return.
             if (cwFlip)
             {
                 poly.drawFlags |= polyDef.POLY_DRAW_FILL;
@@ -716,7 +716,7 @@ namespace tools.common
                 }
                 else if (poly.numPoints == 3)
                 {
-                    renderGL.glDrawElements(myGL.GL_TRIANGLES, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
+                    renderGL.glDrawElements(cwFlip ? myGL.GL_LINE_LOOP : myGL.GL_TRIANGLES, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                 }
                 else if (poly.numPoints == 2)
                 {
@@ -929,26 +929,26 @@ namespace tools.common
                 myX = 0.0;
                 myY = -innerRadius;
                 // Rotating (0, -radius) puts angle 0 at (centerX, centerY - radius) and 90 degrees
-                // at (centerX + radius, centerY). The int cast truncates toward zero, so adding
-                // 0.5 turns 2.6 into 3 but -2.6 into -2.
-                renderPoly.ptX[0] = (int)(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
-                renderPoly.ptY[0] = (int)(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
+                // at (centerX + radius, centerY). Results round to the nearest, so 2.6 gives 3
+                // and -2.6 gives -3.
+                renderPoly.ptX[0] = (int)Math.Floor(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
+                renderPoly.ptY[0] = (int)Math.Floor(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
 
                 myAngle = Math.PI * (360.0 * ip / numPoints + angle) / 180.0;
                 sinAngle = Math.Sin(myAngle);
                 cosAngle = Math.Cos(myAngle);
                 myX = 0.0;
                 myY = -outerRadius;
-                renderPoly.ptX[1] = (int)(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
-                renderPoly.ptY[1] = (int)(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
+                renderPoly.ptX[1] = (int)Math.Floor(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
+                renderPoly.ptY[1] = (int)Math.Floor(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
 
                 myAngle = Math.PI * (360.0 * (calc_ip + 1) / numPointsTimes2 + angle) / 180.0;
                 sinAngle = Math.Sin(myAngle);
                 cosAngle = Math.Cos(myAngle);
                 myX = 0.0;
                 myY = -innerRadius;
-                renderPoly.ptX[2] = (int)(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
-                renderPoly.ptY[2] = (int)(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
+                renderPoly.ptX[2] = (int)Math.Floor(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
+                renderPoly.ptY[2] = (int)Math.Floor(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
 
                 this.renderDrawPolyDef(renderPoly);
 

@@ -340,8 +340,8 @@ namespace tools.common
 
     			double dX		    = pointXY[0];
     			double dY		    = pointXY[1];
-    			pointXY[0] 		    = (int)(cosR*dX - sinR*dY + 0.5);
-    			pointXY[1] 		    = (int)(sinR*dX + cosR*dY + 0.5);
+    			pointXY[0] 		    = (int)Math.Floor(cosR*dX - sinR*dY + 0.5);
+    			pointXY[1] 		    = (int)Math.Floor(sinR*dX + cosR*dY + 0.5);
     		}		
 
 		public void vector2DCenterRotate(int[] pointXY, int	centerX, int centerY, int angle)
@@ -377,14 +377,14 @@ namespace tools.common
 			sinR 		= Math.Sin(angleRadian);
 			cosR 		= Math.Cos(angleRadian);
 			
-			pointXYZ[0] = (int)(cosR*x2D - sinR*pointXYZ[2] + 0.5);
+			pointXYZ[0] = (int)Math.Floor(cosR*x2D - sinR*pointXYZ[2] + 0.5);
 			z1	    	= sinR*x2D + cosR*pointXYZ[2];
 			angleRadian = toRadians((double)xAngle / 1000.0);
 			sinR 		= Math.Sin(angleRadian);
 			cosR 		= Math.Cos(angleRadian);
 			
-			pointXYZ[2] = (int)(cosR*z1 - sinR*y2D + 0.5);
-			pointXYZ[1] = (int)(sinR*z1 + cosR*y2D + 0.5);
+			pointXYZ[2] = (int)Math.Floor(cosR*z1 - sinR*y2D + 0.5);
+			pointXYZ[1] = (int)Math.Floor(sinR*z1 + cosR*y2D + 0.5);
     		}		
 
 		/// <summary>
@@ -410,13 +410,13 @@ namespace tools.common
 			cosR 		= Math.Cos(angleRadian);
 			
 			x2D		    = cosR*pointXYZ[0] - sinR*z1;
-			pointXYZ[2] = (int)(sinR*pointXYZ[0] + cosR*z1 + 0.5);
+			pointXYZ[2] = (int)Math.Floor(sinR*pointXYZ[0] + cosR*z1 + 0.5);
 			angleRadian = toRadians(-(double)zAngle / 1000.0);
 			sinR 		= Math.Sin(angleRadian);
 			cosR 		= Math.Cos(angleRadian);
 			
-			pointXYZ[0] = (int)(cosR*x2D - sinR*y1 + 0.5);
-			pointXYZ[1] = (int)(sinR*x2D + cosR*y1 + 0.5);
+			pointXYZ[0] = (int)Math.Floor(cosR*x2D - sinR*y1 + 0.5);
+			pointXYZ[1] = (int)Math.Floor(sinR*x2D + cosR*y1 + 0.5);
     		}		
 
     		public int vector3DDistance(int x, int y, int z)
