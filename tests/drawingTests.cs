@@ -6,7 +6,8 @@ using Xunit;
 namespace euchre.tests
 {
 	/// <summary>
-	/// What the screens are drawn with: the point transforms and the renderer's polys.
+	/// What the screens are drawn with: the point transforms, the renderer's polys and the text
+	/// objects.
 	/// </summary>
 	[Collection("window")]
 	public class drawingTests
@@ -53,5 +54,12 @@ namespace euchre.tests
 			});
 		}
 
+		[Fact]
+		public void aTextSetToNullStillHasOffsets()
+		{
+			myString code = new myString(null, "ABCD", 24);
+			code.setString(null);
+			Assert.Equal(code.getWidth(false), code.getCharOffset(2));
+		}
 	}
 }

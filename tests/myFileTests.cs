@@ -19,9 +19,12 @@ namespace euchre.tests
 			Assert.Equal(myFile.encodeTypeUTF8, fileOf(Encoding.ASCII.GetBytes("ab")).readBOM(replay));
 			Assert.Equal(new[] { 'a', 'b', -1 }, new[] { replay[0], replay[1], replay[2] });
 			Assert.Equal(myFile.encodeTypeIso, fileOf(Encoding.ASCII.GetBytes("ab")).readBOM(null));
-			// the stream is read as decoded text, so a marked file hands back its first characters
-			Assert.Equal(myFile.encodeTypeUTF8, fileOf(new byte[] { 0xEF, 0xBB, 0xBF, 0x41 }).readBOM(replay));
-			Assert.Equal(new[] { 'A', -1 }, new[] { replay[0], replay[1] });
+			// a marked file is told by its mark, and the bytes after it come back as they are
+			myFile marked = fileOf(new byte[] { 0xEF, 0xBB, 0xBF, 0xE9 });
+			Assert.Equal(myFile.encodeTypeUTF8, marked.readBOM(replay));
+			Assert.Equal(-1, replay[0]);
+			Assert.Equal(0xE9, marked.readByte());
+			Assert.Equal(myFile.encodeTypeUTF16LE, fileOf(new byte[] { 0xFF, 0xFE, 0x41, 0x00 }).readBOM(replay));
 		}
 	}
 }

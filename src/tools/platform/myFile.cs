@@ -95,9 +95,10 @@ namespace tools.platform
 			{
 				if (srcStream != null)
 				{
-					// The reader is created on first use. A default StreamReader decodes the
-					// bytes, so Read returns characters rather than raw bytes.
-					fileStream = new StreamReader(srcStream);
+					// The reader is created on first use. ISO-8859-1 maps each byte to the
+					// character of the same value and no mark is detected, so Read returns the
+					// raw bytes.
+					fileStream = new StreamReader(srcStream, System.Text.Encoding.GetEncoding(28591), false);
 				}
 				else if (fileName != null)
 				{

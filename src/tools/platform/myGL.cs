@@ -1,4 +1,5 @@
 using System.Resources;
+using System.Runtime.InteropServices;
 using OpenTK.Graphics.OpenGL;
 
 namespace tools.platform
@@ -47,7 +48,7 @@ namespace tools.platform
         public const int GL_TEXTURE_ENV_COLOR = 0x2201;
         public const int GL_DECAL = 0x2101;
         public const int GL_MODULATE = 0x2100;
-        public const int GL_REPLACE = 0x8062;
+        public const int GL_REPLACE = 0x1E01;
         public const int GL_TEXTURE_MIN_FILTER = 0x2801;
         public const int GL_TEXTURE_MAG_FILTER = 0x2800;
         public const int GL_TEXTURE_WRAP_S = 0x2802;
@@ -58,6 +59,12 @@ namespace tools.platform
         public const int GL_CLAMP_TO_EDGE = 0x812F;
         public const int GL_REPEAT = 0x2901;
         public int[] gl = new int[1];
+        /// <summary>
+        /// GL keeps the address of a client array until the draw that reads it, so the array last
+        /// set for each pointer (vertex, normal, texture coord, color) stays pinned until the next
+        /// one replaces it.
+        /// </summary>
+        private GCHandle[] pinned = new GCHandle[4];
 
         public myGL(ResourceManager resources)
         {
@@ -84,22 +91,30 @@ namespace tools.platform
         /// </summary>
         public void glVertexPointer(int size, int type, int stride, float[] pointer, int numEntries)
         {
-            GL.VertexPointer(size, (VertexPointerType)type, stride, pointer);
+            GL.VertexPointer(size, (VertexPointerType)type, stride, pin(0, pointer));
         }
 
         public void glNormalPointer(int type, int stride, float[] pointer, int numEntries)
         {
-            GL.NormalPointer((NormalPointerType)type, stride, pointer);
+            GL.NormalPointer((NormalPointerType)type, stride, pin(1, pointer));
         }
 
         public void glTexCoordPointer(int size, int type, int stride, float[] pointer, int numEntries)
         {
-            GL.TexCoordPointer(size, (TexCoordPointerType)type, stride, pointer);
+            GL.TexCoordPointer(size, (TexCoordPointerType)type, stride, pin(2, pointer));
         }
 
         public void glColorPointer(int size, int type, int stride, float[] pointer, int numEntries)
         {
-            GL.ColorPointer(size, (ColorPointerType)type, stride, pointer);
+            GL.ColorPointer(size, (ColorPointerType)type, stride, pin(3, pointer));
+        }
+
+        private System.IntPtr pin(int which, float[] pointer)
+        {
+            if (pinned[which].IsAllocated)
+                pinned[which].Free();
+            pinned[which] = GCHandle.Alloc(pointer, GCHandleType.Pinned);
+            return pinned[which].AddrOfPinnedObject();
         }
 
         /// <summary>

@@ -41,6 +41,16 @@ namespace tools.platform
 			{
 				succeeded = false;
 	 		}
+			if (thePlayer != null)
+			{
+				thePlayer.Dispose();
+				thePlayer = null;
+			}
+			if (fileStream != null)
+			{
+				fileStream.Dispose();
+				fileStream = null;
+			}
  		}
 		
 		/// <summary>

@@ -306,6 +306,16 @@ namespace tools.platform
         textArrayTexCoord = null;
       if (textArrayIndice != null)
         textArrayIndice = null;
+      if (textFont != null)
+        textFont.Dispose();
+      if (textFont2 != null)
+        textFont2.Dispose();
+      textBrushTrans.Dispose();
+      textBrushWhite.Dispose();
+      textBrushBlack.Dispose();
+      textPenWhite.Dispose();
+      textDudGraphics.Dispose();
+      textDudImage.Dispose();
       textGL = null;
     }
     public void create()
@@ -402,12 +412,12 @@ namespace tools.platform
 
       rc.Width = I;
       rc.Height = J;
-      if (textWidth > I)
+      if (textRealBounds.Width > I)
       {
         textWidth = I;
         textRealBounds.Width = I;
       }
-      if (textHeight > J)
+      if (textRealBounds.Height > J)
       {
         textHeight = J;
         textRealBounds.Height = J;
@@ -647,9 +657,9 @@ namespace tools.platform
     {
       Rectangle rc;
 
-      // An index at or past the end returns the full width. Otherwise it returns the width of the
-      // text before the index.
-      if (index >= textString.Length)
+      // An index at or past the end, or a null text, returns the full width. Otherwise it returns
+      // the width of the text before the index.
+      if (textString == null || index >= textString.Length)
         return getWidth(false);
 
       create();
@@ -691,6 +701,10 @@ namespace tools.platform
         textFontSize2 = (fontSize * 8) / 7;
         textNeedsCreate = true;
         // The fonts are rebuilt at the new size by the next create.
+        if (textFont != null)
+          textFont.Dispose();
+        if (textFont2 != null)
+          textFont2.Dispose();
         textFont = null;
         textFont2 = null;
       }
