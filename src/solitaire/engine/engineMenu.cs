@@ -228,7 +228,8 @@ namespace solitaire.engine
 
             // Convert the slider location to an implied number of undo/redo's.
             itemMove = ((numUndo + numRedo) * (itemMove - rangeStart) + screenWidth / 2) / screenWidth;
-            // A thumb dragged past either end of its track asks for no more steps than the history holds.
+            // A thumb dragged past either end of its track asks for no more steps than the history
+            // holds.
             if (itemMove < 0)
                itemMove = 0;
             else if (itemMove > numUndo + numRedo)
