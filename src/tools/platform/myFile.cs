@@ -98,7 +98,7 @@ namespace tools.platform
 					// The reader is created on first use. ISO-8859-1 maps each byte to the
 					// character of the same value and no mark is detected, so Read returns the
 					// raw bytes.
-					fileStream = new StreamReader(srcStream, System.Text.Encoding.GetEncoding(28591), false);
+					fileStream = new StreamReader(srcStream, System.Text.Encoding.GetEncoding(charsetIso), false);
 				}
 				else if (fileName != null)
 				{
@@ -314,7 +314,7 @@ namespace tools.platform
 		//**********************************************************
 		public byte readDataByte()
 		{
-			return (byte)(dataStream.ReadByte());
+			return dataStream.ReadByte();
 		}
 		//**********************************************************
 		public int readDataUByte()
@@ -326,7 +326,7 @@ namespace tools.platform
 			{
 				temp += 256;
 			}
-			return (int)(byte)(temp);
+			return temp;
 		}
 		//**********************************************************
 		public short readDataInt16()
