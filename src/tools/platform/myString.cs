@@ -99,7 +99,7 @@ namespace tools.platform
       I = useFont.FontFamily.GetEmHeight(FontStyle.Regular);
       // Converts design units to pixels, rounded to nearest, e.g. size 12.8 with ascent 1854 of em
       // 2048 gives 11.59, which rounds to 12.
-      J = (Int32)(((Single)useFont.Size * J / I) + 0.5f);
+      J = (Int32)((useFont.Size * J / I) + 0.5f);
       rc.X = 0;
       // Y is negative ascent, so the box is measured from the baseline.
       rc.Y = -J;
@@ -114,7 +114,7 @@ namespace tools.platform
     void drawMultiLine(Int32 baseX, Int32 baseY)
     {
       Rectangle rc;
-      Int32 I, J, K, sizeL, sizeR, looseR, lineCnt, textCnt, lastSpace;
+      Int32 I, J, K, sizeL, sizeR, tabColumn, lineCnt, textCnt, lastSpace;
       Boolean headingDone, splitLine;
       String s;
 
@@ -125,7 +125,7 @@ namespace tools.platform
       textCnt = textString.Length;
       sizeL = textFontSize * 5 / 4;
       sizeR = (textFontSize2 * 5) / 4;
-      if (textCompact) looseR = 1;  else  looseR = 0;
+      if (textCompact) tabColumn = 1;  else  tabColumn = 0;
       lineCnt = 0;
       headingDone = false;
       for (I = 0; I < textCnt; )
@@ -188,14 +188,14 @@ namespace tools.platform
           s = textString.Substring(I, J - I);
           // In a heading block (not compact), the text after the first tab ends at the tab stop (9
           // * font size), so it reads right-aligned.
-          if (textMultiHeading && !textCompact && looseR == 1)
+          if (textMultiHeading && !textCompact && tabColumn == 1)
           {
             rc = getStringBounds(textFont, s, 0);
             lineCnt -= rc.Width;
           }
           // In compact heading mode, the column after a tab goes on its own line in the larger
           // textFont2.
-          if (textMultiHeading && textCompact && looseR == 1)
+          if (textMultiHeading && textCompact && tabColumn == 1)
           {
             textGraphics.DrawString(s, textFont2, textBrushWhite, baseX + lineCnt, baseY - textAscent - textFontSize2 * 20f / 100f);
             baseY += sizeR;
@@ -223,7 +223,7 @@ namespace tools.platform
         // lineCnt so the next segment continues on the same row.
         if (K > textWidth)
         {
-          if (textInsetBody && looseR == 0)
+          if (textInsetBody && tabColumn == 0)
             lineCnt = textFontSize;
         }
         else if (ch != '\t')
@@ -238,7 +238,7 @@ namespace tools.platform
             baseY += (sizeL * 6) / 4;
           else
             baseY += (sizeL * 5) / 4;
-          looseR = 0;
+          tabColumn = 0;
         }
         else if (ch == '\t')
         {
@@ -246,10 +246,10 @@ namespace tools.platform
           {
             if (textCompact)
             {
-              if (looseR == 0) lineCnt = 0; else lineCnt = textFontSize;
+              if (tabColumn == 0) lineCnt = 0; else lineCnt = textFontSize;
             }
-            else if (looseR == 0) lineCnt = textFontSize * 9; else lineCnt = textFontSize * 10;
-            looseR++;
+            else if (tabColumn == 0) lineCnt = textFontSize * 9; else lineCnt = textFontSize * 10;
+            tabColumn++;
           }
           else
             lineCnt += textFontSize * 7;
@@ -258,7 +258,7 @@ namespace tools.platform
         {
           baseY += sizeL;
           if (splitLine)
-            looseR = 0;
+            tabColumn = 0;
         }
         // A CR LF or LF CR pair counts as one break.
         if (splitLine && J < (textCnt - 1))
@@ -354,7 +354,7 @@ namespace tools.platform
           textFont2 = new Font(FontFamily.GenericSansSerif, textFontSize2 * 80f / 100f, FontStyle.Regular);
           textAscent2 = textFont2.FontFamily.GetCellAscent(FontStyle.Regular);
           J = textFont2.FontFamily.GetEmHeight(FontStyle.Regular);
-          textAscent2 = (Int32)(((Single)textFont2.Size * textAscent2 / J) + 0.5f);
+          textAscent2 = (Int32)((textFont2.Size * textAscent2 / J) + 0.5f);
         }
       }
 
@@ -366,8 +366,8 @@ namespace tools.platform
       textAscent = textFont.FontFamily.GetCellAscent(FontStyle.Regular);
       textDescent = textFont.FontFamily.GetCellDescent(FontStyle.Regular);
       J = textFont.FontFamily.GetEmHeight(FontStyle.Regular);
-      textAscent = (Int32)(((Single)textFont.Size * textAscent / J) + 0.5f);
-      textDescent = (Int32)(((Single)textFont.Size * textDescent / J) + 0.5f);
+      textAscent = (Int32)((textFont.Size * textAscent / J) + 0.5f);
+      textDescent = (Int32)((textFont.Size * textDescent / J) + 0.5f);
       rc.X = 0;
       rc.Y = -textAscent;
 
