@@ -241,22 +241,21 @@ namespace tools.common
             }
 
             int ip;
-            int base_ip;
+            int baseIndex;
             for (ip = 0; ip < poly.numPoints; ip++)
             {
-                base_ip = ip;
-                renderArrayVertex[this.vertexCount++] = poly.ptX[base_ip];
-                renderArrayVertex[this.vertexCount++] = poly.ptY[base_ip];
+                renderArrayVertex[this.vertexCount++] = poly.ptX[ip];
+                renderArrayVertex[this.vertexCount++] = poly.ptY[ip];
                 if (this.renderPolys3D)
                 {
                     // Z is negated so a positive poly depth lies in front of the camera, since
                     // glFrustum looks down negative Z. With the defaults, depths 600 to 24000 are
                     // visible.
-                    renderArrayVertex[this.vertexCount++] = -poly.ptZ[base_ip];
+                    renderArrayVertex[this.vertexCount++] = -poly.ptZ[ip];
                 }
 
-                renderArrayTexCoord[this.texCoordCount++] = poly.ptTexX[base_ip];
-                renderArrayTexCoord[this.texCoordCount++] = poly.ptTexY[base_ip];
+                renderArrayTexCoord[this.texCoordCount++] = poly.ptTexX[ip];
+                renderArrayTexCoord[this.texCoordCount++] = poly.ptTexY[ip];
 
                 // Premultiplied mode scales RGB by alpha to match the One, OneMinusSrcAlpha blend
                 // used at the end. E.g. (0.8, 0.4, 0.2, 0.5) is stored as (0.4, 0.2, 0.1, 0.5).
@@ -264,10 +263,10 @@ namespace tools.common
                 {
                     if (poly.multiColors)
                     {
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][0] * poly.ptColor[base_ip][3];
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][1] * poly.ptColor[base_ip][3];
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][2] * poly.ptColor[base_ip][3];
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][3];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][0] * poly.ptColor[ip][3];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][1] * poly.ptColor[ip][3];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][2] * poly.ptColor[ip][3];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][3];
                     }
                     else
                     {
@@ -281,10 +280,10 @@ namespace tools.common
                 {
                     if (poly.multiColors)
                     {
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][0];
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][1];
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][2];
-                        renderArrayColor[this.colorCount++] = poly.ptColor[base_ip][3];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][0];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][1];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][2];
+                        renderArrayColor[this.colorCount++] = poly.ptColor[ip][3];
                     }
                     else
                     {
@@ -308,21 +307,21 @@ namespace tools.common
                 // Every added poly is treated as a quad, so the base index assumes exactly four
                 // vertices were just written. In 2-D, after the second quad vertexCount is 16, so
                 // base = (16 - 8) / 2 = 4.
-                base_ip = (this.vertexCount - 12) / 3;
+                baseIndex = (this.vertexCount - 12) / 3;
             }
             else
             {
-                base_ip = (this.vertexCount - 8) / 2;
+                baseIndex = (this.vertexCount - 8) / 2;
             }
             // The quad 0-1-2-3 is split along the 1-3 diagonal into triangles (0,1,3) and (1,2,3),
-            // both offset by base_ip.
-            renderArrayIndice[this.indiceCount++] = (short)(base_ip + 0);
-            renderArrayIndice[this.indiceCount++] = (short)(base_ip + 1);
-            renderArrayIndice[this.indiceCount++] = (short)(base_ip + 3);
+            // both offset by baseIndex.
+            renderArrayIndice[this.indiceCount++] = (short)(baseIndex + 0);
+            renderArrayIndice[this.indiceCount++] = (short)(baseIndex + 1);
+            renderArrayIndice[this.indiceCount++] = (short)(baseIndex + 3);
 
-            renderArrayIndice[this.indiceCount++] = (short)(base_ip + 1);
-            renderArrayIndice[this.indiceCount++] = (short)(base_ip + 2);
-            renderArrayIndice[this.indiceCount++] = (short)(base_ip + 3);
+            renderArrayIndice[this.indiceCount++] = (short)(baseIndex + 1);
+            renderArrayIndice[this.indiceCount++] = (short)(baseIndex + 2);
+            renderArrayIndice[this.indiceCount++] = (short)(baseIndex + 3);
         }
 
         public void renderDrawPolysEnd(image theTex)
@@ -451,17 +450,17 @@ namespace tools.common
                 this.renderPolysTex = null;
             }
 
-            bool cwFlip = false;
+            bool wireOnly = false;
             if (poly.numPoints > 2 && (poly.drawFlags & polyDef.POLY_DRAW_FRAME) != 0 &&
                     (poly.drawFlags & polyDef.POLY_DRAW_FILL) == 0)
             {
-                cwFlip = true;
+                wireOnly = true;
             }
 
             // A wire-only poly goes through the filled path. FILLED lets it pass the draw gate
-            // below, and cwFlip then picks a line loop for three or four points. The flags are put
-            // back at the end, so the caller's poly is unchanged on return.
-            if (cwFlip)
+            // below, and wireOnly then picks a line loop for three or four points. The flags are
+            // put back at the end, so the caller's poly is unchanged on return.
+            if (wireOnly)
             {
                 poly.drawFlags |= polyDef.POLY_DRAW_FILL;
                 poly.drawFlags &= ~polyDef.POLY_DRAW_FRAME;
@@ -674,7 +673,7 @@ namespace tools.common
             this.renderSingleIndice[1] = 1;
             // Perimeter order 0,1,2,3 becomes strip order 0,1,3,2, so the strip yields triangles
             // (0,1,3) and (1,3,2) covering the quad. A line loop needs the perimeter order.
-            if (poly.numPoints == 4 && !cwFlip)
+            if (poly.numPoints == 4 && !wireOnly)
             {
                 this.renderSingleIndice[2] = 3;
                 this.renderSingleIndice[3] = 2;
@@ -705,7 +704,7 @@ namespace tools.common
                 // nothing.
                 if (poly.numPoints == 4)
                 {
-                    if (!cwFlip)
+                    if (!wireOnly)
                     {
                         renderGL.glDrawElements(myGL.GL_TRIANGLE_STRIP, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                     }
@@ -716,7 +715,7 @@ namespace tools.common
                 }
                 else if (poly.numPoints == 3)
                 {
-                    renderGL.glDrawElements(cwFlip ? myGL.GL_LINE_LOOP : myGL.GL_TRIANGLES, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
+                    renderGL.glDrawElements(wireOnly ? myGL.GL_LINE_LOOP : myGL.GL_TRIANGLES, poly.numPoints, myGL.GL_UNSIGNED_SHORT, this.renderSingleIndice);
                 }
                 else if (poly.numPoints == 2)
                 {
@@ -773,7 +772,7 @@ namespace tools.common
                 GL.DisableClientState(ArrayCap.VertexArray);
             }
 
-            if (cwFlip)
+            if (wireOnly)
             {
                 poly.drawFlags |= polyDef.POLY_DRAW_FRAME;
                 poly.drawFlags &= (~polyDef.POLY_DRAW_FILL);
@@ -883,7 +882,7 @@ namespace tools.common
             // anti-clockwise.
             //
             renderPoly.texture = null;
-            renderPoly.numPoints = (int)polyDef.NUM_POINTS_TRIANGLE;
+            renderPoly.numPoints = polyDef.NUM_POINTS_TRIANGLE;
             renderPoly.texDecal = false;
             renderPoly.multiColors = false;
 
@@ -919,11 +918,11 @@ namespace tools.common
             for (int ip = 0; ip < numPoints; ip++)
             {
                 // Inner first.
-                int calc_ip = (ip * 2);
+                int halfStep = (ip * 2);
                 // Inner vertices sit half a step either side of the tip. With 5 points and angle
                 // 0, point 0 has its tip at 0 degrees and its inner vertices at -36 and 36
                 // degrees.
-                myAngle = Math.PI * (360.0 * (calc_ip - 1) / numPointsTimes2 + angle) / 180.0;
+                myAngle = Math.PI * (360.0 * (halfStep - 1) / numPointsTimes2 + angle) / 180.0;
                 sinAngle = Math.Sin(myAngle);
                 cosAngle = Math.Cos(myAngle);
                 myX = 0.0;
@@ -942,7 +941,7 @@ namespace tools.common
                 renderPoly.ptX[1] = (int)Math.Floor(cosAngle * myX - sinAngle * myY + 0.5) + centerX;
                 renderPoly.ptY[1] = (int)Math.Floor(sinAngle * myX + cosAngle * myY + 0.5) + centerY;
 
-                myAngle = Math.PI * (360.0 * (calc_ip + 1) / numPointsTimes2 + angle) / 180.0;
+                myAngle = Math.PI * (360.0 * (halfStep + 1) / numPointsTimes2 + angle) / 180.0;
                 sinAngle = Math.Sin(myAngle);
                 cosAngle = Math.Cos(myAngle);
                 myX = 0.0;
