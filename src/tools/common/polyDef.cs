@@ -191,9 +191,9 @@ namespace tools.common
 			// More than four points are cut down to four. pointsXY holds x,y pairs and needs at
 			// least 2*numPoints values, so 3 points need 6. A count of zero or less copies no
 			// points.
-			if (numPoints > 4)
+			if (numPoints > POLY_MAX_PTS)
 			{
-				numPoints = 4;
+				numPoints = POLY_MAX_PTS;
 			}
 			for (int i=0; i<POLY_MAX_PTS; i++)
 			{

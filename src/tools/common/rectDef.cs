@@ -13,7 +13,7 @@ namespace tools.common
 
         public rectDef()
         {
-            this.top = this.left = this.bottom = this.right = (int)0;
+            this.top = this.left = this.bottom = this.right = 0;
         }
 
         /// <summary>
