@@ -312,20 +312,20 @@ namespace tools.common
 		}
 		
 		/// <summary>
-		/// Signed turn from one1000 to two1000, wrapped into [-180000, 180000); 350000 to 10000
+		/// Signed turn from fromAngle to toAngle, wrapped into [-180000, 180000); 350000 to 10000
 		/// gives 20000.
 		/// </summary>
-		public int vectorGetDifAngle(int one1000, int two1000)
+		public int vectorGetDifAngle(int fromAngle, int toAngle)
 		{
-			two1000 -= one1000;
+			toAngle -= fromAngle;
 				
-    			while (two1000 < -180000)
-      				two1000 += 360000;
+    			while (toAngle < -180000)
+      				toAngle += 360000;
 				
-    			while (two1000 >= 180000)
-      				two1000 -= 360000;
+    			while (toAngle >= 180000)
+      				toAngle -= 360000;
 
-    			return two1000;
+    			return toAngle;
 		}
 
 		
