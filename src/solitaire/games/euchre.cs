@@ -56,9 +56,7 @@ namespace solitaire.games
         private const int PIC_NONE = 0;
         /// <summary>
         /// Message ids also index the string table in groups of three, so their order must match
-        /// it. Several also serve as plain numbers elsewhere: 9 as the rank offset, 10 as the
-        /// winning score, 11 as the jack, 14 as the ace, 15 and 16 as the partner and trump jacks,
-        /// and 15 as a four-bit mask.
+        /// it.
         /// </summary>
         private const int PIC_PICK_UP_OR_PASS = 1;
         private const int PIC_ORDERED_UP = 2;
@@ -513,13 +511,13 @@ namespace solitaire.games
             }
             scoreString += " ";
 
-            if (euchreScore > PIC_OPPONENT_WIN_2)
+            if (euchreScore > 10)
             {
-                euchreScore = PIC_OPPONENT_WIN_2;
+                euchreScore = 10;
             }
-            if (euchreDealerScore > PIC_OPPONENT_WIN_2)
+            if (euchreDealerScore > 10)
             {
-                euchreDealerScore = PIC_OPPONENT_WIN_2;
+                euchreDealerScore = 10;
             }
 
             int scoreGoal;
@@ -885,13 +883,13 @@ namespace solitaire.games
 
             data1 = data2 = 0;
 
-            if (euchreScore > PIC_OPPONENT_WIN_2)
+            if (euchreScore > 10)
             {
-                euchreScore = PIC_OPPONENT_WIN_2;
+                euchreScore = 10;
             }
-            if (euchreDealerScore > PIC_OPPONENT_WIN_2)
+            if (euchreDealerScore > 10)
             {
-                euchreDealerScore = PIC_OPPONENT_WIN_2;
+                euchreDealerScore = 10;
             }
 
             int tempTrump;
@@ -942,9 +940,9 @@ namespace solitaire.games
                 euchreTrump = (byte)tempTrump;
             }
             euchreCurPic = (byte)(((data1 >> 8) & 0xff) - 1);
-            // PIC_YOU_WIN is 15 and serves as the four-bit mask for each score.
-            euchreScore = ((data1 >> 4) & PIC_YOU_WIN);
-            euchreDealerScore = ((data1 >> 0) & PIC_YOU_WIN);
+            // Each score takes four bits.
+            euchreScore = ((data1 >> 4) & 0xf);
+            euchreDealerScore = ((data1 >> 0) & 0xf);
 
             euchrePlayerCard = (byte)(((data2 >> 16) & 0xff) - 1);
             euchreDealerCard = (byte)(((data2 >> 8) & 0xff) - 1);
@@ -1029,10 +1027,10 @@ namespace solitaire.games
             euchrePlayerNoSuits[0] = euchrePlayerNoSuits[1] = euchrePlayerNoSuits[2] = euchrePlayerNoSuits[3] = false;
             euchreDealerNoSuits[0] = euchreDealerNoSuits[1] = euchreDealerNoSuits[2] = euchreDealerNoSuits[3] = false;
 
-            // euchreNewGame reuses message values as deal states: 1 deals on the next tick, 2
-            // starts bidding, 9 follows a load, and 0 means play. euchreClick and euchreMakeUndo
-            // do nothing while it is non-zero.
-            euchreNewGame = PIC_PICK_UP_OR_PASS;
+            // euchreNewGame holds the deal state: 1 deals on the next tick, 2 starts bidding, 9
+            // follows a load, and 0 means play. euchreClick and euchreMakeUndo do nothing while it
+            // is non-zero.
+            euchreNewGame = 1;
             euchreGetStockPos(xy);
             theCards.cardsSetPlacePosition(xy[0], xy[1], 0, 100);
         }
@@ -1107,7 +1105,7 @@ namespace solitaire.games
             // next tick start bidding.
             theCards.cardsSetCardFaceDir(true, cardIndex, 2);
 
-            euchreNewGame = PIC_ORDERED_UP;
+            euchreNewGame = 2;
         }
 
         /// <summary>
@@ -1122,32 +1120,32 @@ namespace solitaire.games
             int suit1 = theCards.cardsIndexToSuit(cardIndex1);
             if (rank1 == 1)
             {
-                rank1 = PIC_PLAYER_WIN_3;
+                rank1 = 14;
             }
-            else if (rank1 == PIC_OPPONENT_WIN_3 && suit1 == euchreTrump)
+            else if (rank1 == 11 && suit1 == euchreTrump)
             {
-                rank1 = PIC_YOU_LOSE;
+                rank1 = 16;
             }
-            else if (rank1 == PIC_OPPONENT_WIN_3 && (suit1 & 1) == (euchreTrump & 1))
+            else if (rank1 == 11 && (suit1 & 1) == (euchreTrump & 1))
             {
                 suit1 = euchreTrump;
-                rank1 = PIC_YOU_WIN;
+                rank1 = 15;
             }
 
             int rank2 = theCards.cardsIndexToRank(cardIndex2);
             int suit2 = theCards.cardsIndexToSuit(cardIndex2);
             if (rank2 == 1)
             {
-                rank2 = PIC_PLAYER_WIN_3;
+                rank2 = 14;
             }
-            else if (rank2 == PIC_OPPONENT_WIN_3 && suit2 == euchreTrump)
+            else if (rank2 == 11 && suit2 == euchreTrump)
             {
-                rank2 = PIC_YOU_LOSE;
+                rank2 = 16;
             }
-            else if (rank2 == PIC_OPPONENT_WIN_3 && (suit2 & 1) == (euchreTrump & 1))
+            else if (rank2 == 11 && (suit2 & 1) == (euchreTrump & 1))
             {
                 suit2 = euchreTrump;
-                rank2 = PIC_YOU_WIN;
+                rank2 = 15;
             }
 
             if (suit1 == euchreTrump && suit2 != euchreTrump)
@@ -1194,11 +1192,11 @@ namespace solitaire.games
             euchreDrawPicMessage(PIC_RESET);
             // An opponent total of ten shows the losing message. The redeal test below then deals
             // no further hand.
-            if (euchreDealerScore >= PIC_OPPONENT_WIN_2)
+            if (euchreDealerScore >= 10)
             {
                 euchreDrawPicMessage(PIC_YOU_LOSE);
             }
-            if (euchreScore < PIC_OPPONENT_WIN_2 && euchreDealerScore < PIC_OPPONENT_WIN_2)
+            if (euchreScore < 10 && euchreDealerScore < 10)
             {
                 euchrePlayersDeal = !euchrePlayersDeal;
                 euchreDoShuffle(false);
@@ -1312,15 +1310,15 @@ namespace solitaire.games
                 }
             }
 
-            // Scores stop at ten (PIC_OPPONENT_WIN_2). This also keeps them within the four bits
-            // euchreMakeUndo packs them into.
-            if (euchreScore > PIC_OPPONENT_WIN_2)
+            // Scores stop at ten. This also keeps them within the four bits euchreMakeUndo packs
+            // them into.
+            if (euchreScore > 10)
             {
-                euchreScore = PIC_OPPONENT_WIN_2;
+                euchreScore = 10;
             }
-            if (euchreDealerScore > PIC_OPPONENT_WIN_2)
+            if (euchreDealerScore > 10)
             {
-                euchreDealerScore = PIC_OPPONENT_WIN_2;
+                euchreDealerScore = 10;
             }
 
             euchreDrawPicMessage(columnIndex);
@@ -1343,24 +1341,24 @@ namespace solitaire.games
         {
             if (euchreRank == 1)
             {
-                euchreRank = PIC_PLAYER_WIN_3;
+                euchreRank = 14;
             }
-            else if (euchreRank == PIC_OPPONENT_WIN_3 && euchreSuit == euchreTrump)
+            else if (euchreRank == 11 && euchreSuit == euchreTrump)
             {
-                euchreRank = PIC_YOU_LOSE;
+                euchreRank = 16;
             }
-            else if (euchreRank == PIC_OPPONENT_WIN_3 && (euchreSuit & 1) == (euchreTrump & 1))
+            else if (euchreRank == 11 && (euchreSuit & 1) == (euchreTrump & 1))
             {
                 euchreSuit = euchreTrump;
-                euchreRank = PIC_YOU_WIN;
+                euchreRank = 15;
             }
             // This also applies to the trump suit itself and to the partner jack already moved
             // into it. For example, a trump king goes 13 to 12, then to 3.
-            if (euchreRank > PIC_OPPONENT_WIN_3 && (euchreSuit & 1) == (euchreTrump & 1))
+            if (euchreRank > 11 && (euchreSuit & 1) == (euchreTrump & 1))
             {
                 euchreRank--;
             }
-            euchreRank -= PIC_OPPONENT_WIN_1;
+            euchreRank -= 9;
         }
 
         /// <summary>
@@ -1601,16 +1599,16 @@ namespace solitaire.games
             // Recalculate for trump.
             if (origRank == 1)
             {
-                origRank = PIC_PLAYER_WIN_3;
+                origRank = 14;
             }
-            else if (origRank == PIC_OPPONENT_WIN_3 && origSuit == euchreTrump)
+            else if (origRank == 11 && origSuit == euchreTrump)
             {
-                origRank = PIC_YOU_LOSE;
+                origRank = 16;
             }
-            else if (origRank == PIC_OPPONENT_WIN_3 && (origSuit & 1) == (euchreTrump & 1))
+            else if (origRank == 11 && (origSuit & 1) == (euchreTrump & 1))
             {
                 origSuit = euchreTrump;
-                origRank = PIC_YOU_WIN;
+                origRank = 15;
             }
 
             // Try all the columns, see what we can play.
@@ -1654,16 +1652,16 @@ namespace solitaire.games
                 tempSuit = theCards.cardsIndexToSuit(cardIndex);
                 if (tempRank == 1)
                 {
-                    tempRank = PIC_PLAYER_WIN_3;
+                    tempRank = 14;
                 }
-                else if (tempRank == PIC_OPPONENT_WIN_3 && tempSuit == euchreTrump)
+                else if (tempRank == 11 && tempSuit == euchreTrump)
                 {
-                    tempRank = PIC_YOU_LOSE;
+                    tempRank = 16;
                 }
-                else if (tempRank == PIC_OPPONENT_WIN_3 && (tempSuit & 1) == (euchreTrump & 1))
+                else if (tempRank == 11 && (tempSuit & 1) == (euchreTrump & 1))
                 {
                     tempSuit = euchreTrump;
-                    tempRank = PIC_YOU_WIN;
+                    tempRank = 15;
                 }
 
                 // If I can follow suit, forget any trump picked so far.
@@ -1997,7 +1995,7 @@ namespace solitaire.games
                         }
                         int rank = theCards.cardsIndexToRank(cardIndex);
                         int suit = theCards.cardsIndexToSuit(cardIndex);
-                        if (rank == PIC_OPPONENT_WIN_3 && (suit & 1) == (suitIndex & 1))
+                        if (rank == 11 && (suit & 1) == (suitIndex & 1))
                         {
                             suit = suitIndex;
                         }
@@ -2122,17 +2120,17 @@ namespace solitaire.games
                 suit = theCards.cardsIndexToSuit(cardIndex);
                 if (rank == 1)
                 {
-                    rank = PIC_PLAYER_WIN_3;
+                    rank = 14;
                 }
-                else if (rank == PIC_OPPONENT_WIN_3)
+                else if (rank == 11)
                 {
                     if (suit == upSuit)
                     {
-                        rank = PIC_YOU_LOSE;
+                        rank = 16;
                     }
                     else if ((suit & 1) == (upSuit & 1))
                     {
-                        rank = PIC_YOU_WIN;
+                        rank = 15;
                         suit = upSuit;
                     }
                 }
@@ -2344,15 +2342,15 @@ namespace solitaire.games
             {
                 euchreDealerScore = 0;
             }
-            if (euchreScore > PIC_OPPONENT_WIN_2)
+            if (euchreScore > 10)
             {
-                euchreScore = PIC_OPPONENT_WIN_2;
+                euchreScore = 10;
             }
-            if (euchreDealerScore > PIC_OPPONENT_WIN_2)
+            if (euchreDealerScore > 10)
             {
-                euchreDealerScore = PIC_OPPONENT_WIN_2;
+                euchreDealerScore = 10;
             }
-            gameMaxScore = PIC_OPPONENT_WIN_2;
+            gameMaxScore = 10;
             gameCurScore = euchreScore;
             if (euchreCurPic != PIC_NONE && euchreCurPic != PIC_YOU_WIN)
             {
@@ -2594,13 +2592,13 @@ namespace solitaire.games
                     // Check for following suit.
                     sourceSuit = theCards.cardsIndexToRank(euchreDealerCard);
                     originalSuit = theCards.cardsIndexToSuit(euchreDealerCard);
-                    if (sourceSuit == PIC_OPPONENT_WIN_3 && (originalSuit & 1) == (euchreTrump & 1))
+                    if (sourceSuit == 11 && (originalSuit & 1) == (euchreTrump & 1))
                     {
                         originalSuit = euchreTrump;
                     }
                     sourceSuit = theCards.cardsIndexToRank(clickCard);
                     theCard = theCards.cardsIndexToSuit(clickCard);
-                    if (sourceSuit == PIC_OPPONENT_WIN_3 && (theCard & 1) == (euchreTrump & 1))
+                    if (sourceSuit == 11 && (theCard & 1) == (euchreTrump & 1))
                     {
                         theCard = euchreTrump;
                     }
@@ -2622,7 +2620,7 @@ namespace solitaire.games
                                 {
                                     sourceSuit = theCards.cardsIndexToRank(top);
                                     theCard = theCards.cardsIndexToSuit(top);
-                                    if (sourceSuit == PIC_OPPONENT_WIN_3 &&
+                                    if (sourceSuit == 11 &&
                                         (theCard & 1) == (euchreTrump & 1))
                                     {
                                         theCard = euchreTrump;
@@ -2827,7 +2825,7 @@ namespace solitaire.games
             if (euchreCurPic >= PIC_OPPONENT_WIN_1 && euchreCurPic <= PIC_PLAYER_WIN_3)
             {
                 euchreCurPic = PIC_NONE;
-                if (euchreScore >= PIC_OPPONENT_WIN_2 || euchreDealerScore >= PIC_OPPONENT_WIN_2)
+                if (euchreScore >= 10 || euchreDealerScore >= 10)
                 {
                     euchreScore = euchreDealerScore = 0;
                     euchreCurPic = PIC_NONE;
@@ -2838,7 +2836,7 @@ namespace solitaire.games
                 return;
             }
             // A finished game with no message up starts over with the deal passed.
-            if (euchreScore >= PIC_OPPONENT_WIN_2 || euchreDealerScore >= PIC_OPPONENT_WIN_2)
+            if (euchreScore >= 10 || euchreDealerScore >= 10)
             {
                 euchreScore = euchreDealerScore = 0;
                 euchreCurPic = PIC_NONE;
@@ -3259,7 +3257,7 @@ namespace solitaire.games
                         if (command.variation != 0)
                         {
                             // This variation starts both sides at five.
-                            euchreScore = euchreDealerScore = PIC_OPPONENT_WIN_2 / 2;
+                            euchreScore = euchreDealerScore = 5;
                         }
                         break;
                     }
@@ -3372,16 +3370,16 @@ namespace solitaire.games
                     command.mouseX = euchreDealerScore;
                     if (euchreNewGame == 9)
                     {
-                        euchreNewGame = PIC_NONE;
+                        euchreNewGame = 0;
                         break;
                     }
-                    if (euchreNewGame == PIC_PICK_UP_OR_PASS)
+                    if (euchreNewGame == 1)
                     {
                         // Shuffle and deal.
                         euchreReshuffle();
                         break;
                     }
-                    if (euchreNewGame == PIC_ORDERED_UP)
+                    if (euchreNewGame == 2)
                     {
                         // Make the first move.
                         euchreBeginPlay();
@@ -3533,7 +3531,7 @@ namespace solitaire.games
                     if (command.doingSetData == false && command.whatData == 2)
                     {
                         // The winning score, ten.
-                        command.whatValue = PIC_OPPONENT_WIN_2;
+                        command.whatValue = 10;
                     }
                     break;
             }
