@@ -2856,7 +2856,7 @@ namespace solitaire.games
                 euchreDealerNoSuits[t] = tempNoSuits[t];
             }
             saveProc = new gameProc();
-            saveProc.action = 4;
+            saveProc.action = gameProc.ACTION_IDLE;
             saveProc.curScore = 0;
             saveProc.maxScore = 0;
             saveProc.mouseX = 0;
@@ -3084,7 +3084,7 @@ namespace solitaire.games
                 euchreClickInButton = false;
             }
 
-            if (action == 0)
+            if (action == EUCHRE_2D_CLICK_IDLING)
             {
                 if (euchreClickTracking == true)
                 {
@@ -3099,7 +3099,7 @@ namespace solitaire.games
                 return false;
             }
 
-            if (action == 1)
+            if (action == EUCHRE_2D_CLICK_DOWN)
             {
                 if (euchreClickInButton == true)
                 {
@@ -3109,7 +3109,7 @@ namespace solitaire.games
                 return false;
             }
 
-            if (action == 2)
+            if (action == EUCHRE_2D_CLICK_UP)
             {
                 if (euchreClickTracking == false)
                 {
@@ -3243,7 +3243,7 @@ namespace solitaire.games
             // Handle the command.
             switch (command.action)
             {
-                case 1:
+                case gameProc.ACTION_INIT_GAME:
                     {
                         // Start a game.
                         command.usesEasy = true;
@@ -3262,7 +3262,7 @@ namespace solitaire.games
                         break;
                     }
 
-                case 2:
+                case gameProc.ACTION_EXIT:
                     {
                         // Free cards.
                         for (index = 0; index < EUCHRE_NUM_CARDS; index++)
@@ -3317,12 +3317,12 @@ namespace solitaire.games
                         break;
                     }
 
-                case 3:
+                case gameProc.ACTION_PREFS:
                     // Set the game options.
                     euchreEasy = command.easy;
                     break;
 
-                case 4:
+                case gameProc.ACTION_IDLE:
                     // Are we playing the game?
                     command.gameWon = euchreIsGameWon();
                     command.curScore = gameCurScore;
@@ -3429,22 +3429,22 @@ namespace solitaire.games
                     euchreMakeUndo();
                     break;
 
-                case 5:
+                case gameProc.ACTION_CAN_CARD_MOVE:
                     command.result = euchreCardCanMove(command.cardIndex,
                         command.cardArray, command.noDrop);
                     break;
 
-                case 6:
+                case gameProc.ACTION_LEGALIZE_MOVE:
                     command.resultByte = euchreLegalizeMove(command.cardArray,
                         command.moveXY, command.count, command.bestPos);
                     break;
 
-                case 7:
+                case gameProc.ACTION_ANIME_IDLE:
                     // No sound.
                     command.result = false;
                     break;
 
-                case 8:
+                case gameProc.ACTION_CLICK:
                     // Mouse click -- or auto move.
                     if (command.clickUp == false)
                     {
@@ -3465,11 +3465,11 @@ namespace solitaire.games
                     euchreAlertText = null;
                     break;
 
-                case 9:
+                case gameProc.ACTION_UNDO_REDO:
                     euchreDoUndo(command.userData1, command.userData2);
                     break;
 
-                case 10:
+                case gameProc.ACTION_SAVE:
                     // The write order here must match the read order in case 11.
                     command.prefs.writeInt32(null, euchreScore);
                     command.prefs.writeInt32(null, euchreDealerScore);
@@ -3487,7 +3487,7 @@ namespace solitaire.games
                     }
                     break;
 
-                case 11:
+                case gameProc.ACTION_LOAD:
                     euchreScore = command.prefs.readInt32(null, 0);
                     euchreDealerScore = command.prefs.readInt32(null, 0);
                     // A trump byte of 0xff loads as 127, meaning no trump.
@@ -3521,14 +3521,15 @@ namespace solitaire.games
                     theCards.cardsSetPlacePosition(xy[0], xy[1], 0, 100);
                     break;
 
-                case 13:
+                case gameProc.ACTION_GET_AKA_NAMES:
                     // Get any pending alert text.
                     command.text = null;
                     break;
 
-                case 14:
+                case gameProc.ACTION_DATA_IO:
                     // Report the score needed to win.
-                    if (command.doingSetData == false && command.whatData == 2)
+                    if (command.doingSetData == false &&
+                        command.whatData == gameProc.DATA_IO_MAX_SCORE)
                     {
                         // The winning score, ten.
                         command.whatValue = 10;
