@@ -372,8 +372,8 @@ namespace solitaire.games
             byte abovePlace = EUCHRE_NUM_CARDS + 5;
             for (index = 0; index < EUCHRE_NUM_CARDS; index++)
             {
-                byte stuff = euchreGetCardLocation(index);
-                if (stuff != cardLocation)
+                byte otherLocation = euchreGetCardLocation(index);
+                if (otherLocation != cardLocation)
                 {
                     continue;
                 }
@@ -411,8 +411,8 @@ namespace solitaire.games
             byte belowPlace = 127;
             for (index = 0; index < EUCHRE_NUM_CARDS; index++)
             {
-                byte stuff = euchreGetCardLocation(index);
-                if (stuff != cardLocation)
+                byte otherLocation = euchreGetCardLocation(index);
+                if (otherLocation != cardLocation)
                 {
                     continue;
                 }
@@ -649,7 +649,7 @@ namespace solitaire.games
 
             string leftString;
             string rightString;
-            string firstString;
+            string buttonString;
             int hintIndex;
             int xPos;
             int yPos;
@@ -748,7 +748,7 @@ namespace solitaire.games
 
             leftString = euchreGetString((theIndex - 1) * 3);
             rightString = euchreGetString((theIndex - 1) * 3 + 1);
-            firstString = euchreGetString((theIndex - 1) * 3 + 2);
+            buttonString = euchreGetString((theIndex - 1) * 3 + 2);
 
             int center;
             int middle;
@@ -764,9 +764,9 @@ namespace solitaire.games
             {
                 rightString = null;
             }
-            if (firstString != null && firstString.Length == 0)
+            if (buttonString != null && buttonString.Length == 0)
             {
-                firstString = null;
+                buttonString = null;
             }
 
             if (euchreMyStrPicMsg1 == null)
@@ -792,17 +792,17 @@ namespace solitaire.games
             if (euchreMyStrPicMsg3 == null)
             {
                 euchreMyStrPicMsg3 = new tools.platform.myString(
-                    theRender.renderGL, firstString, fontSize, null, false);
+                    theRender.renderGL, buttonString, fontSize, null, false);
             }
             else
             {
-                euchreMyStrPicMsg3.setString(firstString);
+                euchreMyStrPicMsg3.setString(buttonString);
                 euchreMyStrPicMsg3.setFontSize(fontSize);
             }
 
             // The button is drawn only when the message has a label. It is shown pressed while a
             // press that began in it is still inside.
-            if (firstString != null)
+            if (buttonString != null)
             {
                 theCards.cardsDrawSpeechBalloon(euchrePicRect,
                     euchreButtonRect, (euchreClickInButton && euchreClickTracking));
@@ -816,7 +816,7 @@ namespace solitaire.games
             middle = (euchrePicRect[2] - euchrePicRect[0]) / 2 + euchrePicRect[0] + 6 + offset;
             // With no button, the text block is shifted by 1.1 font sizes into the space the label
             // would take.
-            if (firstString == null)
+            if (buttonString == null)
             {
                 middle += fontSize * 11 / 10;
             }
@@ -844,7 +844,7 @@ namespace solitaire.games
                 euchreMyStrPicMsg2.draw(extra, yPos, 0.0f, euchreColorBlack);
             }
 
-            if (firstString != null)
+            if (buttonString != null)
             {
                 extra = center - euchreMyStrPicMsg3.getWidth(false) / 2;
                 yPos = (euchreButtonRect[2] + euchreButtonRect[0]) / 2 + fontSize / 3;
@@ -1959,24 +1959,24 @@ namespace solitaire.games
             float[] values = new float[4];
             byte[] counts = new byte[4];
 
-            byte cardIndex, mostIndex;
+            byte cardIndex, turnedDownSuit;
             byte scanIndex, bestIndex;
             cardIndex = euchreGetTopStock();
             // A face-up stock card is still on offer, so no suit is excluded.
             if (theCards.cardsGetCardFaceDir(cardIndex) == true)
             {
-                mostIndex = 127;
+                turnedDownSuit = 127;
             }
             else
             {
-                mostIndex = (byte)theCards.cardsIndexToSuit(cardIndex);
+                turnedDownSuit = (byte)theCards.cardsIndexToSuit(cardIndex);
             }
             for (suitIndex = 0; suitIndex < 4; suitIndex++)
             {
                 // euchreGetCardInfo reads euchreTrump, so it is set to each candidate in turn.
                 euchreTrump = (byte)suitIndex;
                 counts[suitIndex] = 0;
-                if (suitIndex == mostIndex)
+                if (suitIndex == turnedDownSuit)
                 {
                     values[suitIndex] = -1.0f;
                 }
@@ -2020,7 +2020,7 @@ namespace solitaire.games
 
             // Find the best card.
             bestIndex = 0;
-            byte mostCount = 0;
+            byte mostSuit = 0;
             // Both searches keep the lower suit on ties, since only a strictly greater value
             // replaces the choice.
             for (suitIndex = 1; suitIndex < 4; suitIndex++)
@@ -2029,9 +2029,9 @@ namespace solitaire.games
                 {
                     bestIndex = (byte)suitIndex;
                 }
-                if (counts[suitIndex] > counts[mostCount])
+                if (counts[suitIndex] > counts[mostSuit])
                 {
-                    mostCount = (byte)suitIndex;
+                    mostSuit = (byte)suitIndex;
                 }
             }
             if (euchreDoingAutoMove == true)
@@ -2042,9 +2042,9 @@ namespace solitaire.games
             {
                 euchrePlayerCalledTrump = false;
             }
-            if (mostCount != mostIndex && counts[mostCount] >= 3)
+            if (mostSuit != turnedDownSuit && counts[mostSuit] >= 3)
             {
-                return mostCount;
+                return mostSuit;
             }
             counts = null;
 
@@ -2077,20 +2077,20 @@ namespace solitaire.games
             byte theCard, cardIndex, upSuit, rank, suit, lowest, lowSuit;
             int count, t, limit, lowestIndex;
             bool shouldTake;
-            bool menu;
+            bool notDealer;
 
             if (euchreDoingAutoMove == true)
             {
-                menu = !euchrePlayersDeal;
+                notDealer = !euchrePlayersDeal;
             }
             else
             {
-                menu = euchrePlayersDeal;
+                notDealer = euchrePlayersDeal;
             }
 
             theCard = euchreGetTopStock();
             upSuit = theCards.cardsIndexToSuit(theCard);
-            if (menu == true)
+            if (notDealer == true)
             {
                 limit = EUCHRE_NUM_COLUMNS;
             }
@@ -2138,7 +2138,7 @@ namespace solitaire.games
                 {
                     count++;
                 }
-                if (menu == false)
+                if (notDealer == false)
                 {
                     shouldTake = false;
                     if (lowestIndex < 0)
@@ -2168,7 +2168,7 @@ namespace solitaire.games
                     }
                 }
             }
-            if (menu == true)
+            if (notDealer == true)
             {
                 if (count < 3)
                 {
@@ -2196,7 +2196,7 @@ namespace solitaire.games
             int theX;
             int theY;
             int whichOne = euchreDealerUsesUpCard(forced);
-            byte columnIndex;
+            byte discardCard;
             byte cardIndex;
             byte stockCard = euchreGetTopStock();
 
@@ -2226,11 +2226,11 @@ namespace solitaire.games
                 }
                 if (whichOne < EUCHRE_NUM_COLUMNS)
                 {
-                    columnIndex = euchreGetTopColumn(whichOne);
+                    discardCard = euchreGetTopColumn(whichOne);
                 }
                 else
                 {
-                    columnIndex = stockCard;
+                    discardCard = stockCard;
                 }
             }
             else
@@ -2245,11 +2245,11 @@ namespace solitaire.games
                 }
                 if (whichOne < EUCHRE_NUM_COLUMNS)
                 {
-                    columnIndex = euchreGetTopDealer(whichOne);
+                    discardCard = euchreGetTopDealer(whichOne);
                 }
                 else
                 {
-                    columnIndex = stockCard;
+                    discardCard = stockCard;
                 }
             }
             theX = xy[0];
@@ -2272,7 +2272,7 @@ namespace solitaire.games
                 theX = xy[0];
                 theY = xy[1];
                 theCards.cardsSetCardPosition(0, theX, theY,
-                    columnIndex, 6);
+                    discardCard, 6);
             }
             else
             {
@@ -2282,7 +2282,7 @@ namespace solitaire.games
                 theX = xy[0];
                 theY = xy[1];
                 theCards.cardsSetCardPosition(0, theX, theY,
-                    columnIndex, 2);
+                    discardCard, 2);
             }
             // A voluntary pickup shows PIC_PICKED_UP and marks the dealer side as caller; a forced
             // one marks the side that ordered it up. During an automatic move the player deals.
