@@ -3,11 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms.VisualStyles;
 
-using O_thread = System.Windows.Forms.Timer;
-using O_sound_play = System.Media.SoundPlayer;
-using O_stopwatch = System.Diagnostics.Stopwatch;
-using O_random = System.Random;
-using O_color = System.Drawing.Color;
 
 
 namespace solitaire.engine
