@@ -49,23 +49,23 @@ namespace solitaire.engine
 
       public int procGetValue(int whatRequest)
       {
-        if (whatRequest == 0)
+        if (whatRequest == gameEngine.REQUEST_CURRENT_TIME)
           return theMain.mainCurTick;
-        else if (whatRequest == 1)
-          return theMain.mainSystemProcs.procGetValue(2);
-        else if (whatRequest == 2)
+        else if (whatRequest == gameEngine.REQUEST_RANDOM_SEED)
+          return theMain.mainSystemProcs.procGetValue(VALUE_RANDOM_SEED);
+        else if (whatRequest == gameEngine.REQUEST_NUM_WATER)
           return MAIN_NUM_PIC_WATER;
-        else if (whatRequest == 3)
+        else if (whatRequest == gameEngine.REQUEST_NUM_CARD_BACKS)
           return theMain.engineGameNumBacks;
-        else if (whatRequest == 4)
+        else if (whatRequest == gameEngine.REQUEST_NUM_BACK_BLENDS)
         {
           if (theMain.engineGameCurBack == 0)
             return 24;
           return 3;
         }
-        else if (whatRequest == 5)
+        else if (whatRequest == gameEngine.REQUEST_CUR_CARD_BACK)
           return 2 - theMain.engineGameCurBack;
-        else if (whatRequest == 6)
+        else if (whatRequest == gameEngine.REQUEST_TRUMP)
           return theMain.mainGameInstance.gameGetTrump();
         else if (whatRequest == 7)
         {
@@ -81,8 +81,8 @@ namespace solitaire.engine
       {
         // Only request 1 can be written, and it maps to system slot 2, the same slot request 1
         // reads.
-        if (whatRequest == 1)
-          theMain.mainSystemProcs.procSetValue(2, theValue);
+        if (whatRequest == gameEngine.REQUEST_RANDOM_SEED)
+          theMain.mainSystemProcs.procSetValue(VALUE_RANDOM_SEED, theValue);
       }
 
       public myPrefs procGetPrefs()
@@ -110,7 +110,7 @@ namespace solitaire.engine
         if (bounds != null)
         {
           rectDef tempRect = new rectDef(bounds[0], bounds[1], bounds[2], bounds[3]);
-          if (imageType == 7)
+          if (imageType == gameEngine.IMAGE_BALLOON)
           {
             // The balloon art extends past the bounds, so the rectangle grows 32 pixels wide and
             // 25 high.
@@ -132,22 +132,22 @@ namespace solitaire.engine
           }
           return theMain.mainMenuPics[MAIN_MENU_SPEECH_BALLOON];
         }
-        else if (imageType == 6)
+        else if (imageType == gameEngine.IMAGE_SUIT)
         {
           theMain.mainLoadOnDemand(MAIN_MENU_SPLASH_4 + imageIndex);
           theImage = theMain.mainMenuPics[MAIN_MENU_SPLASH_4 + imageIndex];
         }
-        else if (imageType == 7)
+        else if (imageType == gameEngine.IMAGE_BALLOON)
         {
           theMain.mainLoadOnDemand(MAIN_MENU_SPEECH_BALLOON);
           theImage = theMain.mainMenuPics[MAIN_MENU_SPEECH_BALLOON];
         }
-        else if (imageType == 8)
+        else if (imageType == gameEngine.IMAGE_HAND)
         {
           theMain.mainLoadOnDemand(MAIN_MENU_CURSOR);
           theImage = theMain.mainMenuPics[MAIN_MENU_CURSOR];
         }
-        else if (imageType == 9)
+        else if (imageType == gameEngine.IMAGE_FIREFLY)
         {
           theMain.mainLoadOnDemand(MAIN_MENU_FIREFLY);
           theImage = theMain.mainMenuPics[MAIN_MENU_FIREFLY];
@@ -161,17 +161,18 @@ namespace solitaire.engine
       {
         // Mute (-2) and unmute (-1) are handled before the splash and preference checks, so the
         // mute flag changes even when nothing would play.
-        if (whichSound == -2)
+        if (whichSound == gameEngine.SOUND_MUTE_ON)
         {
           theMain.mainMuteSound = true;
           return;
         }
-        else if (whichSound == -1)
+        else if (whichSound == gameEngine.SOUND_MUTE_OFF)
         {
           theMain.mainMuteSound = false;
           return;
         }
-        else if (theMain.mainInSplash || theMain.mainMuteSound || theMain.mainGameInstance.gameGetPreference(9))
+        else if (theMain.mainInSplash || theMain.mainMuteSound ||
+          theMain.mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_MUTE_ON))
           return;
 
         // A sound id is skipped until 5 ticks after its last play; one played at tick 100 can play
