@@ -600,12 +600,12 @@ namespace solitaire.engine
 		}
 
 		/// <summary>
-		/// Only imageType 4 is served, and every other type returns null. imageIndex must be 0..31
+		/// Only IMAGE_WATER is served, and every other type returns null. imageIndex must be 0..31
 		/// (MAIN_NUM_PIC_WATER), or the array access throws.
 		/// </summary>
 		private image mainGetGameImage(int imageType, int imageIndex)
 		{
-			if (imageType == 4)
+			if (imageType == gameEngine.IMAGE_WATER)
 			{
 				// Each frame is loaded the first time it is asked for, then cached for later
 				// calls. Ids run from 29100 to 29131, one per index.

@@ -1069,7 +1069,7 @@ namespace solitaire.engine
 
         private void mainDrawCursor()
         {
-            if ((mainSystemProcs.procGetValue(0) != 0))
+            if ((mainSystemProcs.procGetValue(VALUE_IN_BACKGROUND) != 0))
             {
                 return;
             }
@@ -1130,7 +1130,7 @@ namespace solitaire.engine
             rect.bottom = locY + x;
             rect.right = locX + x;
 
-            if (mainGameInstance.gameGetAnimationOn(3))
+            if (mainGameInstance.gameGetAnimationOn(gameEngine.GAME_ANIM_FIRE_FLIES))
             {
                 mainLoadOnDemand(MAIN_MENU_FIREFLY);
 
@@ -1455,8 +1455,8 @@ namespace solitaire.engine
 
             mainSetHelpOn();
 
-            // Value slot 4 gets the index of the game actually set.
-            mainSystemProcs.procSetValue(4, mainGameInstance.gameGetGameIndex());
+            // VALUE_ACTIVE_GAME gets the index of the game actually set.
+            mainSystemProcs.procSetValue(VALUE_ACTIVE_GAME, mainGameInstance.gameGetGameIndex());
         }
     }
 }

@@ -87,8 +87,8 @@ namespace solitaire.engine
 			bool newType;
 			bool turnedMouseOn, turnedMouseOff;
 
-			turnedMouseOn = !mainSystemProcs.procGetValue(1).Equals(0);
-			turnedMouseOff = !mainSystemProcs.procGetValue(0).Equals(0);
+			turnedMouseOn = !mainSystemProcs.procGetValue(VALUE_MINIMIZED).Equals(0);
+			turnedMouseOff = !mainSystemProcs.procGetValue(VALUE_IN_BACKGROUND).Equals(0);
 			// An unlicensed paid game is aborted on any tick outside the splash.
 			if (!mainLicensed && !mainInSplash && !mainGameInstance.gameIsFree())
 			{

@@ -2801,7 +2801,7 @@ namespace solitaire.engine
                   if (headRect.bottom > curRect.top + 6)
                   {
                      mainMenuRects[MAIN_MENU_HELP_CHECK_ON].copyRect(headRect);
-                     if (mainGameInstance.gameGetPreference(0))
+                     if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_EASY))
                         mainDraw2DImage(MAIN_MENU_HELP_CHECK_ON, headRect, null, false);
                      else
                         mainDraw2DImage(MAIN_MENU_HELP_CHECK_OFF, headRect, null, false);
@@ -2830,7 +2830,7 @@ namespace solitaire.engine
                      if (headRect.bottom > curRect.top + 6)
                      {
                         mainMenuRects[MAIN_MENU_HELP_CHECK_OFF].copyRect(headRect);
-                        if (mainGameInstance.gameGetPreference(0))
+                        if (mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_EASY))
                            mainDraw2DImage(MAIN_MENU_HELP_CHECK_ON, headRect, null, false);
                         else
                            mainDraw2DImage(MAIN_MENU_HELP_CHECK_OFF, headRect, null, false);

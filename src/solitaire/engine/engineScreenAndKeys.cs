@@ -210,9 +210,9 @@ public void mainDrawScreen(int theTime)
          groupType = theQuad.groupNum;
          if (groupType!=0)
           {
-           // Premultiplied blending follows the texture, except for group 1 when game preference 5
-           // is set.
-           mainGL.renderDrawPolysBegin(true,mainTextureCards.isPremultiplied() && (groupType!=1 || !mainGameInstance.gameGetPreference(5)));
+           // Premultiplied blending follows the texture, except for group 1 when
+           // GAME_PREF_FRAME_CARDS is set.
+           mainGL.renderDrawPolysBegin(true,mainTextureCards.isPremultiplied() && (groupType!=1 || !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_FRAME_CARDS)));
            mainDoingPolyArray = true;
           }
         }

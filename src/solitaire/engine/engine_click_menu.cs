@@ -690,15 +690,15 @@ namespace solitaire.engine {
         if (mainMenuHelpTopic == MAIN_MENU_HELP_TEXT && mainMenuHelpEasyBox) {
           tools.common.rectDef r = new tools.common.rectDef();
           // Each checkbox hit box is the 18 by 18 square at the bottom-right of its check rect,
-          // passed through inset(-12,-12). Both boxes flip preference 0.
+          // passed through inset(-12,-12). Both boxes flip GAME_PREF_EASY.
           r.bottom = mainMenuRects[MAIN_MENU_HELP_CHECK_ON].bottom;
           r.top = r.bottom - 18;
           r.right = mainMenuRects[MAIN_MENU_HELP_CHECK_ON].right;
           r.left = r.right - 18;
           r.inset(-12,-12);
           if (rawX >= r.left && rawX < r.right && rawY >= r.top && rawY < r.bottom) {
-            tinyScreen = !mainGameInstance.gameGetPreference(0);
-            mainGameInstance.gameSetPreference(0,tinyScreen);
+            tinyScreen = !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_EASY);
+            mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_EASY,tinyScreen);
             return true;
           }
           r.bottom = mainMenuRects[MAIN_MENU_HELP_CHECK_OFF].bottom;
@@ -707,8 +707,8 @@ namespace solitaire.engine {
           r.left = r.right - 18;
           r.inset(-12,-12);
           if (rawX >= r.left && rawX < r.right && rawY >= r.top && rawY < r.bottom) {
-            tinyScreen = !mainGameInstance.gameGetPreference(0);
-            mainGameInstance.gameSetPreference(0,tinyScreen);
+            tinyScreen = !mainGameInstance.gameGetPreference(gameEngine.GAME_PREF_EASY);
+            mainGameInstance.gameSetPreference(gameEngine.GAME_PREF_EASY,tinyScreen);
             return true;
           }
         }
