@@ -684,7 +684,7 @@ namespace solitaire.engine
 
 			// backRandom picks a starting back in 0..value(3)-1. cardsIdle wraps back frames by
 			// the same count, so cards don't change backs in step.
-			imageColumn = this.cardsProcs.procGetValue(3) - 1;
+			imageColumn = this.cardsProcs.procGetValue(gameEngine.REQUEST_NUM_CARD_BACKS) - 1;
 			
 			for (cardIndex = 0; cardIndex < CARDS_NUM_CARDS; cardIndex++)
 			{
@@ -1165,7 +1165,7 @@ namespace solitaire.engine
 				if (delayTime != 0)
 					this.cardsAnimDelayTime = delayTime;
 				cardsAnimateCards(cardArray, 
-					cardsProcs.procGetValue(0),
+					cardsProcs.procGetValue(gameEngine.REQUEST_CURRENT_TIME),
 					left, top,
 							0, flip, false);
 				this.cardsAnimDelayTime = 0;
@@ -1249,7 +1249,7 @@ namespace solitaire.engine
 				// Option 2 is silent. Other options play the flip sound, even if the face already
 				// matches, unless the deal countdown is running.
 				if (refreshOption != 2 && this.cardsDoingDeal == 0)
-					cardsProcs.procPlaySound(1);
+					cardsProcs.procPlaySound(gameEngine.SOUND_CARD_FLIP);
 
 				if (cardsCards[cardIndex].faceUp != faceUp)
 				{
@@ -1538,7 +1538,7 @@ namespace solitaire.engine
 
 			// Now actually place the cards
 
-			cardsProcs.procPlaySound(-2);
+			cardsProcs.procPlaySound(gameEngine.SOUND_MUTE_ON);
 
 			for (card = 0; card < cardsNumCards; card++)
 			{
@@ -1555,7 +1555,7 @@ namespace solitaire.engine
 				cardsCards[card].cardAngleZ = cardsPlaces[100].placeAngleZ;
 			}
 
-			cardsProcs.procPlaySound(-1);
+			cardsProcs.procPlaySound(gameEngine.SOUND_MUTE_OFF);
 
 
 			for (card = 0; card < cardsNumCards; card++)
@@ -1578,7 +1578,7 @@ namespace solitaire.engine
 				cardUsed[cardIndex] = true;
 			}
 
-			cardsProcs.procPlaySound(4);
+			cardsProcs.procPlaySound(gameEngine.SOUND_SHUFFLE);
 		}
 
 		public void cardsShuffleDeckPortion(byte[] cardArray)
@@ -1617,7 +1617,7 @@ namespace solitaire.engine
 			for (i = 0; i < numCards; i++)
 				cardArray[i] = cardShuffled[i];
 
-			cardsProcs.procPlaySound(4);
+			cardsProcs.procPlaySound(gameEngine.SOUND_SHUFFLE);
 
 			// Starts the deal countdown so the reshuffle doesn't play move sounds.
 			cardsDoingDeal = 4;
@@ -1697,9 +1697,9 @@ namespace solitaire.engine
 		public void cardsDrawSpeechBalloon(int[] bounds, int[] buttonRect,
 			bool hiliteButton)
 		{
-			cardsProcs.procGetImage(7, 0, bounds);
+			cardsProcs.procGetImage(gameEngine.IMAGE_BALLOON, 0, bounds);
 			if (buttonRect != null)
-				cardsProcs.procGetImage(0, hiliteButton ? 1 : 0, buttonRect);
+				cardsProcs.procGetImage(gameEngine.IMAGE_NONE, hiliteButton ? 1 : 0, buttonRect);
 		}
 
 		///////////////////
@@ -1809,7 +1809,7 @@ namespace solitaire.engine
 			// Help arrows
 
 			if (cardsHelpOn)
-				cardsRenderArrows(cardsProcs.procGetValue(0));
+				cardsRenderArrows(cardsProcs.procGetValue(gameEngine.REQUEST_CURRENT_TIME));
 
 			// Crib boards go over the cards
 
@@ -1888,7 +1888,7 @@ namespace solitaire.engine
 			// One last batch flush to
 			// avoid potential texture crosstalk
 
-			if (cardsParent.gameGetPreference(5))
+			if (cardsParent.gameGetPreference(gameEngine.GAME_PREF_FRAME_CARDS))
 			{
 				// With preference 5 set, the batch is flushed before the game's own drawing.
 				cardsVector.vectorRenderPolysEnd();
@@ -2159,10 +2159,10 @@ namespace solitaire.engine
 			
 			cardsPrevHelpWasOn = cardsHelpOn;
 
-			if (cardsParent.gameGetAnimationOn(0) ||
-				cardsParent.gameGetAnimationOn(1) ||
-				cardsParent.gameGetAnimationOn(2) ||
-				cardsParent.gameGetAnimationOn(3))
+			if (cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND) ||
+				cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_CARD_BACK) ||
+				cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION) ||
+				cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FIRE_FLIES))
 			{
 				hasAnim = true;
 			}
@@ -3141,7 +3141,7 @@ namespace solitaire.engine
 
 			// cycle the water
 
-			cardsWaterIndex = cardsProcs.procGetValue(2);
+			cardsWaterIndex = cardsProcs.procGetValue(gameEngine.REQUEST_NUM_WATER);
 			// The water frame advances every 3 ticks through value(2) frames.
 			cardsWaterIndex = curTicks % (cardsWaterIndex * 3) / 3;
 	
@@ -3153,8 +3153,8 @@ namespace solitaire.engine
 
 			// Do card animation
 
-			deckMax = this.cardsProcs.procGetValue(3);
-			deckFrames = this.cardsProcs.procGetValue(4);
+			deckMax = this.cardsProcs.procGetValue(gameEngine.REQUEST_NUM_CARD_BACKS);
+			deckFrames = this.cardsProcs.procGetValue(gameEngine.REQUEST_NUM_BACK_BLENDS);
 			
 			for (theIndex = 0; theIndex < cardsNumCards; theIndex++)
 			{
@@ -3313,7 +3313,7 @@ namespace solitaire.engine
 			// With preference 7, a drag is only dropped by a release at least 20 ticks after the
 			// press. A programmatic release also needs the press to have been flagged in
 			// cardsClickDown.
-			if (cardsParent.gameGetPreference(7) &&
+			if (cardsParent.gameGetPreference(gameEngine.GAME_PREF_TWO_STEP) &&
 				cardsMouseAnimCardArray != null &&
 				curTicks != -1 &&
 				curTicks != -2 &&
@@ -3323,7 +3323,7 @@ namespace solitaire.engine
 			}
 
 			if (curTicks == -1 && !cardsDblClickOkay && 
-				cardsParent.gameGetPreference(7))
+				cardsParent.gameGetPreference(gameEngine.GAME_PREF_TWO_STEP))
 			{
 				return;
 			}
@@ -3355,7 +3355,7 @@ namespace solitaire.engine
 			{
 				wasClick = true;
 			}
-			else if (!cardsParent.gameGetPreference(7) &&
+			else if (!cardsParent.gameGetPreference(gameEngine.GAME_PREF_TWO_STEP) &&
 						curTicks <= cardsClickTick + 45)
 			{
 				left = cardsCardX / 3;
@@ -3425,7 +3425,7 @@ namespace solitaire.engine
 			// pose.
 			this.cardsDoingMouseUp = true;
 			if (curTicks == -1 || curTicks == -2)
-				curTicks = cardsProcs.procGetValue(0);
+				curTicks = cardsProcs.procGetValue(gameEngine.REQUEST_CURRENT_TIME);
 			cardsAnimateCards(cardArray, curTicks, left, top, 0, false, doAnimEnd);
 			this.cardsDoingMouseUp = false;
 			this.cardsForcedMouseUp = false;
@@ -3439,7 +3439,7 @@ namespace solitaire.engine
 
 			// Check for two fast presses of same card
 
-			curTick = cardsProcs.procGetValue(0);
+			curTick = cardsProcs.procGetValue(gameEngine.REQUEST_CURRENT_TIME);
 			// A second press of the same key within 40 ticks flips the double-tap state. Any other
 			// key, or a slower press, clears it.
 			if (curTick - appArtPrevKeyTick < 40)
@@ -4024,7 +4024,7 @@ namespace solitaire.engine
 			int				curFrame;
 			bool			newAnim;
 			bool			newCrib					= !cardsParent.
-													gameGetPreference(6);
+													gameGetPreference(gameEngine.GAME_PREF_FLIP_ANIMATION);
 			
 			newAnim		= false;
 			if (cardsCards[cardIndex].animDistance != 0)
@@ -4047,9 +4047,9 @@ namespace solitaire.engine
 				if (cardsDoingDeal == 0)
 				{
 					if (cardsCards[cardIndex].sound == CARDS_SOUND_MOVE)
-						cardsProcs.procPlaySound(0);
+						cardsProcs.procPlaySound(gameEngine.SOUND_CARD_MOVE);
 					else if (cardsCards[cardIndex].sound == cards.CARDS_SOUND_FLIP)
-						cardsProcs.procPlaySound(1);
+						cardsProcs.procPlaySound(gameEngine.SOUND_CARD_FLIP);
 				}
 				cardsCards[cardIndex].sound = CARDS_SOUND_NONE;
 			}
@@ -4945,7 +4945,7 @@ namespace solitaire.engine
 			
 			blipCircum = distance - delta;
 			
-			cardsFanAnimFrame = cardsProcs.procGetValue(0) * 4 % blipCircum;
+			cardsFanAnimFrame = cardsProcs.procGetValue(gameEngine.REQUEST_CURRENT_TIME) * 4 % blipCircum;
 
 			placeIndex = cardsCards[cardsFanClickIndex].cardPlace;
 			cardsGetPlacePosition(pointXY, placeIndex, true);
@@ -4960,7 +4960,7 @@ namespace solitaire.engine
 			// Floating places add their swing, like the cards on them.
 			if (placeIndex >= 60 &&
 				placeIndex <= (60 + CARDS_FLOAT_NUM - 1) &&
-				cardsParent.gameGetAnimationOn(2))
+				cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
 			{
 				angleX += cardsFloats[placeIndex - 60].angleX;
 				angleY += cardsFloats[placeIndex - 60].angleY;
@@ -5057,9 +5057,9 @@ namespace solitaire.engine
 			// With animation 0 on, the table is the water image tinted by the four bouncing corner
 			// colors at 5/16 alpha. With it off, it is an untextured two-tone gradient at half
 			// alpha.
-			if (cardsParent.gameGetAnimationOn(0))
+			if (cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND))
 			{
-				cardsPoly.texture = cardsProcs.procGetImage(4,
+				cardsPoly.texture = cardsProcs.procGetImage(gameEngine.IMAGE_WATER,
 					this.cardsWaterIndex, null);
 			}
 			else
@@ -5076,7 +5076,7 @@ namespace solitaire.engine
 
 			if (cardsPoly.multiColors)
 			{
-				if (!cardsParent.gameGetAnimationOn(0))
+				if (!cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND))
 				{
 					cardsPoly.ptColor[0][0] = 0.0F;
 					cardsPoly.ptColor[0][1] = BC_B_LO;
@@ -5151,9 +5151,9 @@ namespace solitaire.engine
 
 			// The second layer is the water image repeated twice each way (200000), scrolling only
 			// when animation 0 is on.
-			if (cardsParent.gameGetAnimationOn(0))
+			if (cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_BACKGROUND))
 			{
-				cardsPoly.texture = cardsProcs.procGetImage(4,
+				cardsPoly.texture = cardsProcs.procGetImage(gameEngine.IMAGE_WATER,
 					this.cardsWaterIndex, null);
 				
 				sizeX		= cardsWaterScrollX;
@@ -5161,7 +5161,7 @@ namespace solitaire.engine
 			}
 			else
 			{
-				cardsPoly.texture = cardsProcs.procGetImage(4,
+				cardsPoly.texture = cardsProcs.procGetImage(gameEngine.IMAGE_WATER,
 					0, null);
 				
 				sizeX		= sizeY		= 0;
@@ -6140,7 +6140,7 @@ namespace solitaire.engine
 				
 				faceIndex = 0;
 			}
-			else if (!cardsParent.gameGetAnimationOn(1))
+			else if (!cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_CARD_BACK))
 			{
 				// Default card back
 				
@@ -6155,7 +6155,7 @@ namespace solitaire.engine
 			}
 
 			// Back indexes beyond the image count fall back to back 0.
-			if (faceIndex >= cardsProcs.procGetValue(3))
+			if (faceIndex >= cardsProcs.procGetValue(gameEngine.REQUEST_NUM_CARD_BACKS))
 				faceIndex = 0;
 
 			// Calculate flip state
@@ -6205,7 +6205,7 @@ namespace solitaire.engine
 				else
 					suitIndex = 0;
 
-				if (!cardsParent.gameGetAnimationOn(2))
+				if (!cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
 					suitIndex = (byte) (suitIndex % 4);
 				else
 					suitIndex = (byte) ((suitIndex + this.cardsSuitAnimSuit) % 4);
@@ -6220,7 +6220,7 @@ namespace solitaire.engine
 
 				suitIndex = (byte) ((suitIndex + 1) % 4);
 
-				if (!cardsParent.gameGetAnimationOn(2))
+				if (!cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
 					texIndex2 = -1;
 				else if (placeTex == 64)
 					texIndex2 = suitIndex * 14 + 13;
@@ -6429,7 +6429,7 @@ namespace solitaire.engine
 					cardsPoly.ptColor[0][3] = 3.0F/8.0F * cardsSuitAnimTime / 150.0F;
 					cardsPoly.ptColor[0][3] = 3.0F/8.0F - cardsPoly.ptColor[0][3];
 
-					if (!cardsParent.gameGetAnimationOn(2))
+					if (!cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
 						cardsPoly.ptColor[0][3] = 3.0F/8.0F;
 				}
 				else if (cardsDoingBlend)
@@ -6438,7 +6438,7 @@ namespace solitaire.engine
 					// frames.
 					cardsPoly.ptColor[0][3] = 
 						(float) cardsCards[cardIndex].backBlendNum 
-						/ (float) cardsProcs.procGetValue(4);
+						/ (float) cardsProcs.procGetValue(gameEngine.REQUEST_NUM_BACK_BLENDS);
 				}
 				else
 				{
@@ -6515,7 +6515,7 @@ namespace solitaire.engine
 				if (cardsCards[cardIndex].cardPlace >= 60 &&
 					cardsCards[cardIndex].cardPlace <=
 					(60 + CARDS_FLOAT_NUM - 1) &&
-					cardsParent.gameGetAnimationOn(2))
+					cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
 				{
 					angleX += cardsFloats[
 						cardsCards[cardIndex].cardPlace - 60].angleX;
@@ -6537,7 +6537,7 @@ namespace solitaire.engine
 				angleZ = cardsPlaces[placeIndex].placeAngleZ;
 				if (placeIndex >= 60 && placeIndex <=
 					60 + CARDS_FLOAT_NUM - 1 &&
-					cardsParent.gameGetAnimationOn(2))
+					cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_FOUNDATION))
 				{
 					angleX += cardsFloats[placeIndex - 60].angleX;
 					angleY += cardsFloats[placeIndex - 60].angleY;
@@ -6723,7 +6723,7 @@ namespace solitaire.engine
 				texRow = 808;
 				if (!isPlace)
 				{
-					texRow += cardsProcs.procGetValue(5) * 408;
+					texRow += cardsProcs.procGetValue(gameEngine.REQUEST_CUR_CARD_BACK) * 408;
 				}
 
 				texTop += texRow;
@@ -6755,7 +6755,7 @@ namespace solitaire.engine
 				// If showing back side
 
 				if (showingBack && !cardsDoingBlend &&
-					cardsParent.gameGetAnimationOn(1) &&
+					cardsParent.gameGetAnimationOn(gameEngine.GAME_ANIM_CARD_BACK) &&
 					cardsCards[cardIndex].backBlendNum != 0)
 				{
 					// cardsDoingBlend stops this nested call at one level.
@@ -6844,7 +6844,7 @@ namespace solitaire.engine
 			{
 				// value(6) gives the trump suit. Values 4..7 mean suits 0..3 with the check mark
 				// at the bottom instead of the top.
-				suitIndex = (byte) cardsProcs.procGetValue(6);
+				suitIndex = (byte) cardsProcs.procGetValue(gameEngine.REQUEST_TRUMP);
 
 				if (suitIndex != NO_SUIT)
 				{
