@@ -495,7 +495,7 @@ namespace solitaire.engine
 			// directly with camera 1.
 			if (mainGameInstance.gameStateLoad(mainPrefs))
 			{
-				mainGameInstance.gameSetCamera(1);
+				mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
 				mainSplashMode = 0;
 				mainInSplash = false;
 			}

@@ -1416,7 +1416,7 @@ namespace solitaire.engine
                 mainGameInstance.gameEndGame(false, false);
             }
 
-            mainGameInstance.gameSetCamera(1);
+            mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
 
             if ((mainInSplash))
             {

@@ -313,7 +313,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
   {
    mainScreenSaverTick = mainCurTick;
    if (!mainMenuOpen || mainMenuSelection<0)
-    mainGameInstance.gameSetCamera(1);
+    mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
    mainTurnOffHideMenu(); 
   }
 
@@ -461,9 +461,9 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
    if (!mainInSplash)
     {
      if (!mainMenuOpen || mainMenuSelection<0)
-      mainGameInstance.gameSetCamera(1);
+      mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
      else
-      mainGameInstance.gameSetCamera(2);
+      mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
     }
    mainSetHelpOn();
    return;
@@ -486,7 +486,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
          else
           mainMenuSelection = MAIN_MENU_CHOOSE;
          if (!mainInSplash)
-          mainGameInstance.gameSetCamera(2);
+          mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
         }
        else
         {
@@ -524,7 +524,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
             mainMenuSelection--;
           }
          if (!mainInSplash)
-          mainGameInstance.gameSetCamera(2);
+          mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
         }
        else
         {
@@ -581,9 +581,9 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
    if (!mainInSplash)
     {
      if (!mainMenuOpen || mainMenuSelection<0)
-      mainGameInstance.gameSetCamera(1);
+      mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
      else
-      mainGameInstance.gameSetCamera(2);
+      mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
     }
    mainSetHelpOn();
    return;
@@ -610,9 +610,9 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
    if (!mainInSplash)
     {
      if (!mainMenuOpen || mainMenuSelection<0)
-      mainGameInstance.gameSetCamera(1);
+      mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
      else
-      mainGameInstance.gameSetCamera(2);
+      mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
     }
    mainSetHelpOn();
    return;

@@ -1220,7 +1220,7 @@ namespace solitaire.engine
 				mainMenuHelpTopic = MAIN_MENU_HELP_TEXT;
 
 			// Summon the original camera.
-			mainGameInstance.gameSetCamera(2);
+			mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
 
 			// Game may have changed cursor states.
 			if (mainCursorOn == true &&
@@ -1258,7 +1258,7 @@ namespace solitaire.engine
 				// A sudden appearance from a black screen
 				// might be a bit jarring, but that's unlikely
 				// because the Close X is visible at the time.
-				mainGameInstance.gameSetCamera(1);
+				mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
 
 				// Game may have changed cursor states.
 				mainSystemProcs.procSetCursor(false);
@@ -1277,7 +1277,7 @@ namespace solitaire.engine
 					mainMenuSelection >= 0)
 				{
 					// Black background.
-					mainGameInstance.gameSetCamera(2);
+					mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
 				}
 				else if (mainInSplash == true)
 				{
@@ -1285,7 +1285,7 @@ namespace solitaire.engine
 						mainMenuSelection < 0)
 					{
 						// Splash.
-						mainGameInstance.gameSetCamera(2);
+						mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
 					}
 				}
 			}

@@ -218,10 +218,10 @@ namespace solitaire.engine {
         mainMenuSelection = -1;
         if (!mainInSplash) {
           if (!mainMenuOpen || mainMenuSelection < 0) {
-            mainGameInstance.gameSetCamera(1);
+            mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
           }
           else {
-            mainGameInstance.gameSetCamera(2);
+            mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
           }
         }
         mainSetHelpOn();
@@ -280,13 +280,13 @@ namespace solitaire.engine {
           if (cw == mainMenuSelection) {
             mainMenuSelection = -1;
             if (!mainInSplash) {
-              mainGameInstance.gameSetCamera(1);
+              mainGameInstance.gameSetCamera(gameEngine.GMEYE_LIVE);
             }
           }
           else {
             mainMenuSelection = cw;
             if (!mainInSplash) {
-              mainGameInstance.gameSetCamera(2);
+              mainGameInstance.gameSetCamera(gameEngine.GMEYE_ANIMATE);
             }
           }
           // Euchre puts the game list back at the current game, with the letter filter set to that

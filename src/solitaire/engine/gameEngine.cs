@@ -556,8 +556,8 @@ namespace solitaire.engine {
 
 		/// <summary>
 		/// Action 99 takes the vector camera as both best and current, and 98 refits the best
-		/// camera. 1, 2 and 3 set, clear and toggle the demo. Any other value keeps the demo state
-		/// and reapplies the current camera.
+		/// camera. GMEYE_LIVE, GMEYE_ANIMATE and 3 clear, set and toggle the demo. Any other value
+		/// keeps the demo state and reapplies the current camera.
 		/// </summary>
 		public void gameSetCamera(
 			int								action) {
@@ -574,10 +574,10 @@ namespace solitaire.engine {
 				gameVector.vectorCameraGetCamera(gameCurCamera);
 				return;
 			}
-			else if (action == 1) {
+			else if (action == GMEYE_LIVE) {
 				on = false;
 			}
-			else if (action == 2) {
+			else if (action == GMEYE_ANIMATE) {
 				on = true;
 			}
 			else if (action == 3) {
@@ -821,7 +821,7 @@ namespace solitaire.engine {
 			}
 
 			gameGameHasBegun = false;
-			gameSetCamera(2);
+			gameSetCamera(GMEYE_ANIMATE);
 
 			// Ending a game deletes the saved in-progress state.
 			gameStateSave(gameCardsProcs.procGetPrefs(), false);
