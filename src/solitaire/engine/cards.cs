@@ -3035,7 +3035,7 @@ namespace solitaire.engine
 
 			// Do fan animation
 
-			if (cardsApp.app != 3 && cardsApp.app != 2 &&
+			if (cardsApp.app != appDef.APP_EUCHRE_FOREVER && cardsApp.app != appDef.APP_CRIBBAGE_FOREVER &&
 				cardsFanClickTime >= 0)
 			{
 				byte fanCard;

@@ -425,7 +425,7 @@ namespace solitaire.engine
 			}
 
 			// Only apps 0 and 1 load rules. Every other app runs with mainRules null.
-			if (mainApp.app == 1 || mainApp.app == 0)
+			if (mainApp.app == appDef.APP_KLONDIKE_FOREVER || mainApp.app == appDef.APP_SOLITAIRE_FOREVER)
 			{
 				sfile = mainSystemProcs.newFileFromResource("Data", "rules.txt");
 				if (sfile != null)
@@ -445,7 +445,7 @@ namespace solitaire.engine
 
 			// Apps 0 and 1 read different game data files and pass opposite flags to gameList.
 			// Apps 2 and 3 build their list from a number, and any other value builds it from 0.
-			if (mainApp.app == 1)
+			if (mainApp.app == appDef.APP_KLONDIKE_FOREVER)
 			{
 				sfile = mainSystemProcs.newFileFromResource("Data", "games_data_kf");
 				if (sfile != null)
@@ -458,7 +458,7 @@ namespace solitaire.engine
 					mainGames = null;
 				}
 			}
-			else if (mainApp.app == 0)
+			else if (mainApp.app == appDef.APP_SOLITAIRE_FOREVER)
 			{
 				sfile = mainSystemProcs.newFileFromResource("Data", "games_data");
 				if (sfile != null)
@@ -471,11 +471,11 @@ namespace solitaire.engine
 					mainGames = null;
 				}
 			}
-			else if (mainApp.app == 2)
+			else if (mainApp.app == appDef.APP_CRIBBAGE_FOREVER)
 			{
 				mainGames = new gameList(1);
 			}
-			else if (mainApp.app == 3)
+			else if (mainApp.app == appDef.APP_EUCHRE_FOREVER)
 			{
 				mainGames = new gameList(2);
 			}

@@ -518,7 +518,7 @@ namespace solitaire.engine
 			bool[] needReload = new bool[1];
 			// Stats for the highlighted game are requested only when mainApp.app is 0; otherwise
 			// -1 is passed.
-			if( forGameSelect && mainApp.app==0 )
+			if( forGameSelect && mainApp.app==appDef.APP_SOLITAIRE_FOREVER )
 				strStats = mainGameInstance.gameGetStats(mainStrings, mainMenuGameCur, twoColumns, needReload);
 			else
 				strStats = mainGameInstance.gameGetStats(mainStrings, -1, twoColumns, needReload);
@@ -547,7 +547,7 @@ namespace solitaire.engine
 						tw <<= 1;
 						th >>= 1;
 					}
-					if( mainApp.app==3 || mainApp.app==2 )
+					if( mainApp.app==appDef.APP_EUCHRE_FOREVER || mainApp.app==appDef.APP_CRIBBAGE_FOREVER )
 						th <<= 1;
 					mainGLStringStats = new myString(mainGL.renderGL, strStats, tw, th, fontSize, false);
 				}

@@ -610,7 +610,7 @@ namespace solitaire.engine
 
             mainColorWhite[3] = mainAlertTextColor[3] = 1;
 
-            if ((mainApp.platform == 4))
+            if ((mainApp.platform == appDef.PLAT_METRO))
             {
                 dc = dc + (cx / 2);
 
@@ -1440,7 +1440,8 @@ namespace solitaire.engine
             {
                 // These checks read the menu state, so the menu must be closed only after the game
                 // is chosen.
-                if (((mainMenuOpen) && (mainMenuSelection == MAIN_MENU_CHOOSE) && (mainApp.app == 0)))
+                if (((mainMenuOpen) && (mainMenuSelection == MAIN_MENU_CHOOSE) &&
+                    (mainApp.app == appDef.APP_SOLITAIRE_FOREVER)))
                 {
                     mainGameInstance.gameSetGame(null, mainMenuGameCur, -1);
                 }

@@ -118,7 +118,7 @@ namespace solitaire.engine
 			for (buttons = 0; buttons < i; buttons++)
 			{
 				mainPlugCursor[buttons] = 0;
-				if (mainApp.app == 1 && !mainApp.touchUI)
+				if (mainApp.app == appDef.APP_KLONDIKE_FOREVER && !mainApp.touchUI)
 				{
 					if (mainMenuTrackIndex != mainPlugStart[0] && mainMenuTrackIndex != mainPlugStart[1])
 					{
@@ -160,7 +160,7 @@ namespace solitaire.engine
 			{
 				newType = true;
 			}
-			else if (mainApp.platform == 5 && mainMouseX > mainScreenBounds.right - MAIN_NUM_STRINGS
+			else if (mainApp.platform == appDef.PLAT_MAC && mainMouseX > mainScreenBounds.right - MAIN_NUM_STRINGS
 				&& mainMouseY > mainScreenBounds.bottom - MAIN_NUM_STRINGS)
 			{
 				newType = true;
@@ -295,30 +295,30 @@ namespace solitaire.engine
 		{
 			int i;
 
-			if (mainApp.platform == 4)
+			if (mainApp.platform == appDef.PLAT_METRO)
 			{
 				mainStrUrls[0][2] = "ms-windows-store:PDP?PFN=PACKAGE_FAMILY_NAME_SOLITAIRE";
 				mainStrUrls[1][2] = "ms-windows-store:PDP?PFN=PACKAGE_FAMILY_NAME_CRIBBAGE";
 				mainStrUrls[3][2] = "ms-windows-store:PDP?PFN=PACKAGE_FAMILY_NAME_KLONDIKE";
 				mainStrUrls[4][2] = "ms-windows-store:PDP?PFN=PACKAGE_FAMILY_NAME_EUCHRE";
 			}
-			if (mainApp.platform == 5 || mainApp.platform == 6)
+			if (mainApp.platform == appDef.PLAT_MAC || mainApp.platform == appDef.PLAT_MAS)
 			{
 				mainPlugInFront[1] = 0;
 			}
-			else if (mainApp.platform == 3)
+			else if (mainApp.platform == appDef.PLAT_WIN)
 			{
 				mainPlugInFront[1] = 1;
 			}
-			else if (mainApp.platform == 4)
+			else if (mainApp.platform == appDef.PLAT_METRO)
 			{
 				mainPlugInFront[1] = 2;
 			}
-			else if (mainApp.platform == 7)
+			else if (mainApp.platform == appDef.PLAT_IOS)
 			{
 				mainPlugInFront[1] = 3;
 			}
-			else if (mainApp.platform == 1 || mainApp.platform == 0)
+			else if (mainApp.platform == appDef.PLAT_DROID || mainApp.platform == appDef.PLAT_JAVA)
 			{
 				mainPlugInFront[1] = 4;
 			}
@@ -332,9 +332,9 @@ namespace solitaire.engine
 				mainStrArray[i] = null;
 			}
 
-			if (mainApp.platform != 6 && mainApp.platform != 7
-				&& mainApp.platform != 1 && mainApp.platform != 4
-				&& mainApp.platform != 8)
+			if (mainApp.platform != appDef.PLAT_MAS && mainApp.platform != appDef.PLAT_IOS
+				&& mainApp.platform != appDef.PLAT_DROID && mainApp.platform != appDef.PLAT_METRO
+				&& mainApp.platform != appDef.PLAT_BLACK)
 			{
 				mainGLStringCopyright = new myString(mainGL.renderGL, mainStrings.getString(appStrings.APP_STR_MISC_COPYRIGHT), 9);
 			}
@@ -387,7 +387,7 @@ namespace solitaire.engine
 			}
 
 			mainSetScreenSetup();
-			if (mainApp.platform == 1 || mainApp.platform == 7)
+			if (mainApp.platform == appDef.PLAT_DROID || mainApp.platform == appDef.PLAT_IOS)
 			{
 				engineGameCurFront = 2;
 			}
@@ -978,7 +978,7 @@ namespace solitaire.engine
 			mainPlayBounds.copyRect(mainScreenBounds);
 			mainGameBounds.copyRect(mainScreenBounds);
 
-			if (mainApp.platform == 4)
+			if (mainApp.platform == appDef.PLAT_METRO)
 			{
 				for (i = 0; i < 5; i++)
 				{

@@ -92,8 +92,8 @@ namespace solitaire.engine
          // values. It is a 64 unit square, 8 units in from the bottom-left corner.
          if (mainInSplash)
             if ((!mainMenuOpen) || (mainMenuSelection < 0))
-               if ((mainApp.platform == 6) || (mainApp.platform == 7)
-                       || (mainApp.platform == 1) || (mainApp.platform == 8))
+               if ((mainApp.platform == appDef.PLAT_MAS) || (mainApp.platform == appDef.PLAT_IOS)
+                       || (mainApp.platform == appDef.PLAT_DROID) || (mainApp.platform == appDef.PLAT_BLACK))
                {
                   itemSize = 64;
                   itemMargin = 8;
@@ -110,7 +110,7 @@ namespace solitaire.engine
 
          // flippingHeader skips the AKA setup further down, leaving textSizeSmall at 0 so the AKA
          // text is not drawn. It also changes where the statistics go.
-         if (mainApp.app != 0)
+         if (mainApp.app != appDef.APP_SOLITAIRE_FOREVER)
             flippingHeader = true;
 
          isSmall = mainSetupSmall || mainSetupSuper;
@@ -670,7 +670,8 @@ namespace solitaire.engine
 
          // extraColumn marks narrow layouts; together with portrait it later forces single-column
          // option lists.
-         if ((mainApp.platform == 1) || (mainApp.platform == 7) || (mainApp.platform == 4))
+         if ((mainApp.platform == appDef.PLAT_DROID) || (mainApp.platform == appDef.PLAT_IOS)
+                 || (mainApp.platform == appDef.PLAT_METRO))
             extraColumn = true;
          else if (mainSetupSmall)
             extraColumn = true;
@@ -684,7 +685,7 @@ namespace solitaire.engine
          mainAnchorX = rect.centerX();
          // In this chooser (app 1) the deal rules are laid out as three rows of radio buttons:
          // redeal, stock and build.
-         if ((mainApp.app == 1) && (mainMenuSelection == MAIN_MENU_CHOOSE))
+         if ((mainApp.app == appDef.APP_KLONDIKE_FOREVER) && (mainMenuSelection == MAIN_MENU_CHOOSE))
          {
             smallScreen = mainSetupSmall;
             if (mainSetupSmall)
@@ -992,7 +993,7 @@ namespace solitaire.engine
 
          // The standard chooser (app 0) is a vertical wheel of game names, with a highlight box on
          // the center row.
-         if ((mainApp.app == 0) && (mainMenuSelection == MAIN_MENU_CHOOSE))
+         if ((mainApp.app == appDef.APP_SOLITAIRE_FOREVER) && (mainMenuSelection == MAIN_MENU_CHOOSE))
          {
             // configure size & spacing of this submenu's strings
             if (mainSetupSmall)
@@ -1489,7 +1490,7 @@ namespace solitaire.engine
 
             // draw the preview of the game just selected
             mainMenuRects[MAIN_MENU_GAME_LETTERS].copyRect(curRect);
-            if (mainApp.app != 1)
+            if (mainApp.app != appDef.APP_KLONDIKE_FOREVER)
                mainDrawAlphabet(tmpRect, mainMenuGameLetters[0], limitLevel);
 
             if (isSmall)
@@ -2502,7 +2503,7 @@ namespace solitaire.engine
                   curRect.bottom = rect.top + mainSetupSizeBigMargin + mainSetupSizeBigIcon;
                }
             }
-            else if ((mainApp.app != 3) && (mainApp.app != 2))
+            else if ((mainApp.app != appDef.APP_EUCHRE_FOREVER) && (mainApp.app != appDef.APP_CRIBBAGE_FOREVER))
             {
                headRect.copyRect(curRect);
                itemSize = mainSetupSizeSmallIcon;
@@ -2762,7 +2763,7 @@ namespace solitaire.engine
                   // Create a visual object of a text view port.
                   mainRuleFontSize = textSize;
                   mainRuleWidth = curRect.width();
-                  strBuffer = mainGameInstance.newRulesForGame(-1, mainApp.platform == 4);
+                  strBuffer = mainGameInstance.newRulesForGame(-1, mainApp.platform == appDef.PLAT_METRO);
                   mainGLStringRules = new tools.platform.myString(mainGL.renderGL, strBuffer,
                       mainRuleWidth, 2048, textSize, true);
                   mainGLStringRules.setFontColor(mainMenuTextColorHi);

@@ -232,7 +232,7 @@ public void mainDrawScreen(int theTime)
 
  if (mainProgress>=PROGRESS_DONE)
   {
-   if (mainApp.app==1)
+   if (mainApp.app==appDef.APP_KLONDIKE_FOREVER)
     mainDrawPlug(false,false);
    else
     mainPlugIsOn = false;
@@ -345,7 +345,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
      return;
     }
   }
- if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE && mainApp.app==0)
+ if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE && mainApp.app==appDef.APP_SOLITAIRE_FOREVER)
   {
    if (keyCode==SYSTEM_KEY_UP)
     { mainMenuTrackIndex = MAIN_MENU_GAME_UP;  mainMenuTrackSpeed = 100;  return; }
@@ -477,7 +477,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
       {
        if (mainMenuSelection<0)
         {
-         if (mainApp.app==3 || mainApp.app==2)
+         if (mainApp.app==appDef.APP_EUCHRE_FOREVER || mainApp.app==appDef.APP_CRIBBAGE_FOREVER)
           {
            mainMenuSelection = MAIN_MENU_CARD_BACKS;
            if (mainSetupOmitCardBacks)
@@ -494,7 +494,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
          // once, so the checks must follow the heading order. Going past either end returns to -1,
          // meaning no selection.
          mainMenuSelection++;
-         if (mainApp.app==3 || mainApp.app==2)
+         if (mainApp.app==appDef.APP_EUCHRE_FOREVER || mainApp.app==appDef.APP_CRIBBAGE_FOREVER)
           {
            if (mainMenuSelection==MAIN_MENU_CHOOSE)
             mainMenuSelection++;
@@ -538,7 +538,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
           mainMenuSelection--;
          if (mainSetupOmitCardBacks && mainMenuSelection==MAIN_MENU_CARD_BACKS)
           mainMenuSelection--;
-         if (mainApp.app==3 || mainApp.app==2)
+         if (mainApp.app==appDef.APP_EUCHRE_FOREVER || mainApp.app==appDef.APP_CRIBBAGE_FOREVER)
           {
            if (mainMenuSelection==MAIN_MENU_CHOOSE)
             mainMenuSelection--;
@@ -551,7 +551,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
      // resets scrolling.
      if (mainMenuSelection==MAIN_MENU_CHOOSE)
       {
-       if (mainApp.app==0)
+       if (mainApp.app==appDef.APP_SOLITAIRE_FOREVER)
         {
          mainMenuGameCur = mainGameInstance.gameGetGameIndex();
          mainMenuGameName = mainGames.listGetName(mainMenuGameCur,true,false);
@@ -588,7 +588,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
    mainSetHelpOn();
    return;
   }
- if (mainApp.app!=3 && mainApp.app!=2 && (keyCode==SYSTEM_KEY_HOME || theKey=='`' || theKey=='~'))
+ if (mainApp.app!=appDef.APP_EUCHRE_FOREVER && mainApp.app!=appDef.APP_CRIBBAGE_FOREVER && (keyCode==SYSTEM_KEY_HOME || theKey=='`' || theKey=='~'))
   {
    if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE)
     mainMenuOpen = false;
@@ -596,7 +596,7 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
     {
      mainMenuOpen = true;
      mainMenuSelection = MAIN_MENU_CHOOSE;
-     if (mainApp.app==0)
+     if (mainApp.app==appDef.APP_SOLITAIRE_FOREVER)
       {
        mainMenuGameCur = mainGameInstance.gameGetGameIndex();
        mainMenuGameName = mainGames.listGetName(mainMenuGameCur,true,false);
@@ -618,9 +618,9 @@ public void mainKeyDown(int keyCode, char theKey, bool modifier)
    return;
   }
 
- if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE && !modifier && mainApp.app==0 && (theKey>='a' && theKey<='z'))
+ if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE && !modifier && mainApp.app==appDef.APP_SOLITAIRE_FOREVER && (theKey>='a' && theKey<='z'))
   theKey = (char)(theKey-'a'+'A');
- if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE && !modifier && mainApp.app==0 && (theKey>='A' && theKey<='Z'))
+ if (mainMenuOpen && mainMenuSelection==MAIN_MENU_CHOOSE && !modifier && mainApp.app==appDef.APP_SOLITAIRE_FOREVER && (theKey>='A' && theKey<='Z'))
   {
    // Letters typed within 45 ticks of the last one extend the search. A later letter starts over.
    // At 31 the index stops, so further letters overwrite the last slot.
@@ -794,7 +794,7 @@ public void mainClickDown(int clickX, int clickY, int numClicks, bool modifier, 
  if (mainMenuPics[MAIN_MENU_AUTHOR]!=null)
   { mainCloseAbout(); return; }
 
- if (mainInSplash && mainMenuOpen && mainMenuSelection<0 && mainApp.platform==4)
+ if (mainInSplash && mainMenuOpen && mainMenuSelection<0 && mainApp.platform==appDef.PLAT_METRO)
   {
    if (mainInfoIsOn)
     { mainInfoIsOn = false; return; }

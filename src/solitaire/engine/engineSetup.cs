@@ -166,11 +166,11 @@ namespace solitaire.engine
 
 				if (temp < 2)
 				{
-					if (mainApp.app == 1)
+					if (mainApp.app == appDef.APP_KLONDIKE_FOREVER)
 						temp += 10;
-					else if (mainApp.app == 3)
+					else if (mainApp.app == appDef.APP_EUCHRE_FOREVER)
 						temp += 12;
-					else if (mainApp.app == 2)
+					else if (mainApp.app == appDef.APP_CRIBBAGE_FOREVER)
 						temp += 14;
 				}
 
@@ -573,9 +573,9 @@ namespace solitaire.engine
 				mainSetupTouchUI = false;
 
 			// No scaling value conversions.
-			if (mainApp.platform == 1 ||
-				mainApp.platform == 7 ||
-				mainApp.platform == 4)
+			if (mainApp.platform == appDef.PLAT_DROID ||
+				mainApp.platform == appDef.PLAT_IOS ||
+				mainApp.platform == appDef.PLAT_METRO)
 				mainSetupNoScaling = true;
 			else
 				mainSetupNoScaling = false;
@@ -624,8 +624,8 @@ namespace solitaire.engine
 			}
 
 			// Limited instead of fullscreen.
-			if (mainApp.app == 3 ||
-				mainApp.app == 2)
+			if (mainApp.app == appDef.APP_EUCHRE_FOREVER ||
+				mainApp.app == appDef.APP_CRIBBAGE_FOREVER)
 				mainSetupLimitedOptions = true;
 			else
 				mainSetupLimitedOptions = false;
@@ -633,9 +633,9 @@ namespace solitaire.engine
 			// Platform-specific aspects.
 			// Don't show Card Backs index.
 			// Also disallow.
-			if (mainApp.platform == 1 ||
-				mainApp.platform == 7 ||
-				mainApp.platform == 4)
+			if (mainApp.platform == appDef.PLAT_DROID ||
+				mainApp.platform == appDef.PLAT_IOS ||
+				mainApp.platform == appDef.PLAT_METRO)
 				mainSetupOmitCardBacks = false;
 			else
 				mainSetupOmitCardBacks = !mainSetupSmall;
@@ -647,8 +647,8 @@ namespace solitaire.engine
 			// Also disallow.
 			if (mainApp.touchUI == true)
 				mainSetupOmitHelpModes = true;
-			else if (mainApp.app == 3 ||
-					mainApp.app == 2)
+			else if (mainApp.app == appDef.APP_EUCHRE_FOREVER ||
+					mainApp.app == appDef.APP_CRIBBAGE_FOREVER)
 				mainSetupOmitHelpModes = true;
 			else
 				mainSetupOmitHelpModes = mainSetupSmall;
@@ -1045,7 +1045,7 @@ namespace solitaire.engine
 			// Hovering to reveal Close X.
 			if (mainSetupSmall == true &&
 				mouseY < mainSetupRect.top &&
-				mainApp.platform != 7)
+				mainApp.platform != appDef.PLAT_IOS)
 			{
 				// On small screens, pointing above the play area reveals Close X, except on
 				// platform 7.
@@ -1302,8 +1302,8 @@ namespace solitaire.engine
 				mainTurnOffHideMenu();
 			}
 
-			if (mainApp.app == 3 ||
-				mainApp.app == 2)
+			if (mainApp.app == appDef.APP_EUCHRE_FOREVER ||
+				mainApp.app == appDef.APP_CRIBBAGE_FOREVER)
 				ifIsHelp = false;
 
 			// Apps 3 and 2 never turn help on in the game, though the camera changes above still
