@@ -4490,15 +4490,15 @@ namespace solitaire.engine
 
 		private bool cardsNeedsUndo(int userData1, int userData2)
 		{
-			int			freq;
+			int			cardIndex;
 			bool		needUndo;
 
-			freq	= 0;
+			cardIndex	= 0;
 			needUndo = false;
 
 			// Only stacking order, position, face, highlight and visibility are compared, plus the
 			// two user values. Angles, centers or places alone never create a level. A difference
-			// pushes freq past the end, which ends the loop and asks for a level.
+			// pushes cardIndex past the end, which ends the loop and asks for a level.
 			if (cardsUndoCur == null)
 				return true;
 
@@ -4508,46 +4508,46 @@ namespace solitaire.engine
 			if (cardsUndoCur.userData2 != userData2)
 				return true;
 
-			for (freq = 0; freq < this.cardsNumCards; freq++)
+			for (cardIndex = 0; cardIndex < this.cardsNumCards; cardIndex++)
 			{
-				if (cardsCardOrder[freq] != cardsUndoCur.cardOrder[freq])
+				if (cardsCardOrder[cardIndex] != cardsUndoCur.cardOrder[cardIndex])
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].cardPosX != cardsUndoCur.theCards[freq].cardPosX)
+				else if (cardsCards[cardIndex].cardPosX != cardsUndoCur.theCards[cardIndex].cardPosX)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].cardPosY != cardsUndoCur.theCards[freq].cardPosY)
+				else if (cardsCards[cardIndex].cardPosY != cardsUndoCur.theCards[cardIndex].cardPosY)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].cardPosZ != cardsUndoCur.theCards[freq].cardPosZ)
+				else if (cardsCards[cardIndex].cardPosZ != cardsUndoCur.theCards[cardIndex].cardPosZ)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].deckIndex != cardsUndoCur.theCards[freq].deckIndex)
+				else if (cardsCards[cardIndex].deckIndex != cardsUndoCur.theCards[cardIndex].deckIndex)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].faceUp != cardsUndoCur.theCards[freq].faceUp)
+				else if (cardsCards[cardIndex].faceUp != cardsUndoCur.theCards[cardIndex].faceUp)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].hilited != cardsUndoCur.theCards[freq].hilited)
+				else if (cardsCards[cardIndex].hilited != cardsUndoCur.theCards[cardIndex].hilited)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
-				else if (cardsCards[freq].visible != cardsUndoCur.theCards[freq].visible)
+				else if (cardsCards[cardIndex].visible != cardsUndoCur.theCards[cardIndex].visible)
 				{
-					freq = cardsNumCards + 2;
+					cardIndex = cardsNumCards + 2;
 				}
 
 				if (needUndo)
-					freq = this.cardsNumCards;
+					cardIndex = this.cardsNumCards;
 			}
 
-			if (freq > cardsNumCards + 1)
+			if (cardIndex > cardsNumCards + 1)
 				needUndo = true;
 
 			return needUndo;
@@ -4556,7 +4556,7 @@ namespace solitaire.engine
 		private bool cardsKillDuplicateUndo()
 		{
 			cardsUndoDef		last;
-			int					freq;
+			int					cardIndex;
 			byte				i;
 
 			if (cardsUndoCur == null)
@@ -4576,37 +4576,37 @@ namespace solitaire.engine
 			if (cardsUndoCur.userData2 != last.userData2)
 				return false;
 
-			for (freq = 0; freq < this.cardsNumCards; freq++)
+			for (cardIndex = 0; cardIndex < this.cardsNumCards; cardIndex++)
 			{
-				if (last.cardOrder[freq] != cardsUndoCur.cardOrder[freq])
+				if (last.cardOrder[cardIndex] != cardsUndoCur.cardOrder[cardIndex])
 				{
 					return false;
 				}
-				else if (last.theCards[freq].cardPosX != cardsUndoCur.theCards[freq].cardPosX)
+				else if (last.theCards[cardIndex].cardPosX != cardsUndoCur.theCards[cardIndex].cardPosX)
 				{
 					return false;
 				}
-				else if (last.theCards[freq].cardPosY != cardsUndoCur.theCards[freq].cardPosY)
+				else if (last.theCards[cardIndex].cardPosY != cardsUndoCur.theCards[cardIndex].cardPosY)
 				{
 					return false;
 				}
-				else if (last.theCards[freq].cardPosZ != cardsUndoCur.theCards[freq].cardPosZ)
+				else if (last.theCards[cardIndex].cardPosZ != cardsUndoCur.theCards[cardIndex].cardPosZ)
 				{
 					return false;
 				}
-				else if (last.theCards[freq].deckIndex != cardsUndoCur.theCards[freq].deckIndex)
+				else if (last.theCards[cardIndex].deckIndex != cardsUndoCur.theCards[cardIndex].deckIndex)
 				{
 					return false;
 				}
-				else if (last.theCards[freq].faceUp != cardsUndoCur.theCards[freq].faceUp)
+				else if (last.theCards[cardIndex].faceUp != cardsUndoCur.theCards[cardIndex].faceUp)
 				{
 					return false;
 				}
-				else if (last.theCards[freq].hilited != cardsUndoCur.theCards[freq].hilited)
+				else if (last.theCards[cardIndex].hilited != cardsUndoCur.theCards[cardIndex].hilited)
 				{
 					return false;
 				}
-				else if (last.theCards[freq].visible != cardsUndoCur.theCards[freq].visible)
+				else if (last.theCards[cardIndex].visible != cardsUndoCur.theCards[cardIndex].visible)
 				{
 					return false;
 				}
@@ -5814,7 +5814,7 @@ namespace solitaire.engine
 			float		texLeft, texRight;
 			float		texTop, texBottom;
 			float		swap;
-			bool		hotline;
+			bool		markAtBottom;
 			bool		hilited;
 			bool		faceisup;
 
@@ -6853,11 +6853,11 @@ namespace solitaire.engine
 					if (suitIndex > SUIT_CLUB)
 					{
 						suitIndex -= SUIT_CLUB + 1;
-						hotline = true;
+						markAtBottom = true;
 					}
 					else
 					{
-						hotline = false;
+						markAtBottom = false;
 					}
 
 					// The suit glyph fills the middle of the place: 20% in from each side, from
@@ -6925,7 +6925,7 @@ namespace solitaire.engine
 					cardsPoly.ptColor[0][0] = 0;
 					cardsPoly.ptColor[0][1] = 128/256.0F;
 
-					if (hotline)
+					if (markAtBottom)
 					{
 						cardsPoly.ptY[0] = cardsPoly.ptY[3] = 
 							itsBounds.bottom - cardHeight/18;

@@ -748,29 +748,29 @@ namespace solitaire.engine
 
             rectPlay.copyRect(mainPlayBounds);
 
-            int width_available = rectPlay.right - rectPlay.left;
+            int availableWidth = rectPlay.right - rectPlay.left;
 
             // Six possible size bitmaps
             int size;
             // The widest splash set that fits the play width is picked. Example: width 600 gives
             // size 2, a 512 x 128 frame.
-            if (width_available < 300)
+            if (availableWidth < 300)
             {
                 size = 5;
             }
-            else if (width_available < 360)
+            else if (availableWidth < 360)
             {
                 size = 4;
             }
-            else if (width_available < 480)
+            else if (availableWidth < 480)
             {
                 size = 3;
             }
-            else if (width_available < 740)
+            else if (availableWidth < 740)
             {
                 size = 2;
             }
-            else if (width_available < 988)
+            else if (availableWidth < 988)
             {
                 size = 1;
             }
@@ -1148,7 +1148,7 @@ namespace solitaire.engine
 
         }
 
-        private void mainDrawFirefies()
+        private void mainDrawFireflies()
         {
             mainLoadOnDemand(MAIN_MENU_FIREFLY);
             if (mainMenuPics[MAIN_MENU_FIREFLY] == null)
@@ -1159,26 +1159,26 @@ namespace solitaire.engine
             mainGL.renderDrawPolysBegin(false, mainMenuPics[MAIN_MENU_FIREFLY].isPremultiplied());
             mainDoingPolyArray = true;
 
-            var qq = 38;
+            var numPoints = 38;
 
-            for (var lineSeg = 3; (lineSeg >= 0); lineSeg--)
+            for (var flyIndex = 3; (flyIndex >= 0); flyIndex--)
             {
-                for (var z = (0); (z < qq); z++)
+                for (var z = (0); (z < numPoints); z++)
                 {
                     // 38 points per trail: even points are stored positions, odd points are
                     // midpoints to the next one, so each trail reads locX and locY entries 0 to
                     // 19.
-                    var loc1 = mainFireFlies[lineSeg].locX[z / 2];
-                    var loc2 = mainFireFlies[lineSeg].locY[z / 2];
+                    var loc1 = mainFireFlies[flyIndex].locX[z / 2];
+                    var loc2 = mainFireFlies[flyIndex].locY[z / 2];
 
                     if ((z & 1) != 0)
                     {
-                        loc1 = loc1 + (mainFireFlies[lineSeg].locX[(z / 2) + 1] - loc1) / 2;
-                        loc2 = loc2 + (mainFireFlies[lineSeg].locY[(z / 2) + 1] - loc2) / 2;
+                        loc1 = loc1 + (mainFireFlies[flyIndex].locX[(z / 2) + 1] - loc1) / 2;
+                        loc2 = loc2 + (mainFireFlies[flyIndex].locY[(z / 2) + 1] - loc2) / 2;
                     }
 
                     // Opacity falls from 1 at the head to 1/38 at the tail.
-                    var opacity = (float)(qq - z) / qq;
+                    var opacity = (float)(numPoints - z) / numPoints;
 
                     mainDrawFirefly(loc1, loc2, opacity);
                 }

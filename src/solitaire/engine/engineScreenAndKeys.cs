@@ -145,7 +145,7 @@ public void mainDrawScreen(int theTime)
 /* draw 3D scene */
 
  if (mainProgress>=PROGRESS_DONE)
-   mainDrawFirefies();
+   mainDrawFireflies();
 
  if (mainProgress>=PROGRESS_CARDS)
   {
