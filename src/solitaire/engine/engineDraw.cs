@@ -612,7 +612,7 @@ namespace solitaire.engine
 			} else {
 				texY = 512;
 				texX = 64;
-				RATIO_NUM_PER_ROW = MAIN_NUM_PIC_WATER;
+				RATIO_NUM_PER_ROW = 32;
 				LETTERS_PER_ROW = 13;
 			}
 

@@ -431,11 +431,11 @@ namespace solitaire.engine
             }
             z = z + 8;
 
-            // The arrow under the cursor (1 left, 2 right) is enlarged by MAIN_NUM_STRINGS; this
-            // is undone before the other arrow is sized.
+            // The arrow under the cursor (1 left, 2 right) is enlarged by 16; this is undone before
+            // the other arrow is sized.
             if ((mainPlugCursor[index] == 1))
             {
-                z = z + MAIN_NUM_STRINGS;
+                z = z + 16;
             }
 
             by = dc;
@@ -456,7 +456,7 @@ namespace solitaire.engine
 
             if ((mainPlugCursor[index] == 1))
             {
-                z = z - MAIN_NUM_STRINGS;
+                z = z - 16;
             }
 
             by = (mainVector.vectorRenderGetLast3DPoly().bounds2DT + mainVector.vectorRenderGetLast3DPoly().bounds2DB) / 2;
@@ -470,7 +470,7 @@ namespace solitaire.engine
 
             if ((mainPlugCursor[index] == 2))
             {
-                z = z + MAIN_NUM_STRINGS;
+                z = z + 16;
             }
 
             by = dc;
@@ -812,9 +812,8 @@ namespace solitaire.engine
                 rectSplash.right = 256;
             }
 
-            // The frame is centred in the play area, then raised by the play height divided by
-            // MAIN_NUM_STRINGS.
-            rectSplash.offset((rectPlay.right - rectPlay.left - (rectSplash.right - rectSplash.left)) / 2 + rectPlay.left, (rectPlay.bottom - rectPlay.top - (rectSplash.bottom - rectSplash.top)) / 2 + rectPlay.top - ((rectPlay.bottom - rectPlay.top) / MAIN_NUM_STRINGS));
+            // The frame is centred in the play area, then raised by a sixteenth of the play height.
+            rectSplash.offset((rectPlay.right - rectPlay.left - (rectSplash.right - rectSplash.left)) / 2 + rectPlay.left, (rectPlay.bottom - rectPlay.top - (rectSplash.bottom - rectSplash.top)) / 2 + rectPlay.top - ((rectPlay.bottom - rectPlay.top) / 16));
 
             db = dc = cw = cx = 0;
 

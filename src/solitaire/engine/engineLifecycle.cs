@@ -160,8 +160,8 @@ namespace solitaire.engine
 			{
 				newType = true;
 			}
-			else if (mainApp.platform == appDef.PLAT_MAC && mainMouseX > mainScreenBounds.right - MAIN_NUM_STRINGS
-				&& mainMouseY > mainScreenBounds.bottom - MAIN_NUM_STRINGS)
+			else if (mainApp.platform == appDef.PLAT_MAC && mainMouseX > mainScreenBounds.right - 16
+				&& mainMouseY > mainScreenBounds.bottom - 16)
 			{
 				newType = true;
 			}
@@ -219,10 +219,10 @@ namespace solitaire.engine
 			{
 				mainPulseValue = -mainPulseValue;
 			}
-			mainPulseValue %= MAIN_NUM_PIC_WATER;
-			if (mainPulseValue > MAIN_NUM_STRINGS)
+			mainPulseValue %= 32;
+			if (mainPulseValue > 16)
 			{
-				mainPulseValue = MAIN_NUM_PIC_WATER - mainPulseValue;
+				mainPulseValue = 32 - mainPulseValue;
 			}
 			// This centres and halves the wave, then clears bit 0 so the result is always even.
 			// For example, 22 gives 7 and then 6, and 3 gives -2, since division truncates toward
@@ -1055,13 +1055,13 @@ namespace solitaire.engine
 				}
 			}
 
-			// With a second game, the first game's rect loses MAIN_FLASH_TIME percent of the
-			// screen width and height at its right and bottom. It must be handed over before the
+			// With a second game, the first game's rect loses 40 percent of the screen width and
+			// height at its right and bottom. It must be handed over before the
 			// shift below.
 			if (mainGame2Instance != null)
 			{
-				mainGameBounds.right -= mainScreenBounds.width() * MAIN_FLASH_TIME / 100;
-				mainGameBounds.bottom -= mainScreenBounds.height() * MAIN_FLASH_TIME / 100;
+				mainGameBounds.right -= mainScreenBounds.width() * 40 / 100;
+				mainGameBounds.bottom -= mainScreenBounds.height() * 40 / 100;
 			}
 			if (mainGameInstance != null)
 			{
@@ -1071,10 +1071,10 @@ namespace solitaire.engine
 			{
 				// The same integer amounts are added back, so the size is restored exactly. The
 				// rect is then moved right and down by that amount for the second game.
-				mainGameBounds.right += mainScreenBounds.width() * MAIN_FLASH_TIME / 100;
-				mainGameBounds.bottom += mainScreenBounds.height() * MAIN_FLASH_TIME / 100;
-				mainGameBounds.left += mainScreenBounds.width() * MAIN_FLASH_TIME / 100;
-				mainGameBounds.top += mainScreenBounds.height() * MAIN_FLASH_TIME / 100;
+				mainGameBounds.right += mainScreenBounds.width() * 40 / 100;
+				mainGameBounds.bottom += mainScreenBounds.height() * 40 / 100;
+				mainGameBounds.left += mainScreenBounds.width() * 40 / 100;
+				mainGameBounds.top += mainScreenBounds.height() * 40 / 100;
 
 				mainGame2Instance.gameSetBounds(mainGameBounds);
 			}

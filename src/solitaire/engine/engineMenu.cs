@@ -189,15 +189,15 @@ namespace solitaire.engine
                // The length along the slider edge is converted to menu units before the range is
                // computed.
                screenWidth = MENU_UNSCALE_SIZE(screenWidth);
-               rangeStart = rect.top + itemMargin + MAIN_NUM_PIC_WATER + itemSize;
-               rangeEnd = rect.top + screenWidth - itemMargin - itemSize - MAIN_NUM_PIC_WATER;
+               rangeStart = rect.top + itemMargin + 32 + itemSize;
+               rangeEnd = rect.top + screenWidth - itemMargin - itemSize - 32;
             }
             else
             {
                screenWidth = rect.right - rect.left;
                screenWidth = MENU_UNSCALE_SIZE(screenWidth);
-               rangeStart = rect.left + itemMargin + MAIN_NUM_PIC_WATER + itemSize;
-               rangeEnd = rect.left + screenWidth - itemMargin - MAIN_NUM_PIC_WATER - itemSize;
+               rangeStart = rect.left + itemMargin + 32 + itemSize;
+               rangeEnd = rect.left + screenWidth - itemMargin - 32 - itemSize;
             }
             if (!mainSetupTouchUI || !mainSetupSmall)
                if (mainSetupAddUndoSlider == 1)
@@ -666,7 +666,7 @@ namespace solitaire.engine
          // Help mode icons go to the top-left only when the space left of the last heading drawn
          // fits three of them.
          helpAtSide = !mainSetupOmitHelpModes &&
-               ((tmpRect.left - rect.left) > MENU_SCALE_SIZE(mainSetupSizeSmallIcon + MAIN_NUM_STRINGS) * 3);
+               ((tmpRect.left - rect.left) > MENU_SCALE_SIZE(mainSetupSizeSmallIcon + 16) * 3);
 
          // extraColumn marks narrow layouts; together with portrait it later forces single-column
          // option lists.
@@ -778,12 +778,12 @@ namespace solitaire.engine
                if (portraitish)
                {
                   for (aa = 0; aa <= 6; aa++)
-                     columnX[aa] = ((itemSizeX * aa) / 6) + curRect.left - MAIN_NUM_STRINGS;
+                     columnX[aa] = ((itemSizeX * aa) / 6) + curRect.left - 16;
                }
                else
                {
                   for (aa = 0; aa <= 6; aa++)
-                     columnX[aa] = ((itemSizeX * (aa + 2)) / 8) + curRect.left + MAIN_NUM_STRINGS;
+                     columnX[aa] = ((itemSizeX * (aa + 2)) / 8) + curRect.left + 16;
                }
 
             // the text goes to the left edge
@@ -1005,7 +1005,7 @@ namespace solitaire.engine
                   textOffset = -40;
                itemSizeX = 300;
                itemMargin = 14;
-               columnStep = MAIN_FLASH_TIME;
+               columnStep = 40;
             }
             else if (mainSetupSuper)
             {
@@ -1021,7 +1021,7 @@ namespace solitaire.engine
                }
                itemSizeX = textSize * 10;
                itemMargin = 24;
-               columnStep = MAIN_FLASH_TIME;
+               columnStep = 40;
             }
             else
             {
@@ -1069,7 +1069,7 @@ namespace solitaire.engine
             }
             curRect.bottom = curRect.top + itemSize + itemBorder + itemBorder;
             curRect.left = rect.centerX() - itemSizeX / 2 - itemBorder;
-            curRect.left += MAIN_NUM_PIC_WATER + itemMargin + textOffset / 2;
+            curRect.left += 32 + itemMargin + textOffset / 2;
             curRect.right = curRect.left + itemSizeX + itemBorder + itemBorder;
             // itemTextX and itemTextY are the center line of the wheel. The box is then shrunk to
             // one row around the center name.
@@ -1096,7 +1096,7 @@ namespace solitaire.engine
             {
                mainMenuTrackSpeed = mainMouseY - mainMenuTrackOffY;
                mainMenuTrackSpeed = MENU_UNSCALE_Y(mainMenuTrackSpeed);
-               mainMenuTrackSpeed = itemMove - MAIN_NUM_PIC_WATER - mainMenuTrackSpeed;
+               mainMenuTrackSpeed = itemMove - 32 - mainMenuTrackSpeed;
                if (mainMenuTrackSpeed < -(screenWidth / 2))
                   mainMenuTrackSpeed = -(screenWidth / 2);
                else if (mainMenuTrackSpeed > (screenWidth / 2))
@@ -1584,7 +1584,7 @@ namespace solitaire.engine
                if (mainSetupSmall && mainSetupPortrait)
                   curRect.top -= 640;
                else if (mainSetupSmall && !mainSetupPortrait)
-                  curRect.top -= MAIN_FLASH_TIME;
+                  curRect.top -= 40;
                else
                   curRect.top += 220;
             }
@@ -1795,7 +1795,7 @@ namespace solitaire.engine
             else if (mainSetupSuper)
             {
                textSize = 36;
-               textAlign = MAIN_NUM_STRINGS;
+               textAlign = 16;
                itemSizeX = 64 - textAlign;
                itemSizeY = 64;
                itemMargin = 0;
@@ -1804,7 +1804,7 @@ namespace solitaire.engine
             else
             {
                textSize = 24;
-               textAlign = MAIN_NUM_STRINGS;
+               textAlign = 16;
                itemSizeX = 64 - textAlign;
                itemSizeY = 64;
                itemMargin = -16;
@@ -1957,7 +1957,7 @@ namespace solitaire.engine
             {
                textSize = 18;
                numItems = 5;
-               textAlign = MAIN_NUM_PIC_WATER;
+               textAlign = 32;
                labelWidth = 0;
                for (aa = 0; aa < numItems; aa++)
                {
@@ -1986,7 +1986,7 @@ namespace solitaire.engine
                if (itemSize > 800)
                   itemSize += itemSize - 800;
                itemSize = itemSize * 1000 / mainPlayBounds.height();
-               itemSizeY = MAIN_NUM_PIC_WATER * (itemSize - 1333) / 167 + 96;
+               itemSizeY = 32 * (itemSize - 1333) / 167 + 96;
                if (itemSizeY < 96)
                   itemSizeY = 96;
                else if (itemSizeY > 128)
@@ -1995,7 +1995,7 @@ namespace solitaire.engine
                itemMargin = 20;
                numItems = 3;
                itemSize = numItems * (itemSizeX + itemMargin) - itemMargin + 50 + labelWidth;
-               itemSize += itemSizeY * 3 + MAIN_NUM_STRINGS + 50;
+               itemSize += itemSizeY * 3 + 16 + 50;
                curRect.top = curRect.bottom + menuGap;
                // The box is at least 112 tall so the animation list fits, and the list is raised
                // by half of the missing height.
@@ -2135,7 +2135,7 @@ namespace solitaire.engine
                   if (mainSetupPortrait)
                   {
                      textSize = 36;
-                     textAlign = MAIN_NUM_STRINGS;
+                     textAlign = 16;
                      itemSizeX = 64 - textAlign;
                      itemSizeY = 64;
                      itemMargin = 0;
@@ -2144,7 +2144,7 @@ namespace solitaire.engine
                   else
                   {
                      textSize = 28;
-                     textAlign = MAIN_NUM_STRINGS;
+                     textAlign = 16;
                      itemSizeX = 64 - textAlign;
                      itemSizeY = 64;
                      itemMargin = -8;
@@ -2154,7 +2154,7 @@ namespace solitaire.engine
                else
                {
                   textSize = 24;
-                  textAlign = MAIN_NUM_STRINGS;
+                  textAlign = 16;
                   itemSizeX = 64 - textAlign;
                   itemSizeY = 64;
                   itemMargin = -16;
@@ -2445,7 +2445,7 @@ namespace solitaire.engine
 
          if (mainMenuSelection == MAIN_MENU_HELP)
          {
-            itemMargin = MAIN_NUM_STRINGS;
+            itemMargin = 16;
             itemSizeX = mainSetupSizeSmallIcon;
             itemSizeY = mainSetupSizeSmallIcon;
             numItems = 3;
@@ -2535,7 +2535,7 @@ namespace solitaire.engine
                mainAnchorX = rect.centerX();
             }
 
-            itemSizeY = MAIN_FLASH_TIME;
+            itemSizeY = 40;
             itemSize = 8;
             itemMargin = 12;
             // Without the full scrollbar the thin bar's metrics are halved.
@@ -2702,7 +2702,7 @@ namespace solitaire.engine
             if (mainMenuHelpTopic == MAIN_MENU_HELP_TEXT)
             {
                itemMargin = 12;
-               itemSizeX = MAIN_FLASH_TIME;
+               itemSizeX = 40;
                // The scrollbar width grows with the scale only when the scale is above 1.
                if (mainSetupScaleNum > mainSetupScaleDen)
                   itemSizeX = (itemSizeX * mainSetupScaleNum) / mainSetupScaleDen;
@@ -2732,7 +2732,7 @@ namespace solitaire.engine
                else if (mainSetupSuper)
                   textSize = 24;
                else if (curRect.width() < 640)
-                  textSize = MAIN_NUM_STRINGS; // draw the text smaller on narrow screens
+                  textSize = 16; // draw the text smaller on narrow screens
                else if (mainSetupScaleNum > mainSetupScaleDen)
                {
                   if (mainSetupScaleNum >= (mainSetupScaleDen * 175) / 100)
@@ -2790,12 +2790,12 @@ namespace solitaire.engine
                   if (textSize <= 17)
                      headRect.bottom++;
                   // Each size threshold met adds one pixel, so size 14 gets at least two.
-                  if (textSize <= MAIN_NUM_STRINGS)
+                  if (textSize <= 16)
                      headRect.bottom++;
                   if (textSize <= 14)
                      headRect.bottom++;
-                  headRect.left = headRect.right - MAIN_NUM_PIC_WATER;
-                  headRect.top = headRect.bottom - MAIN_NUM_PIC_WATER;
+                  headRect.left = headRect.right - 32;
+                  headRect.top = headRect.bottom - 32;
 
                   // A mark scrolled above the top of the text is not drawn, and its hit rect is
                   // emptied.
@@ -2820,7 +2820,7 @@ namespace solitaire.engine
 
                      if (textSize <= 17)
                         headRect.bottom++;
-                     if (textSize <= MAIN_NUM_STRINGS)
+                     if (textSize <= 16)
                         headRect.bottom++;
                      if (textSize <= 14)
                         headRect.bottom++;

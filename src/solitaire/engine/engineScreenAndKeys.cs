@@ -855,7 +855,7 @@ public void mainClickDown(int clickX, int clickY, int numClicks, bool modifier, 
       { mainPlugFlipForward[clickIndex] = false;  mainPlugFlipTime[clickIndex] = mainCurTick; }
      if (mainPlugCursor[clickIndex]!=0)
       return;
-     if (clickY>mainPlugArrowY[clickIndex]-64 && clickY<mainPlugArrowY[clickIndex]+64 && clickX>mainPlugArrowXL[clickIndex]+MAIN_NUM_STRINGS && clickX<mainPlugArrowXR[clickIndex]-MAIN_NUM_STRINGS)
+     if (clickY>mainPlugArrowY[clickIndex]-64 && clickY<mainPlugArrowY[clickIndex]+64 && clickX>mainPlugArrowXL[clickIndex]+16 && clickX<mainPlugArrowXR[clickIndex]-16)
       {
        if (mainPlugShowLogos && mainCurTick>=mainPlugFlipTime[clickIndex])
         {

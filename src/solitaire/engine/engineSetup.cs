@@ -659,7 +659,7 @@ namespace solitaire.engine
 			// Game scrollbar, only when wide enough and not touch.
 			if ((mainSetupWidth >= 960 ||
 					mainSetupWidth > (mainSetupHeight *
-										MAIN_NUM_STRINGS) / 10) &&
+										16) / 10) &&
 				mainApp.touchUI == false)
 			{
 				mainSetupGameScrollOn = true;

@@ -305,9 +305,9 @@ namespace solitaire.engine {
           return true;
         }
         // After the loop, followCallsOn is false if any shown heading starts within three scaled
-        // widths of (mainSetupSizeSmallIcon + MAIN_NUM_STRINGS) of the left edge. It decides
+        // widths of (mainSetupSizeSmallIcon + 16) of the left edge. It decides
         // whether the help topic buttons are re-anchored further down.
-        if ((mainMenuRects[cw].left - mainSetupRect.left) <= (MENU_SCALE_SIZE(mainSetupSizeSmallIcon + MAIN_NUM_STRINGS) * 3)) {
+        if ((mainMenuRects[cw].left - mainSetupRect.left) <= (MENU_SCALE_SIZE(mainSetupSizeSmallIcon + 16) * 3)) {
           followCallsOn = false;
         }
       }
