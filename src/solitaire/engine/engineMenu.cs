@@ -2202,11 +2202,13 @@ namespace solitaire.engine
             for (aa = 0; aa < numItems; aa++)
             {
                showItem = true;
-               if (mainSetupLimitedOptions && (aa != 0) && (aa != 6) && (aa != 5) && (aa != 9) && (aa != 8))
+               if (mainSetupLimitedOptions && (aa != gameEngine.GAME_PREF_EASY)
+                       && (aa != gameEngine.GAME_PREF_FLIP_ANIMATION) && (aa != gameEngine.GAME_PREF_FRAME_CARDS)
+                       && (aa != gameEngine.GAME_PREF_MUTE_ON) && (aa != gameEngine.GAME_PREF_TOUCH_UI))
                   showItem = false;
                else if (mainApp.touchUI || mainSetupSmall)
                {
-                  if (aa == 8)
+                  if (aa == gameEngine.GAME_PREF_TOUCH_UI)
                      showItem = false;
                }
 
@@ -2293,11 +2295,13 @@ namespace solitaire.engine
                }
 
                showItem = true;
-               if (mainSetupLimitedOptions && (aa != 0) && (aa != 6) && (aa != 5) && (aa != 9) && (aa != 8))
+               if (mainSetupLimitedOptions && (aa != gameEngine.GAME_PREF_EASY)
+                       && (aa != gameEngine.GAME_PREF_FLIP_ANIMATION) && (aa != gameEngine.GAME_PREF_FRAME_CARDS)
+                       && (aa != gameEngine.GAME_PREF_MUTE_ON) && (aa != gameEngine.GAME_PREF_TOUCH_UI))
                   showItem = false;
                else if (mainApp.touchUI || mainSetupSmall)
                {
-                  if (aa == 8)
+                  if (aa == gameEngine.GAME_PREF_TOUCH_UI)
                      showItem = false;
                }
 

@@ -544,11 +544,11 @@ namespace solitaire.engine {
             return true;
           }
         }
-        for (cw = 0;cw < 4;cw++) {
+        for (cw = 0;cw < gameEngine.GAME_ANIM_NUM;cw++) {
           if (mouseX >= mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].left && mouseX < mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].right && mouseY >= mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].top && mouseY < mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].bottom) {
-            // Animation option 2 is off under limited options, and a click on it goes on to the
-            // tests after it.
-            if (!(mainSetupLimitedOptions && cw == 2)) {
+            // The foundation animation is off under limited options, and a click on it goes on to
+            // the tests after it.
+            if (!(mainSetupLimitedOptions && cw == gameEngine.GAME_ANIM_FOUNDATION)) {
               mainGameInstance.gameSetAnimationOn(cw,!mainGameInstance.gameGetAnimationOn(cw));
               return true;
             }
@@ -600,9 +600,9 @@ namespace solitaire.engine {
               return true;
             }
           }
-          for (cw = 0;cw < 4;cw++) {
+          for (cw = 0;cw < gameEngine.GAME_ANIM_NUM;cw++) {
             if (mouseX >= mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].left && mouseX < mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].right && mouseY >= mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].top && mouseY < mainMenuRects[(MAIN_MENU_ANIMATE_HEADING + cw) + 1].bottom) {
-              if (!(mainSetupLimitedOptions && cw == 2)) {
+              if (!(mainSetupLimitedOptions && cw == gameEngine.GAME_ANIM_FOUNDATION)) {
                 mainGameInstance.gameSetAnimationOn(cw,!mainGameInstance.gameGetAnimationOn(cw));
                 return true;
               }
@@ -630,22 +630,24 @@ namespace solitaire.engine {
           }
         }
         // Ten preferences sit at MAIN_MENU_PREF_EASY_MODE + index, and tinyScreen is reused here
-        // as "this one can be clicked". Limited options keeps only 0, 5, 6, 8 and 9, and touch or
-        // small setups also drop 8. Turning 8 either way resets the screen bounds.
-        for (cw = 0;cw < 10;cw++) {
+        // as "this one can be clicked". Limited options keeps only easy, frame cards, flip
+        // animation, touch and mute, and touch or small setups also drop touch. Turning touch
+        // either way resets the screen bounds.
+        for (cw = 0;cw < gameEngine.GAME_PREF_NUM;cw++) {
           tinyScreen = true;
-          if (mainSetupLimitedOptions && cw != 0 && cw != 6 && cw != 5 && cw != 9 && cw != 8) {
+          if (mainSetupLimitedOptions && cw != gameEngine.GAME_PREF_EASY && cw != gameEngine.GAME_PREF_FLIP_ANIMATION
+              && cw != gameEngine.GAME_PREF_FRAME_CARDS && cw != gameEngine.GAME_PREF_MUTE_ON && cw != gameEngine.GAME_PREF_TOUCH_UI) {
             tinyScreen = false;
           }
           else if (mainApp.touchUI || mainSetupSmall) {
-            if (cw == 8) {
+            if (cw == gameEngine.GAME_PREF_TOUCH_UI) {
               tinyScreen = false;
             }
           }
           if (tinyScreen && mouseX >= mainMenuRects[MAIN_MENU_PREF_EASY_MODE + cw].left && mouseX < mainMenuRects[MAIN_MENU_PREF_EASY_MODE + cw].right && mouseY >= mainMenuRects[MAIN_MENU_PREF_EASY_MODE + cw].top && mouseY < mainMenuRects[MAIN_MENU_PREF_EASY_MODE + cw].bottom) {
             tinyScreen = !mainGameInstance.gameGetPreference(cw);
             mainGameInstance.gameSetPreference(cw,tinyScreen);
-            if (cw == 8) {
+            if (cw == gameEngine.GAME_PREF_TOUCH_UI) {
               mainSetScreenBounds(0,0,0,0,false);
             }
             return true;
