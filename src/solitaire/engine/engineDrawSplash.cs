@@ -671,13 +671,13 @@ namespace solitaire.engine
 
             int z;
             int by;
-            int cz;
-            int da;
-            int db;
-            int dc;
-            int dd;
-            int de;
-            int df;
+            int picWidth;
+            int picHeight;
+            int startX;
+            int startY;
+            int picX;
+            int picY;
+            int elapsedTicks;
             int timeDiff;
 
             // States: 2 slides in over 200 ticks, 3 slides out over 30, 1 stays still, 0 is off.
@@ -688,10 +688,10 @@ namespace solitaire.engine
             else
                 timeDiff = 0;
 
-            df = mainCurTick - mainSplashTick;
+            elapsedTicks = mainCurTick - mainSplashTick;
             // Finished transitions advance 2 to 1 and 3 to 0. In state 1 both values are zeroed so
             // no interpolation runs.
-            if ((df >= timeDiff))
+            if ((elapsedTicks >= timeDiff))
             {
                 if ((mainSplashMode == 2))
                 {
@@ -703,7 +703,7 @@ namespace solitaire.engine
                 }
                 else
                 {
-                    df = timeDiff = 0;
+                    elapsedTicks = timeDiff = 0;
                 }
             }
 
@@ -815,7 +815,7 @@ namespace solitaire.engine
             // The frame is centred in the play area, then raised by a sixteenth of the play height.
             rectSplash.offset((rectPlay.right - rectPlay.left - (rectSplash.right - rectSplash.left)) / 2 + rectPlay.left, (rectPlay.bottom - rectPlay.top - (rectSplash.bottom - rectSplash.top)) / 2 + rectPlay.top - ((rectPlay.bottom - rectPlay.top) / 16));
 
-            db = dc = cw = cx = 0;
+            startX = startY = cw = cx = 0;
 
 
             // Images go from 6 down to 0, so image 0 is drawn last and on top.
@@ -900,43 +900,43 @@ namespace solitaire.engine
                     }
                     rectScratch.bottom -= (rectScratch.bottom - rectScratch.top) * 6 / 8;
                 }
-                cz = rectScratch.right - rectScratch.left;
-                da = rectScratch.bottom - rectScratch.top;
+                picWidth = rectScratch.right - rectScratch.left;
+                picHeight = rectScratch.bottom - rectScratch.top;
 
                 if (size == 0)
                 {
-                    db = dd = rectSplash.left + mainSplashOffsetX[px];
-                    dc = de = rectSplash.top + mainSplashOffsetY[px];
+                    startX = picX = rectSplash.left + mainSplashOffsetX[px];
+                    startY = picY = rectSplash.top + mainSplashOffsetY[px];
                 }
                 else if (size == 1)
                 {
                     // 1024 / 768 = 4/3
-                    db = dd = rectSplash.left + mainSplashOffsetX[px] * 6 / 8;
-                    dc = de = rectSplash.top + mainSplashOffsetY[px] * 6 / 8;
+                    startX = picX = rectSplash.left + mainSplashOffsetX[px] * 6 / 8;
+                    startY = picY = rectSplash.top + mainSplashOffsetY[px] * 6 / 8;
                 }
                 else if (size == 2)
                 {
                     // 1024 / 512 = 2
-                    db = dd = rectSplash.left + mainSplashOffsetX[px] * 4 / 8;
-                    dc = de = rectSplash.top + mainSplashOffsetY[px] * 4 / 8;
+                    startX = picX = rectSplash.left + mainSplashOffsetX[px] * 4 / 8;
+                    startY = picY = rectSplash.top + mainSplashOffsetY[px] * 4 / 8;
                 }
                 else if (size == 3)
                 {
                     // 1024 / 384 = 8/3
-                    db = dd = rectSplash.left + mainSplashOffsetX[px] * 3 / 8;
-                    dc = de = rectSplash.top + mainSplashOffsetY[px] * 3 / 8;
+                    startX = picX = rectSplash.left + mainSplashOffsetX[px] * 3 / 8;
+                    startY = picY = rectSplash.top + mainSplashOffsetY[px] * 3 / 8;
                 }
                 else if (size == 4)
                 {
                     // 1024 / 320 = 3.2
-                    db = dd = rectSplash.left + mainSplashOffsetX[px] * 5 / 16;
-                    dc = de = rectSplash.top + mainSplashOffsetY[px] * 5 / 16;
+                    startX = picX = rectSplash.left + mainSplashOffsetX[px] * 5 / 16;
+                    startY = picY = rectSplash.top + mainSplashOffsetY[px] * 5 / 16;
                 }
                 else
                 {
                     // 1024 / 256 = 4
-                    db = dd = rectSplash.left + mainSplashOffsetX[px] * 2 / 8;
-                    dc = de = rectSplash.top + mainSplashOffsetY[px] * 2 / 8;
+                    startX = picX = rectSplash.left + mainSplashOffsetX[px] * 2 / 8;
+                    startY = picY = rectSplash.top + mainSplashOffsetY[px] * 2 / 8;
                 }
 
                 // Image 6 places the version string: horizontally at its centre, but never further
@@ -945,34 +945,34 @@ namespace solitaire.engine
                 if ((px == 6))
                 {
                     cx = rectPlay.right - mainGLStringVersion.getWidth(false) - 3;
-                    cw = dd + (cz / 2);
+                    cw = picX + (picWidth / 2);
                     if ((cw > cx))
                     {
                         cw = cx;
                     }
-                    cx = de + (da * 9 / 8) + fontSize;
+                    cx = picY + (picHeight * 9 / 8) + fontSize;
 
                     // mainDrawPlug reads this bottom edge of image 6 to place the carousel.
-                    mainPlugPos = de + da;
+                    mainPlugPos = picY + picHeight;
                 }
 
                 // The direction gives the off-screen start: 1 above, 2 left, 3 below, 4 right. Any
                 // other value starts at rest, so the image does not move.
                 if ((splashAnimDir[px] == 1))
                 {
-                    dc = rectPlay.top - da;
+                    startY = rectPlay.top - picHeight;
                 }
                 else if ((splashAnimDir[px] == 2))
                 {
-                    db = rectPlay.left - cz;
+                    startX = rectPlay.left - picWidth;
                 }
                 else if ((splashAnimDir[px] == 3))
                 {
-                    dc = rectPlay.bottom;
+                    startY = rectPlay.bottom;
                 }
                 else if ((splashAnimDir[px] == 4))
                 {
-                    db = rectPlay.right;
+                    startX = rectPlay.right;
                 }
 
                 // Slide-in goes from the start to the rest position, slide-out the reverse.
@@ -982,17 +982,17 @@ namespace solitaire.engine
                 {
                     if ((mainSplashMode == 2))
                     {
-                        dd = db + (dd - db) * df / timeDiff;
-                        de = dc + (de - dc) * df / timeDiff;
+                        picX = startX + (picX - startX) * elapsedTicks / timeDiff;
+                        picY = startY + (picY - startY) * elapsedTicks / timeDiff;
                     }
                     else if ((mainSplashMode == 3))
                     {
-                        dd = dd + (db - dd) * df / timeDiff;
-                        de = de + (dc - de) * df / timeDiff;
+                        picX = picX + (startX - picX) * elapsedTicks / timeDiff;
+                        picY = picY + (startY - picY) * elapsedTicks / timeDiff;
                     }
                 }
 
-                rectScratch.offset(dd - rectScratch.left, de - rectScratch.top);
+                rectScratch.offset(picX - rectScratch.left, picY - rectScratch.top);
 
                 if ((px < 3))
                 {
