@@ -925,8 +925,7 @@ namespace solitaire.engine
 			else if (index >= cardsNumCards)
 				index = (byte) (this.cardsNumCards - 1);
 
-			suit	= (byte) ((byte) 
-						(index / (byte) 13));
+			suit	= (byte) (index / 13);
 			// Index 37: suit 37 / 13 = 2, rank 37 - 26 + 1 = 12.
 			rank 	= (byte) (index - (suit * 13) + 1);
 
@@ -943,8 +942,7 @@ namespace solitaire.engine
 				index = (byte) (this.cardsNumCards - 1);
 
 
-			suit	= (byte) ((byte) 
-						(index / (byte) 13));
+			suit	= (byte) (index / 13);
 
 			return suit;
 		}
