@@ -588,23 +588,23 @@ namespace solitaire.engine
 			}
 
 			int texX, texY, texW, texH;
-			int RATIO_NUM_PER_ROW;
-			int LETTERS_PER_ROW;
+			int cellSize;
+			int lettersPerRow;
 
-			bool ALT_FONT;
+			bool altFont;
 
 			if( mainSetupSmall || mainSetupSuper )
-				ALT_FONT = true;
+				altFont = true;
 			else
-				ALT_FONT = false;
+				altFont = false;
 
 			// texY holds the sheet width and texX its height here; they are swapped into texW and
 			// texH further down. The normal sheet is 512 x 64 with 13 letters per row.
-			if( ALT_FONT ) {
+			if( altFont ) {
 				texY = 256;
 				texX = 256;
-				RATIO_NUM_PER_ROW = 51;
-				LETTERS_PER_ROW = 5;
+				cellSize = 51;
+				lettersPerRow = 5;
 				// The alternate sheet holds 5 rows of 5 cells of 51 px (255 of its 256 px), so
 				// indices above 23 move down one: 'Y' lands on cell 23 with 'X', and 'Z' on 24.
 				if( tl>23 )
@@ -612,15 +612,15 @@ namespace solitaire.engine
 			} else {
 				texY = 512;
 				texX = 64;
-				RATIO_NUM_PER_ROW = 32;
-				LETTERS_PER_ROW = 13;
+				cellSize = 32;
+				lettersPerRow = 13;
 			}
 
 			temp.top = 0;
 			temp.left = 0;
 			temp.bottom = temp.top + texX;
 			temp.right = temp.left + texY;
-			if( ALT_FONT==false && freeIndex<0 )
+			if( altFont==false && freeIndex<0 )
 				temp.right = temp.right - 95;
 
 			bool visible;
@@ -634,18 +634,18 @@ namespace solitaire.engine
 					temp.top = 0;
 					temp.left = freeIndex*47 + 418;
 				} else {
-					temp.top = RATIO_NUM_PER_ROW;
+					temp.top = cellSize;
 					temp.left = (freeIndex - 2)*47 + 418;
 				}
 				freeIndex++;
-				temp.bottom = temp.top + RATIO_NUM_PER_ROW;
+				temp.bottom = temp.top + cellSize;
 				temp.right = temp.left + 47;
 				visible = true;
 			} else if( tl>=0 ) {
-				temp.top = tl/LETTERS_PER_ROW * RATIO_NUM_PER_ROW;
-				temp.left = tl%LETTERS_PER_ROW * RATIO_NUM_PER_ROW;
-				temp.bottom = temp.top + RATIO_NUM_PER_ROW;
-				temp.right = temp.left + RATIO_NUM_PER_ROW;
+				temp.top = tl/lettersPerRow * cellSize;
+				temp.left = tl%lettersPerRow * cellSize;
+				temp.bottom = temp.top + cellSize;
+				temp.right = temp.left + cellSize;
 				visible = true;
 			} else {
 				visible = false;
@@ -669,7 +669,7 @@ namespace solitaire.engine
 
 			// Only now is temp shifted by the sheet's origin in the 1024 x 512 atlas, because the
 			// screen rectangle above needs sheet-relative pixels.
-			if( ALT_FONT ) {
+			if( altFont ) {
 				temp.top += mainTexCoord[MAIN_MENU_GAME_ALT_LETTERS][1];
 				temp.left += mainTexCoord[MAIN_MENU_GAME_ALT_LETTERS][0];
 				temp.bottom += mainTexCoord[MAIN_MENU_GAME_ALT_LETTERS][1];
@@ -688,7 +688,7 @@ namespace solitaire.engine
 			p.ptTexX[2] = p.ptTexX[1];
 			p.ptTexX[3] = p.ptTexX[0];
 			p.ptTexY[3] = p.ptTexY[2];
-			if( ALT_FONT )
+			if( altFont )
 				mainLoadOnDemand(MAIN_MENU_GAME_ALT_LETTERS);
 			else
 				mainLoadOnDemand(MAIN_MENU_GAME_LETTERS);
