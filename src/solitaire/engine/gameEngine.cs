@@ -1092,8 +1092,8 @@ namespace solitaire.engine {
 			int								aveOppScore;
 			int								aveWon;
 			int								winCount;
-			char							tabStr = (char)9;
-			char							cr = (char)13;
+			char							tabStr = '\t';
+			char							cr = '\r';
 
 			gameEngine = gameGetGameEngine(gameGameIndex);
 			bool ok;
