@@ -59,7 +59,7 @@ namespace solitaire.engine
           return theMain.engineGameNumBacks;
         else if (whatRequest == gameEngine.REQUEST_NUM_BACK_BLENDS)
         {
-          if (theMain.engineGameCurBack == 0)
+          if (theMain.engineGameCurBack == MAIN_BACK_AIR)
             return 24;
           return 3;
         }

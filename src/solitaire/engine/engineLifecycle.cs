@@ -389,29 +389,29 @@ namespace solitaire.engine
 			mainSetScreenSetup();
 			if (mainApp.platform == appDef.PLAT_DROID || mainApp.platform == appDef.PLAT_IOS)
 			{
-				engineGameCurFront = 2;
+				engineGameCurFront = MAIN_FRONT_BIGGER;
 			}
 			else
 			{
-				engineGameCurFront = 0;
+				engineGameCurFront = MAIN_FRONT_NORMAL;
 			}
-			engineGameCurBack = 2;
-			engineGameNumBacks = 32;
+			engineGameCurBack = MAIN_BACK_WATER;
+			engineGameNumBacks = MAIN_NUM_PIC_WATER;
 
 			engineGameCurFront = mainPrefs.readInt32(mainStrPrefCardFront, engineGameCurFront);
 			engineGameCurBack = mainPrefs.readInt32(mainStrPrefCardBack, engineGameCurBack);
 			// Back 1 has 31 backs and every other back has 32.
-			if (engineGameCurBack == 0)
+			if (engineGameCurBack == MAIN_BACK_AIR)
 			{
-				engineGameNumBacks = 32;
+				engineGameNumBacks = MAIN_NUM_PIC_WATER;
 			}
-			else if (engineGameCurBack == 1)
+			else if (engineGameCurBack == MAIN_BACK_FIRE)
 			{
 				engineGameNumBacks = 31;
 			}
 			else
 			{
-				engineGameNumBacks = 32;
+				engineGameNumBacks = MAIN_NUM_PIC_WATER;
 			}
 
 			if (mainApp.platform == 1 || mainApp.platform == 7

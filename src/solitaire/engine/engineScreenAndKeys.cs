@@ -176,9 +176,9 @@ public void mainDrawScreen(int theTime)
        engineGameCurBack = engineGameNewBack;
        mainPrefs.writeInt32(mainStrPrefCardBack,engineGameCurBack);
        // Back 1 has 31 pictures. Every other back uses MAIN_NUM_PIC_WATER.
-       if (engineGameCurBack==0)
+       if (engineGameCurBack==MAIN_BACK_AIR)
         engineGameNumBacks = MAIN_NUM_PIC_WATER;
-       else if (engineGameCurBack==1)
+       else if (engineGameCurBack==MAIN_BACK_FIRE)
         engineGameNumBacks = 31;
        else
         engineGameNumBacks = MAIN_NUM_PIC_WATER;

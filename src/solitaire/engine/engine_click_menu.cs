@@ -527,13 +527,13 @@ namespace solitaire.engine {
         for (cw = MAIN_MENU_BACK_AIR;cw <= MAIN_MENU_BACK_WATER;cw++) {
           if (mouseX >= mainMenuRects[cw].left && mouseX < mainMenuRects[cw].right && mouseY >= mainMenuRects[cw].top && mouseY < mainMenuRects[cw].bottom) {
             if (cw == MAIN_MENU_BACK_AIR) {
-              ch = 0;
+              ch = MAIN_BACK_AIR;
             }
             else if (cw == MAIN_MENU_BACK_FIRE) {
-              ch = 1;
+              ch = MAIN_BACK_FIRE;
             }
             else if (cw == MAIN_MENU_BACK_WATER) {
-              ch = 2;
+              ch = MAIN_BACK_WATER;
             }
             else {
               ch = -1;
@@ -557,13 +557,13 @@ namespace solitaire.engine {
         for (cw = MAIN_MENU_FRONT_NORMAL;cw <= MAIN_MENU_FRONT_BIGGER;cw++) {
           if (mouseX >= mainMenuRects[cw].left && mouseX < mainMenuRects[cw].right && mouseY >= mainMenuRects[cw].top && mouseY < mainMenuRects[cw].bottom) {
             if (cw == MAIN_MENU_FRONT_NORMAL) {
-              ch = 0;
+              ch = MAIN_FRONT_NORMAL;
             }
             else if (cw == MAIN_MENU_FRONT_LARGE) {
-              ch = 1;
+              ch = MAIN_FRONT_LARGE;
             }
             else if (cw == MAIN_MENU_FRONT_BIGGER) {
-              ch = 2;
+              ch = MAIN_FRONT_BIGGER;
             }
             else {
               ch = -1;
@@ -583,13 +583,13 @@ namespace solitaire.engine {
           for (cw = MAIN_MENU_BACK_AIR;cw <= MAIN_MENU_BACK_WATER;cw++) {
             if (mouseX >= mainMenuRects[cw].left && mouseX < mainMenuRects[cw].right && mouseY >= mainMenuRects[cw].top && mouseY < mainMenuRects[cw].bottom) {
               if (cw == MAIN_MENU_BACK_AIR) {
-                ch = 0;
+                ch = MAIN_BACK_AIR;
               }
               else if (cw == MAIN_MENU_BACK_FIRE) {
-                ch = 1;
+                ch = MAIN_BACK_FIRE;
               }
               else if (cw == MAIN_MENU_BACK_WATER) {
-                ch = 2;
+                ch = MAIN_BACK_WATER;
               }
               else {
                 ch = -1;
@@ -611,13 +611,13 @@ namespace solitaire.engine {
           for (cw = MAIN_MENU_FRONT_NORMAL;cw <= MAIN_MENU_FRONT_BIGGER;cw++) {
             if (mouseX >= mainMenuRects[cw].left && mouseX < mainMenuRects[cw].right && mouseY >= mainMenuRects[cw].top && mouseY < mainMenuRects[cw].bottom) {
               if (cw == MAIN_MENU_FRONT_NORMAL) {
-                ch = 0;
+                ch = MAIN_FRONT_NORMAL;
               }
               else if (cw == MAIN_MENU_FRONT_LARGE) {
-                ch = 1;
+                ch = MAIN_FRONT_LARGE;
               }
               else if (cw == MAIN_MENU_FRONT_BIGGER) {
-                ch = 2;
+                ch = MAIN_FRONT_BIGGER;
               }
               else {
                 ch = -1;
