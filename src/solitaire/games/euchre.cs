@@ -2390,17 +2390,17 @@ namespace solitaire.games
                 theCards.cardsSetPlaceVisible(false, index);
                 theCards.cardsSetPlacePosition(0, 0, 0, index);
                 theCards.cardsSetPlaceAngle(0, 0, 0, index);
-                theCards.cardsSetPlaceType(0, index);
+                theCards.cardsSetPlaceType(solitaire.engine.cards.PLACE_TYPE_NORMAL, index);
                 theCards.cardsSetPlaceBuild(127, index);
             }
 
             euchreGetStockPos(xy);
             theCards.cardsSetPlacePosition(xy[0], xy[1], 0, 100);
-            theCards.cardsSetPlaceType(0, 100);
+            theCards.cardsSetPlaceType(solitaire.engine.cards.PLACE_TYPE_NORMAL, 100);
             theCards.cardsSetPlaceVisible(true, 100);
 
             theCards.cardsSetPlacePosition(EUCHRE_TRUMP_X, EUCHRE_TRUMP_Y, 0, 101);
-            theCards.cardsSetPlaceType(9, 101);
+            theCards.cardsSetPlaceType(solitaire.engine.cards.PLACE_TYPE_TRUMP, 101);
             theCards.cardsSetPlaceVisible(true, 101);
 
             for (index = 0; index < EUCHRE_NUM_DEALER; index++)
@@ -2408,7 +2408,7 @@ namespace solitaire.games
                 euchreGetDealerPos(index, xy);
                 theCards.cardsSetPlacePosition(xy[0], xy[1],
                     0, (byte)(index + 1));
-                theCards.cardsSetPlaceType(0,
+                theCards.cardsSetPlaceType(solitaire.engine.cards.PLACE_TYPE_NORMAL,
                     (byte)(index + 1));
                 theCards.cardsSetPlaceVisible(true,
                     (byte)(index + 1));
@@ -2418,7 +2418,7 @@ namespace solitaire.games
                 euchreGetColumnPos(index, xy);
                 theCards.cardsSetPlacePosition(xy[0], xy[1],
                     0, (byte)(index + EUCHRE_NUM_DEALER + 1));
-                theCards.cardsSetPlaceType(0,
+                theCards.cardsSetPlaceType(solitaire.engine.cards.PLACE_TYPE_NORMAL,
                     (byte)(index + EUCHRE_NUM_DEALER + 1));
                 theCards.cardsSetPlaceVisible(true,
                     (byte)(index + EUCHRE_NUM_DEALER + 1));
