@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms.VisualStyles;
 
 
-
 namespace solitaire.engine
 {
 	partial class engine
